@@ -1,5 +1,4 @@
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.Measurements.Common.SenseSweep;
 using Keysight.Ccl.Api.UI;
 using Keysight.SA.Data;
 using System;

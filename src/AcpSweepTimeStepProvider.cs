@@ -1,6 +1,5 @@
 using System;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.Measurements.Common.SenseSweep;
 using Keysight.Ccl.Api.UI;
 using Keysight.SA.Data;
 

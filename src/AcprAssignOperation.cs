@@ -1,5 +1,7 @@
 using System;
 using Keysight.SA.Data;
+using Agilent.SA.MAC;
+using Agilent.SA.Types;
 
 namespace Agilent.SA.Measurements.FSP
 {

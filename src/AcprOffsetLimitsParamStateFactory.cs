@@ -2,19 +2,15 @@ using System;
 using System.Collections;
 
 using Keysight.SA.Data;
-using Keysight.SA.Graph;
 using Keysight.Ccl.Api.UI;
 
 using Agilent.SA.Application;
 using Agilent.SA.Data;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.MacUtilities;
 using Agilent.SA.Physics;
-using Agilent.SA.Physics.AmplitudeCorrection;
 using Agilent.SA.Types;
 using Agilent.SA.Application.ResourceCatalog;
 using Agilent.SA.Measurements;
-using Agilent.SA.Graph.DrawBase;
 
 
 namespace Agilent.SA.Measurements.FSP

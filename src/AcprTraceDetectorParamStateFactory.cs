@@ -3,6 +3,7 @@ using Agilent.SA.Application;
 using Keysight.SA.Data;
 using Keysight.Ccl.Api.UI;
 using Agilent.SA.Measurements; 
+using Agilent.SA.GPSA;
 
 namespace Agilent.SA.Measurements.FSP 
 { 

@@ -11,11 +11,8 @@ using Agilent.SA.Application.Controls;
 using Agilent.SA.Graph;
 using Agilent.SA.Graph.DrawEngine;
 using Agilent.SA.Instrument.Shared;
-using Agilent.SA.Instrument.Shared.Utils;
-using Agilent.SA.Instrument.Shared.Display.XA;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Measurements;
-using Agilent.SA.SPAGraphCommon;
 using Agilent.SA.Utils;
 
 using Keysight.Ccl.Api;
@@ -87,6 +84,9 @@ namespace Agilent.SA.Measurements.FSP
         /// </summary>
         public CcdfGraphView(IMeasurement theMeas, EventConnectionManager manager)
         {
+            // FSPMeasViewContainer names the CCDF layout after the view and sizes it under this name.
+            ViewName = "FSPCCDFView";
+
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
 

@@ -4,15 +4,11 @@ using System.Windows.Forms;
 
 using Agilent.SA.AppCommon;
 using Agilent.SA.Application;
-using Agilent.SA.Application.SoftKeyBase;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Measurements;
-using Agilent.SA.FPBase;
 
-using Agilent.SA.SPAGraphCommon;
 using Agilent.SA.Utils;
 
-using Keysight.SA.FrameworkPresentation.SoftKeys;
 
 using Keysight.SA.Data;
 

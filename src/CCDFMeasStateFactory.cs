@@ -1,10 +1,10 @@
 using System; 
-using Keysight.SA.Infrastructure; 
 using Agilent.SA.Application; 
 using Agilent.SA.Measurements; 
 using Agilent.SA.Measurements.FSP;
 using Keysight.SA.Data;
 using Keysight.Ccl.Api.UI;
+using Keysight.Ccl.Api.UI.Scpi;
 
 namespace Agilent.SA.Measurements.FSP 
 { 

@@ -1,5 +1,4 @@
 using System; 
-using Agilent.SA.Infrastructure; 
 using Agilent.SA.Application; 
 using Agilent.SA.Measurements; 
 using Keysight.SA.Data;

@@ -4,15 +4,12 @@ namespace Agilent.SA.Measurements.FSP
     using System.Drawing;
     using System.ComponentModel;
     using System.Windows.Forms;
-    using Agilent.SA.Graph.ChannelPower;
     using Agilent.SA.Application;
     using Agilent.SA.Application.Controls;
     using Agilent.SA.Application.ResourceCatalog;
     using Agilent.SA.Graph;
     using Agilent.SA.InstInterfaces;
     using Agilent.SA.Measurements;
-    using Agilent.SA.Measurements.ChannelPower;
-    using Agilent.SA.MacUtilities;
     using Agilent.SA.Types;
     using Agilent.SA.Utils;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Agilent.SA.MacUtilities;
 using Agilent.SA.FSP;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Instrument.Shared;

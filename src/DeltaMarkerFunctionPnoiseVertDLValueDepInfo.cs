@@ -1,7 +1,6 @@
 using Agilent.SA.Application;
 using Agilent.SA.GPSA;
 using Agilent.SA.InstInterfaces;
-using Keysight.Dca.Hooks;
 using Keysight.SA.Data;
 using System;
 

@@ -1,7 +1,6 @@
 using Agilent.SA.Application;
 using Agilent.SA.GPSA;
 using Agilent.SA.GPSA.Deps;
-using Agilent.SA.Graph.GpsaControls;
 using Agilent.SA.InstInterfaces;
 using Common;
 using Common.DR;

@@ -376,6 +376,380 @@ namespace Agilent.SA.Measurements.FSP
         No,
     }
 
+    /// <summary>
+    /// Measurement shown and run by the mode
+    /// </summary>
+    public enum CurMeasEnum
+    {
+        /// <summary>Swept spectrum</summary>
+        SA,
+        /// <summary>Adjacent channel power</summary>
+        ACP,
+        /// <summary>Multi-carrier adjacent channel power</summary>
+        MCAC,
+        /// <summary>Occupied bandwidth</summary>
+        OBW,
+        /// <summary>Complementary cumulative distribution function</summary>
+        CCDF,
+        /// <summary>Amplitude probability distribution</summary>
+        APD,
+        /// <summary>RF envelope of the IQ capture</summary>
+        WAVeform
+    }
+
+    /// <summary>
+    /// Absolute or relative limit line axis
+    /// </summary>
+    public enum FSPLimitMode
+    {
+        /// <summary>Absolute values</summary>
+        [ScpiName("ABSolute")]
+        ABSolute,
+        /// <summary>Values relative to the centre frequency or reference level</summary>
+        [ScpiName("RELative")]
+        RELative
+    }
+
+    /// <summary>
+    /// Trace of the emulated instrument read through FSPTraceDataAdapter
+    /// </summary>
+    public enum FSPTraceMapping
+    {
+        /// <summary>Trace A, the first user trace (index 0)</summary>
+        TraceA = 0
+    }
+
+    /// <summary>
+    /// Peak search of the legacy MKPK command
+    /// </summary>
+    public enum FSPR2D2MKPKCategory
+    {
+        /// <summary>Highest peak</summary>
+        [ScpiName("HI")]
+        HI,
+        /// <summary>Next highest peak</summary>
+        [ScpiName("NH")]
+        NH,
+        /// <summary>Next peak to the right</summary>
+        [ScpiName("NR")]
+        NR,
+        /// <summary>Next peak to the left</summary>
+        [ScpiName("NL")]
+        NL
+    }
+
+    /// <summary>
+    /// Sort order of the marker peak list
+    /// </summary>
+    public enum FSPMarkerFuncFPESortMode
+    {
+        /// <summary>Sorted by frequency</summary>
+        [ScpiName("X")]
+        X,
+        /// <summary>Sorted by level</summary>
+        [ScpiName("Y")]
+        Y
+    }
+
+    /// <summary>
+    /// Delta marker position mode
+    /// </summary>
+    public enum FSPDeltaMarkerMode
+    {
+        /// <summary>Delta X relative to the reference marker</summary>
+        [ScpiName("RELative")]
+        RELative,
+        /// <summary>Delta X as an absolute position</summary>
+        [ScpiName("ABSolute")]
+        DELTA
+    }
+
+    /// <summary>
+    /// Trigger source of the emulated instrument
+    /// </summary>
+    public enum FSPTriggerSource
+    {
+        /// <summary>Free run</summary>
+        [ScpiName("IMMediate")]
+        IMMediate,
+        /// <summary>External trigger</summary>
+        [ScpiName("EXTernal")]
+        EXTernal,
+        /// <summary>Video trigger</summary>
+        [ScpiName("VIDeo")]
+        VIDeo,
+        /// <summary>RF power trigger</summary>
+        [ScpiName("RFPower")]
+        RFPower
+    }
+
+    /// <summary>
+    /// Spectrum emission mask limit selection
+    /// </summary>
+    public enum FSPLimitEspectrumMode
+    {
+        /// <summary>Limit chosen automatically</summary>
+        [ScpiName("AUTO")]
+        AUTO,
+        /// <summary>Limit set by hand</summary>
+        [ScpiName("MANual")]
+        MANual
+    }
+
+    /// <summary>
+    /// Adjacent channel power result mode
+    /// </summary>
+    public enum AcpModeEnum
+    {
+        /// <summary>Absolute channel powers</summary>
+        [ScpiName("ABSolute")]
+        Absolute,
+        /// <summary>Channel powers relative to the TX channel</summary>
+        [ScpiName("RELative")]
+        Relative
+    }
+
+    /// <summary>
+    /// Automatic choice of the reference TX channel
+    /// </summary>
+    public enum AcpRefTxCHannelAutoEnum
+    {
+        /// <summary>TX channel with the highest power</summary>
+        [ScpiName("MAXimum")]
+        MAXimum,
+        /// <summary>TX channel with the lowest power</summary>
+        [ScpiName("MINimum")]
+        MINimum,
+        /// <summary>Lowest and highest TX channels</summary>
+        [ScpiName("LHIGhest")]
+        LHIGhest
+    }
+
+    /// <summary>
+    /// Reference level of the adjacent channel measurement
+    /// </summary>
+    public enum AcpRefAutoEnum
+    {
+        /// <summary>Set the reference once</summary>
+        [ScpiName("ONCE")]
+        ONCE
+    }
+
+    /// <summary>
+    /// Power measurement whose settings a channel preset applies
+    /// </summary>
+    public enum AcpPresetEnum
+    {
+        /// <summary>Adjacent channel power</summary>
+        [ScpiName("ACPower")]
+        ACPower,
+        /// <summary>Channel power</summary>
+        [ScpiName("CPOWer")]
+        CPOWer,
+        /// <summary>Multi-carrier adjacent channel power</summary>
+        [ScpiName("MCACpower")]
+        MCACpower,
+        /// <summary>Occupied bandwidth</summary>
+        [ScpiName("OBANdwidth")]
+        OBANdwidth,
+        /// <summary>Occupied bandwidth</summary>
+        [ScpiName("OBWidth")]
+        OBWidth
+    }
+
+    /// <summary>
+    /// Coupling of the centre frequency step
+    /// </summary>
+    public enum FreqCenterStepLinkEnum
+    {
+        /// <summary>Step follows the span</summary>
+        [ScpiName("SPAN")]
+        SPAN,
+        /// <summary>Step follows the resolution bandwidth</summary>
+        [ScpiName("RBW")]
+        RBW,
+        /// <summary>Step set by hand</summary>
+        [ScpiName("OFF")]
+        OFF
+    }
+
+    /// <summary>
+    /// Gate trigger source of the emulated instrument
+    /// </summary>
+    public enum EgateSourceEnum
+    {
+        /// <summary>External trigger</summary>
+        [ScpiName("EXTernal")]
+        EXTernal,
+        /// <summary>IF power trigger</summary>
+        [ScpiName("IFPower")]
+        IFPower,
+        /// <summary>RF power trigger</summary>
+        [ScpiName("RFPower")]
+        RFPower
+    }
+
+    /// <summary>
+    /// Largest FFT width chosen in Preferences
+    /// </summary>
+    public enum MAXFFTWidth
+    {
+        Auto,
+        Max4kHz,
+        Max30kHz,
+        Max200kHz,
+        Max500kHz,
+        Max7d99MHz,
+        Max10MHz,
+        N_10p08M,
+        Max25MHz,
+        Max35MHz,
+        Max40MHz,
+        MaxXMHz
+    }
+
+    /// <summary>
+    /// Detector of the emulated instrument
+    /// </summary>
+    public enum DetectorEnum
+    {
+        /// <summary>Auto peak</summary>
+        [ScpiName("APEak")]
+        AutoPeak,
+        /// <summary>Positive peak</summary>
+        [ScpiName("POSitive")]
+        PositivePeak,
+        /// <summary>Negative peak</summary>
+        [ScpiName("NEGative")]
+        Pit,
+        /// <summary>Sample</summary>
+        [ScpiName("SAMPle")]
+        Sample,
+        /// <summary>RMS</summary>
+        [ScpiName("RMS")]
+        RmsAverage,
+        /// <summary>Average</summary>
+        [ScpiName("AVERage")]
+        Average,
+        /// <summary>Quasi peak</summary>
+        [ScpiName("QPEak")]
+        QuasiPeak
+    }
+
+    /// <summary>
+    /// Frequency axis mode
+    /// </summary>
+    public enum FreqModeEnum
+    {
+        /// <summary>Zero span</summary>
+        [ScpiName("CW")]
+        CW,
+        /// <summary>Fixed frequency, zero span</summary>
+        [ScpiName("FIXed")]
+        Fixed,
+        /// <summary>Swept span</summary>
+        [ScpiName("SWEep")]
+        Sweep
+    }
+
+    /// <summary>
+    /// Absolute or relative Y scale
+    /// </summary>
+    public enum AbsoluteRelativeEnum
+    {
+        /// <summary>Absolute</summary>
+        [ScpiName("ABSolute")]
+        ABSolute,
+        /// <summary>Relative</summary>
+        [ScpiName("RELative")]
+        RELative
+    }
+
+    /// <summary>
+    /// One window or two
+    /// </summary>
+    public enum DisplayFormatEnum
+    {
+        /// <summary>One window</summary>
+        [ScpiName("SINGle")]
+        Single,
+        /// <summary>Two windows</summary>
+        [ScpiName("SPLit")]
+        Split
+    }
+
+    /// <summary>
+    /// Predefined colours, values 0 to 15
+    /// </summary>
+    public enum HcopyCmapPdefinedEnum
+    {
+        [ScpiName("BLACk")]
+        BLACk,
+        [ScpiName("BLUE")]
+        BLUE,
+        [ScpiName("BROWn")]
+        BROWn,
+        [ScpiName("GREen")]
+        GREen,
+        [ScpiName("CYAN")]
+        CYAN,
+        [ScpiName("RED")]
+        RED,
+        [ScpiName("MAGenta")]
+        MAGenta,
+        [ScpiName("YELLow")]
+        YELLow,
+        [ScpiName("WHITe")]
+        WHITe,
+        [ScpiName("DGRAy")]
+        DGRAy,
+        [ScpiName("LGRAy")]
+        LGRAy,
+        [ScpiName("LBLue")]
+        LBLue,
+        [ScpiName("LGReen")]
+        LGReen,
+        [ScpiName("LCYan")]
+        LCYan,
+        [ScpiName("LRED")]
+        LRED,
+        [ScpiName("LMAGenta")]
+        LMAGenta
+    }
+
+    /// <summary>
+    /// Window size, values 0 and 1
+    /// </summary>
+    public enum DispWindSizeEnum
+    {
+        /// <summary>Full screen</summary>
+        [ScpiName("LARGe")]
+        LARGe,
+        /// <summary>Half screen</summary>
+        [ScpiName("SMALl")]
+        SMALl
+    }
+
+    /// <summary>
+    /// Hard copy file format
+    /// </summary>
+    public enum HcopyDeviceLanguageEnum
+    {
+        /// <summary>Windows metafile</summary>
+        [ScpiName("WMF")]
+        WMF
+    }
+
+    /// <summary>
+    /// Automatic statistics scaling
+    /// </summary>
+    public enum CalculateStatisticsScaleAutoEnum
+    {
+        /// <summary>Scale once</summary>
+        [ScpiName("ONCE")]
+        ONCE
+    }
+
     #endregion SA specific categories and enums
 
     /// <summary>
@@ -406,6 +780,26 @@ namespace Agilent.SA.Measurements.FSP
         S,
         [GuiName("%"), ScpiName("KS")]
         KS
+    }
+
+    /// <summary>
+    /// Percent unit category
+    /// </summary>
+    [UnitList]
+    public enum FSPPctUnitCategory
+    {
+        [GuiName("%"), ScpiName("PCT")]
+        PCT
+    }
+
+    /// <summary>
+    /// Decibel unit category
+    /// </summary>
+    [UnitList]
+    public enum FSPdBUnitCategory
+    {
+        [GuiName("dB"), ScpiName("DB")]
+        DB
     }
 
 	/// <summary>

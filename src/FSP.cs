@@ -7,24 +7,12 @@ using Agilent.SA.LogicalLicenseInterfaces;
 using Common;
 using Common.DR;
 using Keysight.SA.Data;
-using Keysight.Ccl.SDK.Scpi;
-using Agilent.SA.MacUtilities;
-using Agilent.SA.Measurements.Util;
-using Agilent.SA.Presentation;
 using System.Windows.Forms;
 using Agilent.SA.Graph;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.PluginSdk;
 using Agilent.SA;
-using MS = Agilent.SA.Measurements;
 using Agilent.SA.Graph.DrawEngine;
-using Agilent.SA.FrameworkPresentation;
-using CorePresentation = Agilent.SA.CorePresentation;
-using CoreData = Agilent.SA.CoreData;
-using Keysight.SA.UX.Framework.Scpi;
-using UX=Keysight.SA.UX.Framework.Scpi;
 
-using Agilent.SA.Graph2D;
 
 
 #region FSP files

@@ -38,38 +38,38 @@ namespace Agilent.SA.Measurements.FSP
             switch ((DetectorEnum)m_fspDetector[indexThatChanged].Value)
             {
                 case DetectorEnum.AutoPeak:
-                    m_detector[indexThatChanged].Value = (object)global::Agilent.SA.Types.Detector.AutoPeak;
+                    m_detector[indexThatChanged].Value = global::Agilent.SA.Types.Detector.AutoPeak;
                     m_detectorAuto[indexThatChanged].Value = false;
                     m_averType.Value = m_averageTypePrevious.Value;
                     break;
                 case DetectorEnum.Pit:
-                    m_detector[indexThatChanged].Value = (object)global::Agilent.SA.Types.Detector.Pit;
+                    m_detector[indexThatChanged].Value = global::Agilent.SA.Types.Detector.Pit;
                     m_detectorAuto[indexThatChanged].Value = false;
                     m_averType.Value = m_averageTypePrevious.Value;
                     break;
                 case DetectorEnum.PositivePeak:
-                    m_detector[indexThatChanged].Value = (object)global::Agilent.SA.Types.Detector.Positive;
+                    m_detector[indexThatChanged].Value = global::Agilent.SA.Types.Detector.Positive;
                     m_detectorAuto[indexThatChanged].Value = false;
                     m_averType.Value = m_averageTypePrevious.Value;
                     break;
                 case DetectorEnum.Sample:
-                    m_detector[indexThatChanged].Value = (object)global::Agilent.SA.Types.Detector.Sample;
+                    m_detector[indexThatChanged].Value = global::Agilent.SA.Types.Detector.Sample;
                     m_detectorAuto[indexThatChanged].Value = false;
                     m_averType.Value = m_averageTypePrevious.Value;
                     break;
                 // RmsAverage and Average both select detector V and differ only in Average Type.
                 case DetectorEnum.RmsAverage:
-                    m_detector[indexThatChanged].Value = (object)global::Agilent.SA.Types.Detector.V;
+                    m_detector[indexThatChanged].Value = global::Agilent.SA.Types.Detector.V;
                     m_detectorAuto[indexThatChanged].Value = false;
-                    m_averType.Value = (object)AverageType.Rms;
+                    m_averType.Value = AverageType.Rms;
                     break;
                 case DetectorEnum.Average:
-                    m_detector[indexThatChanged].Value = (object)global::Agilent.SA.Types.Detector.V;
+                    m_detector[indexThatChanged].Value = global::Agilent.SA.Types.Detector.V;
                     m_detectorAuto[indexThatChanged].Value = false;
                     m_averType.Value = m_averageTypePrevious.Value;
                     break;
                 case DetectorEnum.QuasiPeak:
-                    m_detector[indexThatChanged].Value = (object)global::Agilent.SA.Types.Detector.Quasi;
+                    m_detector[indexThatChanged].Value = global::Agilent.SA.Types.Detector.Quasi;
                     m_detectorAuto[indexThatChanged].Value = false;
                     m_averType.Value = m_averageTypePrevious.Value;
                     break;
@@ -94,26 +94,26 @@ namespace Agilent.SA.Measurements.FSP
                     case global::Agilent.SA.Types.Detector.V_NoForceUpdate:
                         continue;
                     case global::Agilent.SA.Types.Detector.AutoPeak:
-                        m_fspDetector[index].Value = (object)DetectorEnum.AutoPeak;
+                        m_fspDetector[index].Value = DetectorEnum.AutoPeak;
                         continue;
                     case global::Agilent.SA.Types.Detector.Pit:
-                        m_fspDetector[index].Value = (object)DetectorEnum.Pit;
+                        m_fspDetector[index].Value = DetectorEnum.Pit;
                         continue;
                     case global::Agilent.SA.Types.Detector.Positive:
-                        m_fspDetector[index].Value = (object)DetectorEnum.PositivePeak;
+                        m_fspDetector[index].Value = DetectorEnum.PositivePeak;
                         continue;
                     case global::Agilent.SA.Types.Detector.Sample:
-                        m_fspDetector[index].Value = (object)DetectorEnum.Sample;
+                        m_fspDetector[index].Value = DetectorEnum.Sample;
                         continue;
                     case global::Agilent.SA.Types.Detector.Rms:
-                        m_fspDetector[index].Value = (object)DetectorEnum.RmsAverage;
+                        m_fspDetector[index].Value = DetectorEnum.RmsAverage;
                         continue;
                     // V always reads back as Average, whatever Average Type is.
                     case global::Agilent.SA.Types.Detector.V:
-                        m_fspDetector[index].Value = (object)DetectorEnum.Average;
+                        m_fspDetector[index].Value = DetectorEnum.Average;
                         continue;
                     case global::Agilent.SA.Types.Detector.Quasi:
-                        m_fspDetector[index].Value = (object)DetectorEnum.QuasiPeak;
+                        m_fspDetector[index].Value = DetectorEnum.QuasiPeak;
                         continue;
                     // Any detector not listed leaves the FSP value unchanged.
                     default:

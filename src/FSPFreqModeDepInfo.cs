@@ -51,9 +51,9 @@ namespace Agilent.SA.Measurements.FSP
         public override void Adjust()
         {
             if (m_span.Value == 0.0)
-                m_freqMode.Value = (object)FreqModeEnum.Fixed;
+                m_freqMode.Value = FreqModeEnum.Fixed;
             else
-                m_freqMode.Value = (object)FreqModeEnum.Sweep;
+                m_freqMode.Value = FreqModeEnum.Sweep;
         }
     }
 }

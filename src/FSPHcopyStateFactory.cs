@@ -1,11 +1,7 @@
 using Agilent.SA.Application;
-using Agilent.SA.DataManager.Savers;
 using Agilent.SA.InstInterfaces;
-using Keysight.Ccl.Api.Features;
-using Keysight.Ccl.Api.SignalPath.Common;
 using Keysight.Ccl.Api.UI;
 using Keysight.SA.Data;
-using Keysight.SA.Data.Savers;
 using System;
 using System.Linq;
 namespace Agilent.SA.Measurements.FSP

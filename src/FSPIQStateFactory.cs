@@ -1,15 +1,12 @@
 using Agilent.SA.Measurements;
-using Agilent.SA.Measurements.FspScpi;
 using Agilent.SA.Application;
 using Keysight.SA.Data;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Dsp;
 using Keysight.Ccl.Api.UI;
-using Agilent.SA.InstrumentDrivers.SignalAnalyzer;
 using Agilent.SA.Application.ResourceCatalog;
 
 using Agilent.SA.MAC.PhysicsEnums;
-using Agilent.SA.Measurements.FSP.UI;
 
 
 

@@ -2,7 +2,6 @@ using System;
 using Agilent.SA.Application;
 using Keysight.SA.Data;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.Utility.Types;
 
 
 using Keysight.Ccl.Api.UI;

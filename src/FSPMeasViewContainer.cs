@@ -30,6 +30,29 @@ namespace Agilent.SA.Measurements.FSP
 		ObwMeasurementView m_obwView;
 		bool _initView = false;
 
+		/// <summary>
+		/// Builds the CCDF/APD, RF envelope and OBW views of the measurement and follows the
+		/// selected measurement and window A, so the layout changes with them.
+		/// </summary>
+		public FSPMeasViewContainer(Agilent.SA.Application.IMeasurement meas, Agilent.SA.FSP.FSPApplicationDisplay display)
+			: base(meas, display)
+		{
+			m_theMeas = (FSPMeasurement)meas;
+			m_curMeas = m_theMeas.DataDictionary.SafeGet<IEnumParameter>(FSPNameStrings.CurrentMeasurement);
+			m_dispWindowA = m_theMeas.DataDictionary.SafeGet<IBooleanParameter>(FSPNameStrings.DisplayWindowA);
+			m_2SplitWndLic = m_theMeas.DataDictionary.SafeGet<IIntParameter>(FSPNameStrings.TwoSeperatedWindowsLicense);
+			m_otherDispEnable = m_theMeas.DataDictionary.SafeGet<IIntParameter>(FSPNameStrings.OtherDisplayLicense);
+
+			// The CCDF and OBW views register their parameter handlers with this manager.
+			EventConnectionManager manager = new EventConnectionManager();
+			m_ccdfView = new CcdfGraphView(meas, manager);
+			m_rfEnvView = new RfEnvelopeView(meas);
+			m_obwView = new ObwMeasurementView(meas, manager);
+
+			m_curMeas.ValueChanged += CurrentMeasurement_ValueChanged;
+			m_dispWindowA.ValueChanged += DisplayWindowA_ValueChanged;
+		}
+
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing)

@@ -1,13 +1,9 @@
 using System;
-using Agilent.SA.GPSA.Psa;
 using Agilent.SA.FSP;
 
 using Agilent.SA.Types;
 using Agilent.SA.GPSA;
-using Agilent.SA.Measurements.Psa;
 using Keysight.SA.Data;
-using Keysight.SA.Data.CdfExtensions;
-using Keysight.CCdfXml;
 using Agilent.SA.Measurements;
 using Keysight.Ccl.Api.UI;
 using Keysight.Ccl.Api.UI.Scpi;

@@ -1,10 +1,10 @@
 using Agilent.SA.Data;
+using Keysight.SA.Data;
 using Agilent.SA.Measurements;
 using Keysight.Ccl.Api.UI;
 using Keysight.Ccl.Api.UI.Scpi;
 using Keysight.Ccl.Api.UI.UIAdapters;
 using System.Windows.Forms;
-using CategoryStrings = Agilent.SA.Measurements.CategoryStrings;
 
 namespace Agilent.SA.Measurements.FSP
 {

@@ -1,26 +1,17 @@
-using Agilent.SA.Attributes;
 using Agilent.SA.Data;
 using Agilent.SA.GPSA;
-using Agilent.SA.GPSA.InputSection;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Measurements;
 using Keysight.Ccl.Api;
 using Keysight.Ccl.Api.UI.UIAdapters;
 using Keysight.Ccl.Api.UI.Scpi;
-using Agilent.SA.FSP.UI;
-using Agilent.SA.FSPApplication;
 using Agilent.SA.FSP;
 using Keysight.Ccl.Api.UI;
-using Agilent.SA.MacUtilities;
-using Agilent.SA.FSPNames;
 using Keysight.SA.Data;
 using Agilent.SA.Types;
 using Agilent.SA.PlatformDatabase;
 using System.Collections;
-using Keysight.SA.GPSA;
 using System.Threading;
-using Agilent.SA.Presentation;
-using Agilent.SA.FSP.CoreApp;
 
 namespace Agilent.SA.Measurements.FSP {
     public partial class FSPMeasurement : GPSAMeasurement {

@@ -1,17 +1,12 @@
 using System;
 using System.Windows.Forms;
-using Agilent.Instr.Physics.Common;
 using Agilent.SA.Dsp;
 using Agilent.SA.GPSA;
-using Agilent.SA.Measurements.SpecUtilities;
 using Agilent.SA.Physics;
 using Agilent.SA.Types;
-using Agilent.SA.Visa;
 using Keysight.Ccl.Api.UI;
 using Keysight.Ccl.Api.UI.Scpi;
 using Keysight.SA.Data;
-using Agilent.SA.MacUtilities;
-using Agilent.SA.Application.MeasOptions;
 using Keysight.Ccl.Api.UI.UIAdapters;
 
 namespace Agilent.SA.Measurements.FSP
@@ -98,16 +93,16 @@ namespace Agilent.SA.Measurements.FSP
         #endregion
 
         /// <summary>
-        /// Only ACP, CPOW and MCACP change the span; every other category leaves it as it is.
+        /// Only ACPower, CPOWer and MCACpower change the span; every other category leaves it as it is.
         /// Continuing the example, 28.84 MHz * 1.01 = 29.1284 MHz, which the ceiling turns into
         /// 29128400.
         /// </summary>
         public void PowerAchannelPresetUIAction(PowerAchannelPresetCategory pap)
         {
             //c Preset the span:(Ceiling(N-1)*Channel Spacing+2*MaxAdjBW)*1.01
-            if (pap == PowerAchannelPresetCategory.ACP ||
-                pap == PowerAchannelPresetCategory.CPOW ||
-                pap == PowerAchannelPresetCategory.MCACP)
+            if (pap == PowerAchannelPresetCategory.ACPower ||
+                pap == PowerAchannelPresetCategory.CPOWer ||
+                pap == PowerAchannelPresetCategory.MCACpower)
             {
                 var pPairs = DataDictionary.SafeGet(FSPNameStrings.FSPAcpAcPairsNumber) as IIntParameter;
                 var pCSpacing = DataDictionary.SafeGet(FSPNameStrings.FSPAcpChannelSpacing) as IFrequencyParameter;

@@ -1,57 +1,18 @@
 using System;
-using Agilent.Physics.Quantity;
-using Agilent.Physics.UnitOfMeasure;
 using Agilent.SA.Application;
-using Agilent.SA.Application.Data;
-using Agilent.SA.Application.Helpers;
-using Agilent.SA.Application.MeasurementStatusIndicator;
-using Agilent.SA.Application.MeasurementType;
-using Agilent.SA.Application.ScpiListQuery;
-using Agilent.SA.ApplicationCommon;
-using Agilent.SA.ApplicationCommon.Data;
-using Agilent.SA.Behavior;
-using Agilent.SA.Communications;
 using Agilent.SA.Data;
-using Agilent.SA.Data.Communication;
-using Agilent.SA.Data.Helpers;
-using Agilent.SA.Data.ProductInformation;
-using Agilent.SA.Data.UIStateProvider;
 using Agilent.SA.Dsp;
 using Agilent.SA.FSP;
 using Agilent.SA.GPSA;
-using Agilent.SA.GPSA.Application;
-using Agilent.SA.GPSA.Behavior;
-using Agilent.SA.GPSA.Data;
-using Agilent.SA.GPSA.MacUtilities;
-using Agilent.SA.GPSA.MAC;
-using Agilent.SA.GpsaEngine.MAC;
-using Agilent.SA.GpsaTypes;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.Instrument.ObjectGraph;
 using Agilent.SA.Instrument.Shared;
-using Agilent.SA.Logging;
 using Agilent.SA.LogicalLicenseInterfaces;
 using Agilent.SA.PlatformDatabase;
-using Agilent.SA.SAMacEncapsulation;
-using Agilent.SA.SATypes;
-using Agilent.SA.Swig_Wrapper;
-using Agilent.SA.TraceUI;
-using Agilent.SA.TraceUI.Data;
 using Agilent.SA.Types;
-using FskdFormat;
 using Keysight.Ccl.Api.UI;
 using Keysight.Ccl.Api.UI.Scpi;
 using Keysight.Ccl.Api.UI.UIAdapters;
-using Keysight.Dca.Hooks.HookUtility;
 using Keysight.SA.Data;
-using Agilent.PowerMeasurement.Physics;
-using Agilent.SA.TraceUI.ObjectGraph;
-using Agilent.SA.Dispatcher;
-using Agilent.SA.LoggingComm;
-using Agilent.SA.GPIO;
-using Agilent.SA.BlockMemoryManager;
-using Agilent.SA.PowerMeterLib;
-using Agilent.SA.ApplOptService.Main;
 
 namespace Agilent.SA.Measurements.FSP
 {
@@ -333,7 +294,6 @@ namespace Agilent.SA.Measurements.FSP
 				switch (typeOfData)
 				{
 					case SAIQDataCategory.IQ:
-					case SAIQDataCategory.IF:
 						// Copies the first count.Value sample pairs (2 × count doubles), limited
 						// by the length of IQ_Volts. For example, count 1024 with a 1500-entry
 						// IQ_Volts gives 750 pairs, which is 1500 doubles.

@@ -6,7 +6,6 @@ using Agilent.SA.FSP;
 using Agilent.SA.Measurements;
 using Keysight.SA.Data;
 using Agilent.SA.Types;
-using Agilent.SA.DSP.I802;
 
 using Agilent.SA.GPSA;
 using Keysight.Ccl.Api.UI;

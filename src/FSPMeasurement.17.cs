@@ -3,45 +3,21 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;         //for stopwatch
 using System.Windows.Forms;
-using SyncfusionControls = Syncfusion.Windows.Forms.Tools.XPMenus;
 using Keysight.Ccl.Api;
 using Keysight.Ccl.Api.UI.Scpi;
 using Keysight.SA.Data;
-using Agilent.SA.License.MeasurementApp;
-using Agilent.Common.Physics;
-using Agilent.Common.Physics.Configuration;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.Application;
-using Agilent.SA.Applications.FSP;
 using Agilent.SA.FSP;
 using Agilent.SA.MAC;
-using Agilent.SA.Applications.GPSA;
 using Agilent.SA.Data;
-using Agilent.SA.CoreApp;
-using Agilent.SA.CoreApp.Lib;
 using Agilent.SA.Dsp;
 using Agilent.SA.GpsaApp;
-using Agilent.SA.GpsaEngine;
-using Agilent.SA.Hardware;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.Measurement.Common.Limit;
-using Agilent.SA.Measurements.Common;
-using Agilent.SA.Measurements.Common.HwTrigger;
-using Agilent.SA.Measurements.Common.ParameterValidators;
-using Agilent.SA.Measurements.Common.Triggering;
-using Agilent.SA.Measurements.Common.TripCollectors;
-using Agilent.SA.Measurements.Common.XunitChopper;
-using Agilent.SA.Measurements.Controller;
-using Agilent.SA.Measurements.SpecAn;
-using Agilent.SA.Measurements.SwitchController;
-using Agilent.SA.MVT.Common;
 using Agilent.SA.Physics;
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
-using FundamentalTypes = Agilent.PNA.Applications.FundamentalTypes;
 using System.Runtime.ConstrainedExecution;
-using Keysight.Dca.Hooks;
-using Syncfusion.Windows.Forms.Tools.XPMenus;
 
 
 namespace Agilent.SA.Measurements.FSP

@@ -9,7 +9,6 @@ using Agilent.SA.Application;
 using Agilent.SA.Measurements;
 using Keysight.SA.Data;
 using Agilent.SA.Dsp;
-using Agilent.SA.Instrument.Shared.Resources.Errors;
 
 namespace Agilent.SA.Measurements.FSP
 {

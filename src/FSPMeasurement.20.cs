@@ -1,41 +1,18 @@
 using System;
 using Agilent.Common.MemoryManager;
-using Agilent.SA.ApplicationFramework.UI;
 using Agilent.SA.Dsp;
-using Agilent.SA.FSP.Util;
 using Agilent.SA.GPSA;
-using Agilent.SA.GpsaTypes;
 using Agilent.SA.Instrument.Shared;
-using Agilent.SA.Instrument.Shared.Utils;
 using Agilent.SA.MAC;
-using Agilent.SA.MAC.Acp;
-using Agilent.SA.MAC.Aclr;
-using Agilent.SA.MAC.aclr.RsaInterfaces;
 using Agilent.SA.Measurements;
-using Agilent.SA.Measurements.Acp;
 using Agilent.SA.Physics;
-using Agilent.SA.PlatformDatabase.UI.UserInterfaces;
-using Agilent.SA.StatsCCDF;
 using Agilent.SA.Types;
-using Agilent.SA.Types.MarkerProps;
-using Agilent.SA.UI;
-using Agilent.SA.Utilities;
 using Keysight.Ccl.Api.UI;
 using Keysight.Ccl.Api.UI.Scpi;
 using Keysight.SA.Data;
 using Agilent.Physics;
-using Agilent.SA.ApplicationFramework;
 using Agilent.SA.FSP;
-using Agilent.SA.FSP.AnalogBaseband;
-using Agilent.SA.FSP.UserModules;
-using Agilent.SA.FSP.d2118.Perfhourlytd;
-using Agilent.SA.GPSA.UserModule.Ext;
 using Agilent.SA.LogicalLicenseInterfaces;
-using Agilent.SA.MAC.Obw;
-using Agilent.SA.RemoteUI;
-using Agilent.SA.StateMachine;
-using Agilent.SA.UserModule.ExternalFiltering;
-using Agilent.SA.Visuals;
 
 
 namespace Agilent.SA.Measurements.FSP
@@ -240,14 +217,14 @@ namespace Agilent.SA.Measurements.FSP
 				}
 				else
 				{
-					CurMeasEnum curMeasEnum = m_curMeas.Value;
+					CurMeasEnum curMeasEnum = (CurMeasEnum)m_curMeas.Value;
 					switch (curMeasEnum)
 					{
 						// Every CCDF value is clamped on its own. PeakAbsValue is the sum of two
 						// clamped values, so it can reach ±1998. If AveragePower is NaN, it also
 						// becomes the peak value plus -999.
-						case  CurMeasEnum.Bcdf:
-						case CurMeasEnum.Ccdf:
+						case  CurMeasEnum.APD:
+						case CurMeasEnum.CCDF:
 							((FSPApplication)(_parentApp)).CCDFMeasSF.TraceArray[0].Value =
 								m_fspIqMac.CcdfTrace.CopyAndGetSAListValue(m_ccdfTraceArraySegment[0]);
 
@@ -972,12 +949,12 @@ namespace Agilent.SA.Measurements.FSP
 			}
 		}
 		#endregion
-		private static ScpiNode limitXDataSweep = null;
-        private static ScpiNode limitXDataZeroSpan = null;
-        private static ScpiNode limitXShiftSweep = null;
-        private static ScpiNode limitXShiftZeroSpan = null;
-        private static ScpiNode limitXOffsetSweep = null;
-        private static ScpiNode limitXOffsetZeroSpan = null;
+		private ScpiNode limitXDataSweep = null;
+        private ScpiNode limitXDataZeroSpan = null;
+        private ScpiNode limitXShiftSweep = null;
+        private ScpiNode limitXShiftZeroSpan = null;
+        private ScpiNode limitXOffsetSweep = null;
+        private ScpiNode limitXOffsetZeroSpan = null;
 	}
 
 }

@@ -265,7 +265,7 @@ namespace Agilent.SA.Measurements.FSP
                         IsCarrier = true,
                         CarrierIndex = count,
                         IsReference = this.m_referenceCarrierArray[(int)radioDevice].Value == count + 1 ? true : false,
-                        IsCarrierPowerPresent = ((YesNoType)CarrierPwrPresent[count].Value == YesNoType.YES) ? true : false,
+                        IsCarrierPowerPresent = ((YesNoType)CarrierPwrPresent[count].Value == YesNoType.Yes) ? true : false,
                         CenterFrequency = carrierStartFreq + CarrierSpacing[count].Value / 2,
                         IntegBW = this.CarrierMeasurementNoiseBandwidth[count].Value,
                         InfoBwMode = true,

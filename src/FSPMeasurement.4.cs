@@ -2,19 +2,11 @@ using System;
 using System.Collections;
 using System.Diagnostics;
 
-using Agilent.SA.Interfaces;
-using Agilent.SA.Application.ApplicationFramework.PortSystem;
 using Agilent.SA.Types;
 using Agilent.SA.Data;
-using Agilent.SA.SystemInternal;
-using Agilent.SA.Measurements.GPSAApplication.Design;
 using Agilent.SA.Measurements.Misc;
-using Agilent.SA.GpsaTypes;
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.MAC;
-using Measurement = Agilent.SA.Measurements.GPSAApplication.Design.Measurement;
 using Keysight.SA.Data;
-using Keysight.SA.Infrastructure.Application;
 
 namespace Agilent.SA.Measurements.FSP
 {

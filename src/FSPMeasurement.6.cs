@@ -1,17 +1,9 @@
 using System;
-using Agilent.PNASB.CCLPlugin;
 using Keysight.SA.Data;
 using Agilent.SA.FSP;
 using Agilent.SA.GPSA;
-using Agilent.SA.GPSA.DVST;
 using Agilent.SA.Graph;
-using Agilent.SA.Helpers;
-using Agilent.SA.Interfaces;
-using Agilent.SA.Interfaces.Enumerations;
 using Agilent.SA.LogicalLicenseInterfaces;
-using Agilent.SA.Math;
-using Agilent.SA.Measurements.GpsaInterfaces;
-using Agilent.SA.Storage;
 using Agilent.SA.Types;
 using Keysight.Ccl.Api.UI.Scpi;
 
@@ -20,9 +12,7 @@ namespace Agilent.SA.Measurements.FSP {
    /// A Spectrum Analyzer Measurement
    /// </summary>
    public partial class FSPMeasurement : GPSAMeasurement {
-      public FSPDeltaPeakSearchStateFactory DeltaPeakSearchSF { get; }
 
-      public FSPDeltaMarkerStateFactory DeltaMarkerSF { get; }
 
       #region User Interface Action Section
       public void DeltaMarkerFuncFixStatUIAction(int intSuffix, bool bOnOff) {

@@ -5,17 +5,10 @@ using System.Windows.Forms;
 using Keysight.Ccl.Api.UI.Scpi;
 using Keysight.SA.Data;
 
-using Agilent.Common.Licensing;
 
-using Agilent.SA.Util.DigitalIO;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Types;
-using Agilent.SA.Framework;
-using Agilent.SA.Licensing;
 using Agilent.SA.Measurements;
-using Agilent.SA.Measurements.StateFactories;
-using Agilent.SA.Framework.RecordSettings;
-using Agilent.SA.Framework.ConfigPresets;
 using Common;
 
 namespace Agilent.SA.Measurements.FSP

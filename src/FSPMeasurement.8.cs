@@ -2,18 +2,11 @@ using System.Collections.ObjectModel;
 using System.Windows.Forms;
 
 using SA = Agilent.SA;
-using Agilent.SA.Application.ScpiListQuery;
 using Agilent.SA.Dsp;
 using Agilent.SA.FSP;
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.Measurements;
 using Agilent.SA.PlatformDatabase;
-using Agilent.SA.Shared;
-using Agilent.SA.Utility;
-using Agilent.SAPhysics;
 
-using Keysight.Ccl.Api.BuiltIn;
-using Keysight.Ccl.Api.Mixers;
 using Keysight.Ccl.Api.UI;
 using Keysight.Ccl.Api.UI.Scpi;
 using Keysight.Ccl.Api.UI.UIAdapters;

@@ -5,36 +5,19 @@ using System.Collections.Generic;
    using System.Drawing;
    using System.Windows.Forms;
 
-    using Syncfusion.Windows.Forms;
-   using Syncfusion.Windows.Forms.Tools;
-   using Syncfusion.Windows.Forms.Tools.XPMenus;
 
-    using Agilent.SA.Algorithms.Complex;
-   using Agilent.SA.App.DrawEngine;
-    using Agilent.SA.Application.SensePowerRF;
-   using Agilent.SA.Application.UIDataLinks;
-   using Agilent.SA.Application.Interface;
    using Agilent.SA.Application.ResourceCatalog;
-   using Agilent.SA.Application.Scpi;
-   using Agilent.SA.Application.ScpiListQuery;
-   using Agilent.SA.Application.ScpiMap;
    using Agilent.SA.GPSA;
    using Keysight.SA.Data;
-   using Agilent.SA.Datalink;
-   using Agilent.SA.Datalink.Controls;
-   using Agilent.SA.DynamicUI;
-   using Agilent.SA.FrontendControl;
    using Agilent.SA.FSP;
    using Agilent.SA.LogicalLicenseInterfaces;
-   using Agilent.SA.MacUtilities;
    using Agilent.SA.Physics;
    using Agilent.SA.Graph.DrawEngine;
    using Agilent.SA.Types;
    using Agilent.SA.Utils;
-   using Agilent.SA.TimeCapture;
-   using Agilent.Ccl.SCPI.DspDataFormats;
    
    using Keysight.Ccl.Api.UI;
+   using IDataObject = Keysight.SA.Data.IDataObject;
     
     public partial class FSPMeasurement : GPSAMeasurement
    {
@@ -341,7 +324,7 @@ using System.Collections.Generic;
          int[] resultIndex = new int[0];
          // Frequency order takes the first entries of the peak table as stored. Level order sorts
          // them by amplitude, highest first.
-         if ((FSPMarkerFuncFPESortMode)((IDataObject)markerListSortMode).Value == FSPMarkerFuncFPESortMode.Frequency)
+         if ((FSPMarkerFuncFPESortMode)((IDataObject)markerListSortMode).Value == FSPMarkerFuncFPESortMode.X)
          {
              resultIndex = fpeXResIndex(fpeaksCount);
          }
@@ -390,7 +373,7 @@ using System.Collections.Generic;
           BasePeakSearch peakSearchMethod = (BasePeakSearch)PeakSearchUI.Engine.PkSearchHandler.Items[6];
 
           int[] resultIndex = new int[0];
-          if ((FSPMarkerFuncFPESortMode)((IDataObject)markerListSortMode).Value == FSPMarkerFuncFPESortMode.Frequency)
+          if ((FSPMarkerFuncFPESortMode)((IDataObject)markerListSortMode).Value == FSPMarkerFuncFPESortMode.X)
           {
               resultIndex = fpeXResIndex(fpeaksCount);
           }
@@ -733,7 +716,7 @@ using System.Collections.Generic;
                   if (CurrentMeasureQuery != SAMeasCategory.OBANdwidth && CurrentMeasureQuery!= SAMeasCategory.OBWidth)
                   {
                      if (((IParameter<bool>)this.SenseSF.ACPPowResultsPhz).Value &&
-                        ((AcpModeEnum)((IDataObject)this.SenseSF.ACPMode).Value) == AcpModeEnum.Abs)
+                        ((AcpModeEnum)((IDataObject)this.SenseSF.ACPMode).Value) == AcpModeEnum.Absolute)
                       {
                         // This turns absolute channel power into density per Hz by subtracting
                         // 10*log10(bandwidth). A 1 MHz channel takes off 60 dB. A zero bandwidth

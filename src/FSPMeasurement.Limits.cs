@@ -1,18 +1,12 @@
 using System.Windows.Forms;
-using Agilent.MMSL;
 using Agilent.SA.Data;
 using Agilent.SA.Graph;
-using Agilent.SA.Presentation;
-using Agilent.SA.Presentation.Fpms;
-using Agilent.SA.Presentation.GPSA;
-using Agilent.SA.PresentationCommon;
-using Agilent.SA.UI;
 using Keysight.Ccl.Api;
 using Keysight.Ccl.Api.UI;
 using Keysight.Ccl.Api.UI.Scpi;
 using Keysight.Ccl.Api.UI.UIAdapters;
-using Keysight.Dca.Hooks;
 using Keysight.SA.Data;
+using Agilent.SA.FSP;
 
 namespace Agilent.SA.Measurements.FSP
 {
@@ -558,7 +552,7 @@ namespace Agilent.SA.Measurements.FSP
       lowerNode.AddChild(limitLowerOffset);
 
       // LIMit<n>:LOWer:MARGin margin 
-      IEnumParameterArray limitLowerMargin = LimitSF.LimitYMargin;
+      IRelativeAmplitudeParameterArray limitLowerMargin = LimitSF.LimitYMargin;
       base.ScpiExtender.SetArrayScpiCommand(limitLowerMargin, ":CALCulate:LIMit<6>:LOWer:MARGin", false);
       base.ScpiExtender.SetArrayScpiQuery(limitLowerMargin, ":CALCulate:LIMit<6>:LOWer:MARGin", false);
 

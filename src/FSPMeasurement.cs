@@ -12,23 +12,17 @@ using Agilent.SA.Application;
 using Agilent.SA.Data;
 using Agilent.SA.Graph.DrawEngine;
 using Agilent.SA.Instrument.Shared;
-using Agilent.SA.Log;
 using Agilent.SA.Measurements;
-using Agilent.SA.Measurements.MeasurementOperation;
 using Agilent.SA.MAC;
 using Agilent.SA.PlatformDatabase;
-using Agilent.SA.SmiTools;
 using Agilent.SA.Types;
-using Agilent.SAPhysics;
 using Keysight.Ccl.Api.UI.Scpi;
-using EnumParameter = Keysight.SA.Data.EnumParameter;
 using Tree = System.Windows.Forms.TreeView;
 using TreeNode = System.Windows.Forms.TreeNode;
 using TextBox = System.Windows.Forms.TextBox;
 using ToolTip = System.Windows.Forms.ToolTip;
-using NamedEnumType = Agilent.SA.MAC.NamedEnumType;
-using RestartMeasurementException = Agilent.SA.Measurements.RestartMeasurementException;
 using Keysight.SA.Data;
+using PhysicsEnums = Agilent.SA.MAC.PhysicsEnums;
 #endregion
 
 namespace Agilent.SA.Measurements.FSP

@@ -7,7 +7,6 @@ using Keysight.Ccl.Api.UI;
 using Keysight.Ccl.Api.UI.Scpi;
 using Keysight.Ccl.Api.UI.UIAdapters;
 using Keysight.SA.Data;
-using Keysight.SA.Data.CdfExtensions;
 
 namespace Agilent.SA.Measurements.FSP
 {

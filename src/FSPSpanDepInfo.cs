@@ -3,7 +3,6 @@ using System;
 using Common.DR;
 using Agilent.SA.Types;
 using Agilent.SA.GPSA;
-using Agilent.SA.GpsaEngine;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Application;
 using Agilent.SA.PlatformDatabase;

@@ -1,4 +1,3 @@
-using Agilent.SA.MacUtilities;
 using Keysight.SA.Data;
 using Agilent.SA.Application;
 using Agilent.SA.InstInterfaces;

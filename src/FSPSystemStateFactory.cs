@@ -1,12 +1,7 @@
 using Agilent.SA.Application;
-using Agilent.SA.DataManager.Savers;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.InstInterfaces.Communications;
-using Agilent.SA.Measurements.Common;
-using Keysight.Ccl.Api.Features;
 using Keysight.Ccl.Api.UI;
 using Keysight.SA.Data;
-using Keysight.SA.Data.Savers;
 namespace Agilent.SA.Measurements.FSP
 {
     /// <summary>

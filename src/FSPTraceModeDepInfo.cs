@@ -35,22 +35,22 @@ namespace Agilent.SA.Measurements.FSP
             switch ((TraceModeEnum)m_traceMode[indexThatChanged].Value)
             {
                 case TraceModeEnum.Clearwrite:
-                    m_traceType[indexThatChanged].Value = (object)Agilent.SA.GPSA.TraceType.ClearWrite;
+                    m_traceType[indexThatChanged].Value = Agilent.SA.GPSA.TraceType.ClearWrite;
                     m_traceUpdate[indexThatChanged].Value = true;
                     m_traceDisplay[indexThatChanged].Value = true;
                     break;
                 case TraceModeEnum.Average:
-                    m_traceType[indexThatChanged].Value = (object)Agilent.SA.GPSA.TraceType.Average;
+                    m_traceType[indexThatChanged].Value = Agilent.SA.GPSA.TraceType.Average;
                     m_traceUpdate[indexThatChanged].Value = true;
                     m_traceDisplay[indexThatChanged].Value = true;
                     break;
                 case TraceModeEnum.Maxhold:
-                    m_traceType[indexThatChanged].Value = (object)Agilent.SA.GPSA.TraceType.Maximum;
+                    m_traceType[indexThatChanged].Value = Agilent.SA.GPSA.TraceType.Maximum;
                     m_traceUpdate[indexThatChanged].Value = true;
                     m_traceDisplay[indexThatChanged].Value = true;
                     break;
                 case TraceModeEnum.Minhold:
-                    m_traceType[indexThatChanged].Value = (object)Agilent.SA.GPSA.TraceType.Minimum;
+                    m_traceType[indexThatChanged].Value = Agilent.SA.GPSA.TraceType.Minimum;
                     m_traceUpdate[indexThatChanged].Value = true;
                     m_traceDisplay[indexThatChanged].Value = true;
                     break;
@@ -73,23 +73,23 @@ namespace Agilent.SA.Measurements.FSP
                 // displayed falls through to its type.
                 if (!m_traceUpdate[index].Value && m_traceDisplay[index].Value)
                 {
-                    m_traceMode[index].Value = (object)TraceModeEnum.View;
+                    m_traceMode[index].Value = TraceModeEnum.View;
                 }
                 else
                 {
                     switch ((Agilent.SA.GPSA.TraceType)m_traceType[index].Value)
                     {
                         case Agilent.SA.GPSA.TraceType.ClearWrite:
-                            m_traceMode[index].Value = (object)TraceModeEnum.Clearwrite;
+                            m_traceMode[index].Value = TraceModeEnum.Clearwrite;
                             continue;
                         case Agilent.SA.GPSA.TraceType.Average:
-                            m_traceMode[index].Value = (object)TraceModeEnum.Average;
+                            m_traceMode[index].Value = TraceModeEnum.Average;
                             continue;
                         case Agilent.SA.GPSA.TraceType.Maximum:
-                            m_traceMode[index].Value = (object)TraceModeEnum.Maxhold;
+                            m_traceMode[index].Value = TraceModeEnum.Maxhold;
                             continue;
                         case Agilent.SA.GPSA.TraceType.Minimum:
-                            m_traceMode[index].Value = (object)TraceModeEnum.Minhold;
+                            m_traceMode[index].Value = TraceModeEnum.Minhold;
                             continue;
                         // Other trace types leave the FSP mode for this index unchanged.
                         default:

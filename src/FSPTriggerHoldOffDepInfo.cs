@@ -1,4 +1,5 @@
 using System;
+using Agilent.SA.Application;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Types;
 using Agilent.SA.Measurements;

@@ -1,5 +1,4 @@
 using System;
-using Agilent.SA.Graph.GpsaControls;
 using Agilent.SA.GPSA;
 using Agilent.SA.InstInterfaces;
 using Common.DR;

@@ -1,14 +1,9 @@
 using Agilent.SA.Application;
 using Agilent.SA.GPSA;
-using Agilent.SA.GpsaEngine;
-using Agilent.SA.GpsaTypes;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.MAC;
 using Agilent.SA.MAC.PhysicsEnums;
-using Agilent.SA.Measurements.GpsaUI;
 using Agilent.SA.Measurements.Misc;
-using Agilent.SA.Measurements.StateFactory;
-using Agilent.SA.Measurements.TraceData;
 using Agilent.SA.Physics;
 using Agilent.SA.Types;
 using Keysight.SA.Data;

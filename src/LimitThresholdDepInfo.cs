@@ -8,7 +8,6 @@ using Common.DR;
 using Keysight.Ccl.Api.UI;
 using Keysight.SA.Data;
 using Agilent.SA.Application;
-using Agilent.SA.Measurements.StateFactories;
 
 namespace Agilent.SA.Measurements.FSP
 {

@@ -5,8 +5,6 @@ using Common.DR;
 using Agilent.SA.Application;
 using Keysight.SA.Data;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.Plugin.DataDictionary;
-using Agilent.SA.Plugin.UICore.Application;
 using Agilent.SA.GPSA;
 using Agilent.SA.FSP;
 using Agilent.SA.LogicalLicenseInterfaces;

@@ -1,5 +1,4 @@
 using Agilent.SA.Application;
-using Agilent.SA.Graph.GpsaControls;
 using Agilent.SA.InstInterfaces;
 using Common.DR;
 using Keysight.SA.Data;

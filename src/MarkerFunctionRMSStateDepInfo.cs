@@ -1,6 +1,5 @@
 using System;
 using Agilent.SA.Application;
-using Agilent.SA.Graph.GpsaControls;
 using Agilent.SA.InstInterfaces;
 using Common.DR;
 using Keysight.SA.Data;

@@ -1,6 +1,5 @@
 using Agilent.SA.Application;
 using Agilent.SA.InstInterfaces;
-using Keysight.Dca.Hooks;
 using Keysight.SA.Data;
 using System;
 

@@ -1,6 +1,5 @@
 using Agilent.SA.Application;
 using Agilent.SA.GPSA.Deps;
-using Agilent.SA.GPSA.Meas;
 using Agilent.SA.InstInterfaces;
 using Common.DR;
 using Keysight.SA.Data;

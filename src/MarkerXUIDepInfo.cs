@@ -2,19 +2,10 @@ using System;
 using Agilent.SA.Application;
 using Agilent.SA.GPSA;
 using Agilent.SA.GPSA.Deps;
-using Agilent.SA.GPSA.Meas;
 using Agilent.SA.InstInterfaces;
-using Agilent.SemiAuto.BaseClasses;
 using Common;
 using Common.DR;
 using Keysight.SA.Data;
-using Keysight.SA.Data.Interfaces;
-using Agilent.SA.Graph.GpsaControls;
-using Agilent.SA.GpsaEngine;
-using Agilent.SA.Application.ResourceCatalog.files.Common;
-using Agilent.SA.Types.Exceptions;
-using Agilent.SA.GpsaTypes;
-using Agilent.SA.GpsaTypes.Spec;
 
 namespace Agilent.SA.Measurements.FSP
 {

@@ -1,5 +1,4 @@
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.Trace;
 using Keysight.SA.Data;
 using System;
 using Agilent.SA.Application;

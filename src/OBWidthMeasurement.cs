@@ -7,8 +7,6 @@ using Agilent.SA.Measurements;
 using Agilent.SA.Types;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.GPSA;
-using Keysight.SA.Physics;
-using Agilent.Physics.Dsp;
 using Agilent.SA.Instrument.Shared;
 using Agilent.SA.FSP;
 

@@ -8,7 +8,6 @@ namespace Agilent.SA.Measurements.FSP
     using Agilent.SA.InstInterfaces;
     using Agilent.SA.Graph.OccupiedBW;
     using Agilent.SA.Graph;
-    using Agilent.SA.Utils.Logging;
 
     using Keysight.SA.Data;
 

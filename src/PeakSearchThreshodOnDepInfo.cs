@@ -3,7 +3,6 @@ using Agilent.SA.Application;
 using Agilent.SA.InstInterfaces;
 using Common.DR;
 using Keysight.SA.Data;
-using Keysight.SA.Graph.GpsaControls;
 
 namespace Agilent.SA.Measurements.FSP
 {

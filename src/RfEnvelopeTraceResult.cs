@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Agilent.SA.Application;
 using Agilent.SA.Application.Controls;
 using Agilent.SA.Graph;
-using Agilent.SA.Instrument.Shared.Utils;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Utils;
 

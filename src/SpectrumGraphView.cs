@@ -5,11 +5,11 @@ using System.Windows.Forms;
 using Agilent.SA.Application;
 using Agilent.Common.MemoryManager;
 using Agilent.SA.Application.Controls;
+using Agilent.SA.Application.ResourceCatalog;
 using Agilent.SA.Graph;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Measurements;
 using Agilent.SA.Types;
-using Agilent.SA.Instrument.Shared.Utils;
 
 using Agilent.SA.Utils;
 

@@ -1,10 +1,7 @@
-using Agilent.SA.Psa.InstInterfaces;
 using System;
 using System.Linq;
-using Agilent.SA.MacUtilities;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Types;
-using Agilent.SA.CommonNameSpace;
 using Keysight.SA.Data;
 
 namespace Agilent.SA.Measurements.FSP

@@ -31,7 +31,7 @@ namespace Agilent.SA.Measurements.FSP
                 case FSPMeasurement.TDFType.P:
                 case FSPMeasurement.TDFType.M:
                     m_formatBits.Value = 8;
-                    m_traceType.Value = (object)DataFormatType.Ascii;
+                    m_traceType.Value = DataFormatType.Ascii;
                     break;
                 default:
                     // An existing Float64 or Float32 format is kept as it is, bits included. Any
@@ -39,7 +39,7 @@ namespace Agilent.SA.Measurements.FSP
                     if ((DataFormatType)m_traceType.Value == DataFormatType.Float64 || (DataFormatType)m_traceType.Value == DataFormatType.Float32)
                         break;
                     m_formatBits.Value = 32;
-                    m_traceType.Value = (object)DataFormatType.Float64;
+                    m_traceType.Value = DataFormatType.Float64;
                     break;
             }
         }
@@ -54,19 +54,19 @@ namespace Agilent.SA.Measurements.FSP
                 case DataFormatType.Ascii:
                     if ((FSPMeasurement.TDFType)m_traceType4TDF.Value == FSPMeasurement.TDFType.M)
                         break;
-                    m_traceType4TDF.Value = (object)FSPMeasurement.TDFType.M;
+                    m_traceType4TDF.Value = FSPMeasurement.TDFType.M;
                     break;
                 case DataFormatType.Float64:
                 case DataFormatType.Float32:
                     if ((FSPMeasurement.TDFType)m_traceType4TDF.Value == FSPMeasurement.TDFType.B)
                         break;
-                    m_traceType4TDF.Value = (object)FSPMeasurement.TDFType.B;
+                    m_traceType4TDF.Value = FSPMeasurement.TDFType.B;
                     break;
                 case DataFormatType.FloatOrInt32:
                 default:
                     if ((FSPMeasurement.TDFType)m_traceType4TDF.Value == FSPMeasurement.TDFType.P)
                         break;
-                    m_traceType4TDF.Value = (object)FSPMeasurement.TDFType.P;
+                    m_traceType4TDF.Value = FSPMeasurement.TDFType.P;
                     break;
             }
         }

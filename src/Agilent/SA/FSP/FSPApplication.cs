@@ -11,7 +11,6 @@ using Agilent.SA.LicenseHandlerInterfaces;
 using Agilent.SA.Measurements;
 using Agilent.SA.Measurements.FSP;
 using Agilent.SA.Types;
-using Keysight.SA.AppCommon;
 using Keysight.SA.Data;
 using Agilent.SA.Utils;
 using Keysight.Ccl.Api.UI;
@@ -370,7 +369,7 @@ namespace Agilent.SA.FSP
                 case IDNResponseModeEnum.Standard:
                     {
                         HasCustomIdn = true;
-                        switch(ModeSF.CurrentRSRLCMode.Value)
+                        switch ((FSPRLCType)ModeSF.CurrentRSRLCMode.Value)
                         {
                             case FSPRLCType.FSE:
                                 {
@@ -429,7 +428,7 @@ namespace Agilent.SA.FSP
                 case IDNResponseModeEnum.Custom:
                     {
                         HasCustomIdn = true;
-                        switch (ModeSF.CurrentRSRLCMode.Value)
+                        switch ((FSPRLCType)ModeSF.CurrentRSRLCMode.Value)
                         {                            
                             case FSPRLCType.FSE: 
                                 {
@@ -1194,7 +1193,7 @@ namespace Agilent.SA.FSP
         {
             IStringParameter legacyModelStringObj = m_FSPMeasurement.DataDictionary["LegacyModelString"] as IStringParameter;
             IIntParameter sweepPoints = m_FSPMeasurement.SweepTimePtsUI.SweepPoints;
-            switch (ModeSF.CurrentRSRLCMode.Value)
+            switch ((FSPRLCType)ModeSF.CurrentRSRLCMode.Value)
             {
                 case FSPRLCType.FSE:
                     {
@@ -1279,7 +1278,7 @@ namespace Agilent.SA.FSP
             {
                 DeleteScpiNode(CurrentScpiTree, map.SCPI);
             }
-            switch (ModeSF.CurrentRSRLCMode.Value)
+            switch ((FSPRLCType)ModeSF.CurrentRSRLCMode.Value)
             {
                 case FSPRLCType.FSE:
                     {
@@ -1509,7 +1508,7 @@ namespace Agilent.SA.FSP
             legacyUseDefaultStringObj.Value = false;
 
             IStringParameter legacyModelStringObj = m_FSPMeasurement.DataDictionary["LegacyModelString"] as IStringParameter;
-            switch (ModeSF.CurrentRSRLCMode.Value)
+            switch ((FSPRLCType)ModeSF.CurrentRSRLCMode.Value)
             {
                 case FSPRLCType.FSE:
                     {

@@ -2,7 +2,6 @@ using Agilent.SA.GpsaApp;
 using Agilent.SA.Graph.DrawEngine;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Measurements.FSP;
-using Agilent.SA.Shared;
 using Agilent.SA.GPSA;
 using Agilent.SA.Application.Controls;
 

@@ -4,7 +4,6 @@ using Agilent.SA.Measurements;
 using Agilent.SA.Measurements.FSP;
 using Agilent.SA.LogicalLicenseInterfaces;
 using Keysight.SA.Data;
-using Keysight.SA.Data.Adapters;
 using FSPLicenseType = Agilent.SA.LogicalLicenseInterfaces.FSPRLCType;
 using IDNResponseModeEnum = Agilent.SA.Types.IDNResponseModeEnum;
 

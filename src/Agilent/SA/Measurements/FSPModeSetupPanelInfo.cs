@@ -1,7 +1,6 @@
 using System;
 using Agilent.SA.Application;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.Shared;
 using Agilent.SA.AppCommon;
 using Agilent.SA.Measurements;
 using Agilent.SA.Types;

@@ -1,11 +1,8 @@
 using Agilent.SA.MAC;
 using Keysight.SA.Data;
-using Agilent.SA.MAC.Internal;
 using System;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.MAC.Operations;
 using Agilent.SA.PlatformDatabase;
-using Agilent.SA.Shared;
 using Agilent.SA.Types;
 using DetectorMode = Agilent.SA.MAC.PhysicsEnums.DetectorMode;
 

@@ -1,0 +1,325 @@
+// Stand-in for the analyzer platform: the SCPI parser and executor that runs program messages on the command tree.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Keysight.Ccl.Api.UI.UIAdapters;
+using Keysight.SA.Data;
+
+namespace Keysight.Ccl.Api.UI.Scpi
+{
+    // Runs one line of SCPI (units separated by ';') and returns the replies of its queries.
+    public class ScpiEngine
+    {
+        private readonly ScpiTree _tree;
+
+        public ScpiEngine(ScpiTree tree) { _tree = tree; }
+
+        public Func<string> Identity { get; set; }
+        public Action Reset { get; set; }
+        public Action Wait { get; set; }
+        public TextWriter Trace { get; set; }
+        public ScpiErrorQueue Errors => _tree.StatusSystem.ScpiErrorQueue;
+
+        public IList<string> Execute(string line)
+        {
+            var replies = new List<string>();
+            ScpiNode context = _tree.Root;
+            foreach (string unit in Split(line ?? "", ';'))
+            {
+                string u = unit.Trim();
+                if (u.Length == 0) continue;
+                int sp = 0;
+                while (sp < u.Length && !char.IsWhiteSpace(u[sp])) sp++;
+                string header = u.Substring(0, sp);
+                List<string> args = Split(u.Substring(sp), ',').Select(a => a.Trim()).Where(a => a.Length > 0).ToList();
+                try
+                {
+                    string reply = header.StartsWith("*") ? Common(header.ToUpperInvariant(), args) : Run(header, args, ref context);
+                    if (reply != null) replies.Add(reply);
+                }
+                catch (InstrumentException e) { Errors.Post(e.StatusNumber, e.Message); }
+                catch (ScpiError e) { Errors.Post((ScpiStatusNumber)e.Number, e.Message); }
+                catch (Exception e)
+                {
+                    Trace?.WriteLine(e);
+                    Errors.Post((ScpiStatusNumber)(-200), "Execution error;" + e.Message);
+                }
+            }
+            return replies;
+        }
+
+        private string Common(string header, List<string> args)
+        {
+            switch (header)
+            {
+                case "*IDN?": return Identity?.Invoke() ?? "";
+                case "*RST": Reset?.Invoke(); return null;
+                case "*CLS": Errors.Clear(); return null;
+                case "*WAI": Wait?.Invoke(); return null;
+                case "*OPC": return null;
+                case "*OPC?": Wait?.Invoke(); return "1";
+                default: throw new ScpiError(-113, "Undefined header");
+            }
+        }
+
+        private string Run(string header, List<string> args, ref ScpiNode context)
+        {
+            bool query = header.EndsWith("?");
+            string h = query ? header.Substring(0, header.Length - 1) : header;
+            ScpiNode start = context;
+            if (h.StartsWith(":")) { start = _tree.Root; h = h.Substring(1); }
+            string[] keywords = h.Split(':');
+            var path = new List<KeyValuePair<ScpiNode, int>>();
+            bool found = Walk(start, keywords, 0, path, query);
+            if (!found && start != _tree.Root) { path.Clear(); found = Walk(_tree.Root, keywords, 0, path, query); }
+            if (!found && IsSystemError(keywords) && query) return Errors.Next();
+            if (!found) throw new ScpiError(-113, "Undefined header");
+
+            foreach (var step in path)
+                if (step.Key.NumericSuffix != null) step.Key.NumericSuffix.Value = step.Value;
+            ScpiNode leaf = path[path.Count - 1].Key;
+            context = leaf.Parent ?? _tree.Root;
+
+            if (query)
+            {
+                ScpiQuery q = leaf.Query;
+                if (q.Binding != null) return Format(Read(q.Binding, leaf, path));
+                Fill(q.Parameters, args);
+                q.Action?.Execute();
+                if (q.Responses.Length == 0) return q.Action?.BackingData == null ? null : Format(q.Action.BackingData.Value);
+                return string.Join(",", q.Responses.Select(r => Format(r.DataElement?.Value ?? (r as IDataObject)?.Value)));
+            }
+            ScpiCommand c = leaf.Command;
+            if (c.Binding != null) { Write(c.Binding, leaf, path, args); return null; }
+            Fill(c.Parameters, args);
+            c.Action?.Invoke();
+            return null;
+        }
+
+        private static bool IsSystemError(string[] k) =>
+            k.Length >= 2 && Is(k[0], "SYSTem") && Is(k[1], "ERRor") && (k.Length == 2 || (k.Length == 3 && Is(k[2], "NEXT")));
+
+        private static bool Is(string keyword, string longForm) =>
+            string.Equals(keyword, longForm, StringComparison.OrdinalIgnoreCase) || string.Equals(keyword, ScpiUtil.ShortForm(longForm), StringComparison.OrdinalIgnoreCase);
+
+        // Depth-first match of the keywords; optional nodes may be skipped in the header.
+        private static bool Walk(ScpiNode node, string[] k, int i, List<KeyValuePair<ScpiNode, int>> path, bool query)
+        {
+            if (i == k.Length)
+            {
+                if (query ? node.Query != null : node.Command != null) return true;
+                foreach (ScpiNode child in node.Children)
+                    if (child.IsOptional && Try(child, 1, k, i, path, query)) return true;
+                return false;
+            }
+            foreach (ScpiNode child in node.FindChildren(k[i]))
+            {
+                int suffix;
+                child.Matches(k[i], out suffix);
+                if (Try(child, suffix, k, i + 1, path, query)) return true;
+            }
+            foreach (ScpiNode child in node.Children)
+                if (child.IsOptional && Try(child, 1, k, i, path, query)) return true;
+            return false;
+        }
+
+        private static bool Try(ScpiNode child, int suffix, string[] k, int i, List<KeyValuePair<ScpiNode, int>> path, bool query)
+        {
+            path.Add(new KeyValuePair<ScpiNode, int>(child, suffix));
+            if (Walk(child, k, i, path, query)) return true;
+            path.RemoveAt(path.Count - 1);
+            return false;
+        }
+
+        // The bound setting: the parameter itself, or the array element the header's suffix selects.
+        private static object Target(ScpiBinding b, ScpiNode leaf, List<KeyValuePair<ScpiNode, int>> path)
+        {
+            if (!b.IsArray) return b.Target;
+            int index = 0;
+            if (b.SuffixLevelsUp >= 0)
+            {
+                ScpiNode n = leaf;
+                for (int up = 0; up < b.SuffixLevelsUp && n != null; up++) n = n.Parent;
+                foreach (var step in path) if (step.Key == n) index = step.Value - 1;
+            }
+            var array = (IParameterArray)b.Target;
+            if (index < 0 || index >= array.Size) throw new ScpiError(-114, "Header suffix out of range");
+            return array[index];
+        }
+
+        private static object Read(ScpiBinding b, ScpiNode leaf, List<KeyValuePair<ScpiNode, int>> path)
+        {
+            object t = Target(b, leaf, path);
+            return t is IDataObject d ? d.Value : t;
+        }
+
+        private void Write(ScpiBinding b, ScpiNode leaf, List<KeyValuePair<ScpiNode, int>> path, List<string> args)
+        {
+            object t = Target(b, leaf, path);
+            if (t is ImmediateAction action)
+            {
+                DataElement[] ps = action.MethodParameters ?? new DataElement[0];
+                object[] values = new object[ps.Length];
+                for (int i = 0; i < ps.Length && i < args.Count; i++) values[i] = Parse(args[i], ps[i].ValueType, null);
+                action.Invoke(values);
+                return;
+            }
+            var p = t as IParameter;
+            if (p == null) throw new ScpiError(-200, "Execution error");
+            if (args.Count == 0) throw new ScpiError(-109, "Missing parameter");
+            object value = p is IListParameter ? new ListValue(args.Select(a => Parse(a, typeof(double), null)).Cast<double>().ToArray())
+                                               : Parse(args[0], p.ValueType, p);
+            p.Value = value;
+            if (value is double requested && p.Value is double set && !double.IsNaN(requested) && Math.Abs(set - requested) > 1e-9 * Math.Max(1, Math.Abs(requested)))
+                Errors.Post(ScpiStatusNumber.DataOutOfRange, "Data out of range");
+        }
+
+        private static void Fill(ScpiParameter[] ps, List<string> args)
+        {
+            int i = 0;
+            foreach (ScpiParameter p in ps)
+            {
+                DataElement e = p.DataElement;
+                if (e == null) { i++; continue; }
+                if (e is ListDataElement list)
+                {
+                    Type et = list.ElementType ?? typeof(double);
+                    Array values = Array.CreateInstance(et, Math.Max(0, args.Count - i));
+                    for (int j = 0; i < args.Count; i++, j++) values.SetValue(Parse(args[i], et, null), j);
+                    e.Value = new ListValue(values);
+                    continue;
+                }
+                if (i < args.Count) e.Value = Parse(args[i++], e.ValueType, null);
+            }
+            if (i < args.Count) throw new ScpiError(-108, "Parameter not allowed");
+        }
+
+        // One argument token as the type it fills.
+        public static object Parse(string token, Type type, IParameter target)
+        {
+            string s = token.Trim();
+            if (type == typeof(string)) return Unquote(s);
+            if (type == typeof(bool))
+            {
+                switch (s.ToUpperInvariant())
+                {
+                    case "ON": case "1": case "TRUE": return true;
+                    case "OFF": case "0": case "FALSE": return false;
+                }
+                throw new ScpiError(-224, "Illegal parameter value");
+            }
+            if (type != null && type.IsEnum) return ParseEnum(s, type);
+            if (type == typeof(int) || type == typeof(long) || type == typeof(short))
+                return Convert.ChangeType(Math.Round(ParseNumber(s, target)), type, CultureInfo.InvariantCulture);
+            if (type == typeof(double) || type == typeof(float) || type == null) return ParseNumber(s, target);
+            if (type == typeof(ListValue)) return new ListValue(new[] { ParseNumber(s, target) });
+            return Unquote(s);
+        }
+
+        private static readonly string[] Units =
+            { "GHZ", "MHZ", "KHZ", "HZ", "DBM", "DBUV", "DB", "PCT", "KS", "MS", "US", "NS", "PS", "S", "MV", "UV", "V", "MW", "UW", "W", "OHM", "DEG" };
+
+        private static double ParseNumber(string s, IParameter target)
+        {
+            string u = s.ToUpperInvariant().Replace(" ", "");
+            if (u == "MAX" || u == "MAXIMUM") return Bound(target, "MaxValue", double.MaxValue);
+            if (u == "MIN" || u == "MINIMUM") return Bound(target, "MinValue", double.MinValue);
+            if (u == "DEF" || u == "DEFAULT") return Bound(target, "DefaultValue", 0);
+            double scale = 1;
+            foreach (string unit in Units)
+            {
+                if (!u.EndsWith(unit) || u.Length == unit.Length) continue;
+                char before = u[u.Length - unit.Length - 1];
+                if (!(char.IsDigit(before) || before == '.')) continue;
+                u = u.Substring(0, u.Length - unit.Length);
+                switch (unit)
+                {
+                    case "GHZ": scale = 1e9; break;
+                    case "MHZ": scale = 1e6; break;
+                    case "KHZ": case "KS": scale = 1e3; break;
+                    case "MS": case "MV": case "MW": scale = 1e-3; break;
+                    case "US": case "UV": case "UW": scale = 1e-6; break;
+                    case "NS": scale = 1e-9; break;
+                    case "PS": scale = 1e-12; break;
+                }
+                break;
+            }
+            double v;
+            if (!double.TryParse(u, NumberStyles.Float, CultureInfo.InvariantCulture, out v))
+                throw new ScpiError(-104, "Data type error");
+            return v * scale;
+        }
+
+        private static double Bound(IParameter target, string property, double fallback)
+        {
+            object v = target?.GetType().GetProperty(property, BindingFlags.Public | BindingFlags.Instance)?.GetValue(target, null);
+            return v is IConvertible c ? c.ToDouble(CultureInfo.InvariantCulture) : fallback;
+        }
+
+        private static object ParseEnum(string s, Type type)
+        {
+            string u = Unquote(s);
+            int n;
+            if (int.TryParse(u, out n)) return Enum.ToObject(type, n);
+            foreach (FieldInfo f in type.GetFields(BindingFlags.Public | BindingFlags.Static))
+            {
+                var scpi = f.GetCustomAttributes(typeof(ScpiNameAttribute), false).Cast<ScpiNameAttribute>().Select(a => a.Name);
+                foreach (string name in scpi.Concat(new[] { f.Name }))
+                    if (string.Equals(u, name, StringComparison.OrdinalIgnoreCase) || string.Equals(u, ScpiUtil.ShortForm(name), StringComparison.OrdinalIgnoreCase))
+                        return f.GetValue(null);
+            }
+            throw new ScpiError(-224, "Illegal parameter value");
+        }
+
+        private static string Unquote(string s) =>
+            s.Length >= 2 && (s[0] == '\'' || s[0] == '"') && s[s.Length - 1] == s[0] ? s.Substring(1, s.Length - 2) : s;
+
+        // A value as a query answers it.
+        public static string Format(object v)
+        {
+            switch (v)
+            {
+                case null: return "";
+                case bool b: return b ? "1" : "0";
+                case double d: return double.IsNaN(d) ? "9.91E+37" : d.ToString("R", CultureInfo.InvariantCulture);
+                case float f: return ((double)f).ToString("R", CultureInfo.InvariantCulture);
+                case string s: return "\"" + s + "\"";
+                case EnumParamValue e: return Format(e.Boxed);
+                case Enum e:
+                    FieldInfo field = e.GetType().GetField(e.ToString());
+                    var scpi = field?.GetCustomAttributes(typeof(ScpiNameAttribute), false).Cast<ScpiNameAttribute>().FirstOrDefault();
+                    return scpi != null ? ScpiUtil.ShortForm(scpi.Name) : e.ToString();
+                case ListValue l: return string.Join(",", l.ToArray().Cast<object>().Select(Format));
+                case IConvertible c: return c.ToString(CultureInfo.InvariantCulture);
+                case IEnumerable list: return string.Join(",", list.Cast<object>().Select(Format));
+                default: return v.ToString();
+            }
+        }
+
+        // Splits at the separator outside quotes and block data.
+        private static IEnumerable<string> Split(string s, char separator)
+        {
+            var sb = new StringBuilder();
+            char quote = '\0';
+            foreach (char ch in s)
+            {
+                if (quote != '\0') { if (ch == quote) quote = '\0'; }
+                else if (ch == '"' || ch == '\'') quote = ch;
+                else if (ch == separator) { yield return sb.ToString(); sb.Clear(); continue; }
+                sb.Append(ch);
+            }
+            yield return sb.ToString();
+        }
+
+        private class ScpiError : Exception
+        {
+            public ScpiError(int number, string message) : base(message) { Number = number; }
+            public int Number { get; }
+        }
+    }
+}
