@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using Agilent.SA.Application;
 using Agilent.SA.FSP;
+using Agilent.SA.InstInterfaces;
 using Keysight.Ccl.Api.UI.Scpi;
 
 namespace FSPStart
@@ -16,6 +17,8 @@ namespace FSPStart
 
         public FspHost(TextWriter trace = null)
         {
+            InstrumentServiceProvider.AddService<IPhysicsRequestFactories>(new PhysicsRequestFactories());
+            InstrumentServiceProvider.AddService<IBebopServer>(new BebopServer());
             App = new FSPApplication();
             App.Initialize(new ApplicationInfo(), "GPSA");
             Tree = new ScpiTree();

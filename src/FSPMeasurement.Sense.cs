@@ -234,7 +234,8 @@ namespace Agilent.SA.Measurements.FSP {
             ListDataElement tranDataElement = new ListDataElement(new ListValue(new double[] { }));
             DoubleDataElement tranDataPointElement = new DoubleDataElement(0.0, AccuracyFactory.Relative(9));
             DecimalNumericParameter tranDataPointParam = new DecimalNumericParameter(tranDataPointElement);
-            ListParameter tranDataParam = new ListParameter(tranDataElement);
+            // The sense list parameter: the byte-order switch sets it with the other list parameters.
+            ListParameter tranDataParam = m_listPSense = new ListParameter(tranDataElement);
             tranDataParam.EnableAsciiListInput = true;
             tranDataParam.EnableBlockInput = false;
             tranDataParam.DoLittleEndian = true;

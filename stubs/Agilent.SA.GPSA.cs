@@ -308,10 +308,10 @@ namespace Agilent.SA.GPSA
             MarkerModes = Add(dict, "MarkerMode", Sized(new EnumParameterArray<MarkerMode>()));
             State = Add(dict, "MarkerState", Sized(new BooleanParameterArray()));
             MarkerXPos = Add(dict, "MarkerXPos", Sized(new TimeFreqParameterArray { MinimumValue = double.NegativeInfinity, MaximumValue = double.PositiveInfinity, DefaultValue = double.NaN }));
-            Add(dict, "MarkerX", Sized(new DoubleParameterArray { MinimumValue = double.NegativeInfinity, MaximumValue = double.PositiveInfinity, DefaultValue = double.NaN }));
+            Add(dict, "MarkerX", Sized(new TimeFreqParameterArray { MinimumValue = double.NegativeInfinity, MaximumValue = double.PositiveInfinity, DefaultValue = double.NaN }));
             MarkerXBase = Add(dict, "MarkerXBase", Sized(new DoubleParameterArray { MinimumValue = double.NegativeInfinity, MaximumValue = double.PositiveInfinity, DefaultValue = double.NaN }));
             MarkerYPos = Add(dict, "MarkerY", Sized(new MarkerYParameterArray { MinimumValue = double.NegativeInfinity, MaximumValue = double.PositiveInfinity, DefaultValue = double.NaN }));
-            Add(dict, "MarkerYBase", Sized(new AmplitudeParameterArray { MinimumValue = double.NegativeInfinity, MaximumValue = double.PositiveInfinity, DefaultValue = double.NaN }));
+            Add(dict, "MarkerYBase", Sized(new DoubleParameterArray { MinimumValue = double.NegativeInfinity, MaximumValue = double.PositiveInfinity, DefaultValue = double.NaN }));
             MarkerLines = Add(dict, "MarkerLines", Sized(new BooleanParameterArray()));
             RefMarker = Add(dict, "MarkerRef", Sized(new IntParameterArray { MinimumValue = 1, MaximumValue = Count, DefaultValue = 1 }));
             MarkerTrace = Add(dict, "MarkerTraceNum", Sized(new IntParameterArray { MinimumValue = 1, MaximumValue = 6, DefaultValue = 1 }));

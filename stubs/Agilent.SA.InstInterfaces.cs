@@ -57,6 +57,9 @@ namespace Agilent.SA.InstInterfaces
 
     public interface IPhysicsRequestFactories { string HostName { get; } }
     public interface IBebopServer { }
+    // The physics host the measurement engines are bound to: this machine.
+    public class PhysicsRequestFactories : IPhysicsRequestFactories { public string HostName => "localhost"; }
+    public class BebopServer : IBebopServer { }
     public interface ISaveRecallService
     {
         string ScreenDefaultDirectory { get; }

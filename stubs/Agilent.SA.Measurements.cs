@@ -7,9 +7,11 @@ using Agilent.Physics;
 using Agilent.SA.Application;
 using Agilent.SA.GPSA;
 using Agilent.SA.InstInterfaces;
+using Agilent.SA.Types;
 using Common.DR;
 using Keysight.Ccl.Api.UI;
 using Keysight.Ccl.Api.UI.Scpi;
+using Keysight.Ccl.Api.UI.UIAdapters;
 using Keysight.SA.Data;
 using Xsa.Measurement.Core;
 
@@ -87,6 +89,17 @@ namespace Agilent.SA.Measurements
             if (!m_db.ContainsKey("PrefilterAvail")) m_db["PrefilterAvail"] = true;
             if (!m_db.ContainsKey("MaxMechAttenuation")) m_db["MaxMechAttenuation"] = 70.0;
             if (!DataDictionary.Contains("PlatformDatabase")) DataDictionary.Add("PlatformDatabase", m_db);
+            if (!DataDictionary.Contains("MaxPoints")) DataDictionary.Add("MaxPoints", 40001);
+            if (!m_db.ContainsKey("FreqMin")) m_db["FreqMin"] = 2.0;
+            if (!m_db.ContainsKey("LOMapping")) m_db["LOMapping"] = new Agilent.SA.PlatformDatabase.LoMapping();
+            if (!m_db.ContainsKey("CFDefault")) m_db["CFDefault"] = 1e9;
+            if (!m_db.ContainsKey("MaxIfGainInDb")) m_db["MaxIfGainInDb"] = 24.0;
+            if (!m_db.ContainsKey("RbwSixdBTable")) m_db["RbwSixdBTable"] = new[] { 200.0, 9e3, 120e3, 1e6 };
+            if (!m_db.ContainsKey("RbwFlattopTable")) m_db["RbwFlattopTable"] = new[] { 1e3, 10e3, 100e3, 1e6, 3e6 };
+            if (!m_db.ContainsKey("RbwSetTenPercent")) m_db["RbwSetTenPercent"] = new[] { 1.0, 1.5, 2.0, 3.0, 5.0, 7.5, 10.0 };
+            if (!m_db.ContainsKey("VbwSetRpgTenPercent")) m_db["VbwSetRpgTenPercent"] = new[] { 1.0, 1.5, 2.0, 3.0, 5.0, 7.5, 10.0 };
+            if (!m_db.ContainsKey("RbwFlattopNoiseBwRatio")) m_db["RbwFlattopNoiseBwRatio"] = new Hashtable();
+            if (!m_db.ContainsKey("RbwGaussianNoiseBwFactor")) m_db["RbwGaussianNoiseBwFactor"] = new Hashtable();
             if (_scpiExtender == null) _scpiExtender = new ScpiExtender();
             if (m_msgService == null) m_msgService = new MessageService();
             InitializeGlobalParameters();
@@ -112,9 +125,45 @@ namespace Agilent.SA.Measurements
         public void Start() { DoStart(); }
         public void Stop() { DoStop(); }
 
+        // The platform's own nodes that the mode's commands hang on or reuse.
+        private static readonly string[] PlatformNodes =
+        {
+            "STATus", "UNIT", "TRACe:IQ", "HCOPy", "DISPlay", "INPut2", "MMEMory:LOAD", "MMEMory:CLEar",
+            "INPut:ATTenuation", "INPut:XA:ATTenuation:TOTal", "INPut:XA:ATTenuation:PROTection", "INPut:XA:ATTenuation:AUTO",
+            "TRIGger[:SEQuence]:LEVel", "[:SENSe]:BANDwidth:RESolution", "[:SENSe]:BWIDth:RESolution",
+            "CALCulate:MARKer<12>:FUNCtion:SUMMary:RMS", "CALCulate:MARKer<12>:FUNCtion:NOISe", "CALCulate:MARKer<12>:FUNCtion:POWer",
+            "CALCulate:LIMit<6>:CONTrol:DATA", "CALCulate:LIMit<6>:CONTrol:OFFSet", "CALCulate:LIMit<6>:CONTrol:SHIFt",
+            "CALCulate:LIMit<6>:LOWer:DATA", "CALCulate:LIMit<6>:UPPer:DATA", "CALCulate:LIMit<6>:ACPower",
+            "CALCulate:STATistics:CCDF", "CALCulate:DELTamarker<12>:X",
+        };
+
+        private void AddPlatformScpi(ScpiTree tree)
+        {
+            foreach (string path in PlatformNodes) ScpiUtil.FindOrCreateChildNode(tree, path);
+            ScpiErrorQueue errors = tree.StatusSystem.ScpiErrorQueue;
+            tree.AddNodeToRoot(new ScpiNode("*CLS", new ScpiCommand(null, new CommandUIAction(new Action(errors.Clear), null))));
+            var next = new StringDataElement("");
+            ScpiUtil.FindOrCreateChildNode(tree, "SYSTem:ERRor[:NEXT]").Query =
+                new ScpiQuery(null, new QueryUIAction(new Func<string>(errors.Next), next), new ArbitraryAsciiResponse(next));
+            ScpiNode init = ScpiUtil.FindOrCreateChildNode(tree, ":INITiate[:IMMediate]");
+            init.Command = new ScpiCommand(null, new CommandUIAction(new Action(() => (CurrentMeasurement as GPSAMeasurement)?.InitiateMeasurement()), null));
+            var marker = (CurrentMeasurement as GPSAMeasurement)?.MarkerUI;
+            if (marker == null) return;
+            var platform = new ScpiExtender();
+            platform.SetArrayScpiCommand(marker.MarkerXPos, "CALCulate:MARKer<12>:X");
+            platform.SetArrayScpiQuery(marker.MarkerXPos, "CALCulate:MARKer<12>:X");
+            platform.SetArrayScpiCommand(marker.MarkerYPos, "CALCulate:MARKer<12>:Y");
+            platform.SetArrayScpiQuery(marker.MarkerYPos, "CALCulate:MARKer<12>:Y");
+            platform.SetScpiCommand(((GPSAMeasurement)CurrentMeasurement).ContinuousMode, ":INITiate:CONTinuous");
+            platform.SetScpiQuery(((GPSAMeasurement)CurrentMeasurement).ContinuousMode, ":INITiate:CONTinuous");
+            ScpiUtil.AddScpiExtender(new SAScpiFactory { ScpiTree = tree }, platform, Name, "Platform SCPI");
+        }
+
         protected virtual void AddScpi(ScpiTree theTree)
         {
             _scpiTree = theTree;
+            AddPlatformScpi(theTree);
+            ScpiUtil.AddScpiExtender(new SAScpiFactory { ScpiTree = theTree }, _scpiExtender, Name, "App SCPI");
             if (m_msgService is MessageService messages) messages.MessagePosted += (s, e) => ForwardMessages(messages, theTree);
             foreach (GPSAMeasurement m in _measurements.Values) m.AddScpi(theTree);
         }
@@ -265,6 +314,7 @@ namespace Agilent.SA.Measurements
         // The platform groups and their dictionary keys; then the mode's factories and display lines.
         protected virtual void CreateParameterGroups()
         {
+            RegisterPlatformSettings();
             Reg("Center Frequency", () => D(new FrequencyParameter(), -80e6, 50e9, 1.5e9));
             Reg("Center Frequency UI", () => D(new FrequencyParameter(), -80e6, 50e9, 1.5e9));
             Reg("Center Frequency Step", () => D(new FrequencyParameter(), 1, 50e9, 300e6));
@@ -323,6 +373,76 @@ namespace Agilent.SA.Measurements
             AddSpecificStateFactories();
             using (StateFactoryManager m = new StateFactoryManager(_dataDictionary, ScpiExtender))
                 m.Add(CreateDisplayLinesFactory(), true);
+        }
+
+        // The instrument settings outside the groups that the mode reads by key.
+        private void RegisterPlatformSettings()
+        {
+            foreach (var count in new[] { new KeyValuePair<string, int>("NumMarkers", MarkerGroup.Count), new KeyValuePair<string, int>("NUM_TRACES", 6) })
+                if (!_dataDictionary.Contains(count.Key)) _dataDictionary.Add(count.Key, count.Value);
+            Reg("Start Frequency", () => D(new FrequencyParameter(), -80e6, 50e9, 0));
+            Reg("Start Frequency UI", () => D(new FrequencyParameter(), -80e6, 50e9, 0));
+            Reg("Stop Frequency", () => D(new FrequencyParameter(), -80e6, 50e9, 3e9));
+            Reg("Stop Frequency UI", () => D(new FrequencyParameter(), -80e6, 50e9, 3e9));
+            Reg("Video Bandwidth", () => D(new FrequencyParameter(), 1, 50e6, 3e6));
+            Reg("Ext. FreqRef", () => D(new FrequencyParameter(), 1e6, 50e6, 10e6));
+            Reg("Preselector Adjust", () => D(new FrequencyParameter(), -500e6, 500e6, 0));
+            Reg("FftWidth", () => D(new FrequencyParameter(), 0, 40e6, 4.01e6));
+            Reg("Impedance", () => D(new ImpedanceParameter(), 50, 75, 50));
+            Reg("ReferenceLevelOffset", () => D(new RelativeAmplitudeParameter(), -327.6, 327.6, 0));
+            Reg("ExtGainPreampDb", () => D(new RelativeAmplitudeParameter(), -100, 100, 0));
+            Reg("ExtGainBtsDb", () => D(new RelativeAmplitudeParameter(), -100, 100, 0));
+            Reg("ExtGainMsDb", () => D(new RelativeAmplitudeParameter(), -100, 100, 0));
+            Reg("ExternalGainValueSelection", () => new EnumParameter<ExtGain>());
+            Reg("RFBurst Trigger Level Abs", () => D(new AmplitudeParameter(), -200, 30, -20));
+            Reg("Video Trigger Level", () => D(new AmplitudeParameter(), -200, 30, -25));
+            Reg("Video Trigger Level HW", () => D(new AmplitudeParameter(), -200, 30, -25));
+            foreach (string slope in new[] { "Trigger Slope", "Video Trigger Slope", "External1 Trigger Slope", "External2 Trigger Slope", "Line Trigger Slope", "RFBurst Trigger Slope" })
+                Reg(slope, () => new EnumParameter<Slope>());
+            Reg("Trigger Delay", () => D(new TimeParameter(), -150e-3, 500, 0));
+            Reg("Trigger Delay State", () => new BooleanParameter());
+            Reg("Trigger Holdoff", () => D(new TimeParameter(), 0, 10, 0));
+            Reg("GateState", () => new BooleanParameter());
+            Reg("GateView", () => new BooleanParameter());
+            Reg("GateSource", () => new EnumParameter<TriggerSource>());
+            Reg("GateControl", () => new EnumParameter<GateControl>());
+            Reg("GatePolarity", () => new EnumParameter<Slope>());
+            Reg("GateDelay", () => D(new TimeParameter(), 0, 100, 0));
+            Reg("GateLength", () => D(new TimeParameter(), 0, 100, 1e-3));
+            Reg("GateHoldoff", () => D(new TimeParameter(), 0, 10, 0));
+            Reg("GateHoldoffAuto", () => new BooleanParameter { DefaultValue = true, Value = true });
+            Reg("GateViewSweepTime", () => D(new TimeParameter(), 1e-6, 4000, 1e-3));
+            Reg("Resolution Bandwidth Shape", () => new EnumParameter<FilterType>());
+            Reg("Input Coupling", () => new EnumParameter<InputCoupling>());
+            Reg("RF Signal Input", () => new EnumParameter<RfInput>());
+            Reg("Reference Oscillator", () => new EnumParameter<ReferenceOscillator>());
+            Reg("Auto Align Type", () => new EnumParameter<AutoAlignType> { DefaultValue = AutoAlignType.On, Value = AutoAlignType.On });
+            Reg("ByteOrder", () => new EnumParameter<ByteOrderType>());
+            Reg("FormatData", () => new EnumParameter<DataFormatType>());
+            Reg("FormatDataBits", () => I(new IntParameter(), 0, 64, 32));
+            Reg("NoiseCorrections", () => new OnOffParameter());
+            Reg("Phase Noise Opt", () => I(new IntParameter(), 0, 10, 0));
+            Reg("LegacyModel", () => new EnumParameter<LegacyEmulationMode>());
+            Reg("LegacyModelString", () => new StringParameter { DefaultValue = "", Value = "" });
+            Reg("LegacyUseDefaultString", () => new BooleanParameter { DefaultValue = true, Value = true });
+            Reg("DisplayEnable", () => new BooleanParameter { DefaultValue = true, Value = true });
+            Reg("KeyboardLockout", () => new BooleanParameter());
+            Reg("PeakThreshLineState", () => new BooleanParameter());
+            Reg("DirtyMarker", () => new BooleanParameter());
+            Reg("MarkerCountResults", () => Sized(new FrequencyParameterArray(), MarkerGroup.Count));
+            Reg("LimitMarginState", () => Sized(new BooleanParameterArray(), 6));
+            Reg("AmpcorApplyCorrections", () => new BooleanParameter { DefaultValue = true, Value = true });
+            Reg("AmpcorTableEditorState", () => new BooleanParameter());
+            Reg("AmpcorSelected", () => I(new IntParameter(), 1, 6, 1));
+            Reg("AmpcorSelected2", () => new EnumParameter<AmpcorTable>());
+            Reg("AmpcorState", () => Sized(new BooleanParameterArray(), 6));
+            Reg("AmpcorFrequencyInterpolation", () => Sized(new EnumParameterArray<ScaleType>(), 6));
+            Reg("AmpcorComment", () => new Keysight.Ccl.Api.UI.Scpi.ListParameter());
+            Reg("AmpcorX", () => Sized(new ListParameterArray(), 6));
+            Reg("AmpcorY", () => Sized(new ListParameterArray(), 6));
+            Reg("Y Axis Unit", () => new AmplitudeUnitParameter());
+            Reg(Agilent.SA.Names.EmcStandard, () => new EnumParameter<EmcStandard>());
+            Reg("TriggerSource", () => new EnumParameter<TriggerSource>());
         }
 
         protected virtual void AddSpecificStateFactories() { }
@@ -391,9 +511,25 @@ namespace Agilent.SA.Measurements
         public MeasSetupParamFactory(IDataDictionary dict, string scpiName, bool flag) : base("MeasSetupParamFactory") { }
     }
 
+    // The display lines: four defined (amplitude), frequency and time lines, the peak-search limits, the phase-noise lines.
     public class DisplayLinesStateFactory : StateFactoryBase
     {
+        private readonly AmplitudeParameterArray _definedLines = Lines(new AmplitudeParameterArray { MinimumValue = -400, MaximumValue = 400, DefaultValue = -50 }, DisplayLinesNameStrings.DefinedLineArray);
+        private readonly BooleanParameterArray _definedLineStates = Lines(new BooleanParameterArray(), DisplayLinesNameStrings.DefinedLineStateArray);
+        private readonly FrequencyParameterArray _frequencyLines = Lines(new FrequencyParameterArray { MinimumValue = -80e6, MaximumValue = 50e9, DefaultValue = 1e9 }, DisplayLinesNameStrings.FrequencyLineArray);
+        private readonly BooleanParameterArray _frequencyLineStates = Lines(new BooleanParameterArray(), DisplayLinesNameStrings.FrequencyLineStateArray);
+        private readonly TimeParameterArray _timeLines = Lines(new TimeParameterArray { MinimumValue = 0, MaximumValue = 4000, DefaultValue = 1e-3 }, DisplayLinesNameStrings.TimeLineArray);
+        private readonly BooleanParameterArray _timeLineStates = Lines(new BooleanParameterArray(), DisplayLinesNameStrings.TimeLineStateArray);
+        private readonly BooleanParameter _peakSearchLimitState = new BooleanParameter { Key = DisplayLinesNameStrings.PeakSearchLimitState };
+        private readonly TimeFreqParameter _peakSearchLimitLeft = new TimeFreqParameter { Key = DisplayLinesNameStrings.PeakSearchLimitLeft, MinValue = double.MinValue, MaxValue = double.MaxValue, DefaultValue = 0 };
+        private readonly TimeFreqParameter _peakSearchLimitRight = new TimeFreqParameter { Key = DisplayLinesNameStrings.PeakSearchLimitRight, MinValue = double.MinValue, MaxValue = double.MaxValue, DefaultValue = 3e9, Value = 3e9 };
+        private readonly BooleanParameterArray _pnoiseStates = Lines(new BooleanParameterArray(), DisplayLinesNameStrings.PnoiseHorzVertStates, 2);
+        private readonly FrequencyParameter _pnoiseVertLine = new FrequencyParameter { Key = DisplayLinesNameStrings.PnoiseVertLine, MinValue = double.MinValue, MaxValue = double.MaxValue };
+        private readonly AmplitudeParameter _pnoiseHorzLine = new AmplitudeParameter { Key = DisplayLinesNameStrings.PnoiseHorzLine, MinValue = -400, MaxValue = 400 };
+
         public DisplayLinesStateFactory(IDataDictionary dict, bool flag) : base("DisplayLinesStateFactory") { }
+
+        private static T Lines<T>(T array, string key, int size = 4) where T : IParameterArray { array.Size = size; array.Key = key; return array; }
     }
 
     public class PreselectorParamStateFactory : StateFactoryBase

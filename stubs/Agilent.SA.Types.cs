@@ -76,4 +76,11 @@ namespace Agilent.SA.Types
 
     // Internal preamplifier band ("Internal Preamp Band").
     public enum PreampBand { PreampBandLow, PreampBandFull }
+
+    // Settings the mode only hands on (SCPI bindings, panels); their choices as the instrument offers them.
+    public enum GateControl { EDGE, LEVel }
+    public enum InputCoupling { AC, DC }
+    public enum RfInput { RF1, RF2 }
+    public enum ReferenceOscillator { INTernal, EXTernal }
+    public enum AmpcorTable { Table1, Table2, Table3, Table4, Table5, Table6 }
 }

@@ -39,7 +39,7 @@ namespace Keysight.Ccl.Api.UI.Scpi
                 List<string> args = Split(u.Substring(sp), ',').Select(a => a.Trim()).Where(a => a.Length > 0).ToList();
                 try
                 {
-                    string reply = header.StartsWith("*") ? Common(header.ToUpperInvariant(), args) : Run(header, args, ref context);
+                    string reply = header.StartsWith("*") && _tree.FindNode(header) == null ? Common(header.ToUpperInvariant(), args) : Run(header, args, ref context);
                     if (reply != null) replies.Add(reply);
                 }
                 catch (InstrumentException e) { Errors.Post(e.StatusNumber, e.Message); }
@@ -92,7 +92,7 @@ namespace Keysight.Ccl.Api.UI.Scpi
                 Fill(q.Parameters, args);
                 q.Action?.Execute();
                 if (q.Responses.Length == 0) return q.Action?.BackingData == null ? null : Format(q.Action.BackingData.Value);
-                return string.Join(",", q.Responses.Select(r => Format(r.DataElement?.Value ?? (r as IDataObject)?.Value)));
+                return string.Join(",", q.Responses.Select(r => r is ArbitraryAsciiResponse ? r.DataElement?.Value?.ToString() : Format(r.DataElement?.Value ?? (r as IDataObject)?.Value)));
             }
             ScpiCommand c = leaf.Command;
             if (c.Binding != null) { Write(c.Binding, leaf, path, args); return null; }

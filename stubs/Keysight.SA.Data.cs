@@ -245,6 +245,7 @@ namespace Keysight.SA.Data
     }
     public interface IAmplitudeUnitParameter : IEnumParameter<AntennaAmplitudeUnit> { }
     public interface IOnOffParameter : IEnumParameter<OnOffValue> { }
+    public class OnOffParameter : EnumParameter<OnOffValue>, IOnOffParameter { }
     public interface IExpRepeatParameter : IEnumParameter<Agilent.SA.Measurements.ExpRepeatParameter.ExpRepeat> { }
 
     // ---- parameter classes ----
@@ -609,17 +610,24 @@ namespace Keysight.SA.Data
         }
     }
 
+    // The double-valued arrays of every unit are also plain double arrays.
+    public abstract class DoubleArray<TI> : NumericArray<TI, double>, IDoubleParameterArray where TI : class, IDoubleParameter
+    {
+        IDoubleParameter IDoubleParameterArray.this[int index] => this[index];
+        IEnumerator<IDoubleParameter> IEnumerable<IDoubleParameter>.GetEnumerator() => Items.Cast<IDoubleParameter>().ToList().GetEnumerator();
+    }
+
     public interface IBooleanParameterArray : IParameterArray, IEnumerable<IBooleanParameter> { new IBooleanParameter this[int index] { get; } bool DefaultValue { get; set; } }
     public interface IStringParameterArray : IParameterArray, IEnumerable<IStringParameter> { new IStringParameter this[int index] { get; } string DefaultValue { get; set; } }
     public interface IListParameterArray : IParameterArray, IEnumerable<IListParameter> { new IListParameter this[int index] { get; } ListValue DefaultValue { get; set; } }
     public interface IIntParameterArray : IParameterArray, IEnumerable<IIntParameter> { new IIntParameter this[int index] { get; } int DefaultValue { get; set; } int MinimumValue { get; set; } int MaximumValue { get; set; } }
     public interface IDoubleParameterArray : IParameterArray, IEnumerable<IDoubleParameter> { new IDoubleParameter this[int index] { get; } double DefaultValue { get; set; } double MinimumValue { get; set; } double MaximumValue { get; set; } }
-    public interface IFrequencyParameterArray : IParameterArray, IEnumerable<IFrequencyParameter> { new IFrequencyParameter this[int index] { get; } double DefaultValue { get; set; } double MinimumValue { get; set; } double MaximumValue { get; set; } }
-    public interface ITimeParameterArray : IParameterArray, IEnumerable<ITimeParameter> { new ITimeParameter this[int index] { get; } double DefaultValue { get; set; } double MinimumValue { get; set; } double MaximumValue { get; set; } }
-    public interface IAmplitudeParameterArray : IParameterArray, IEnumerable<IAmplitudeParameter> { new IAmplitudeParameter this[int index] { get; } double DefaultValue { get; set; } double MinimumValue { get; set; } double MaximumValue { get; set; } }
-    public interface IRelativeAmplitudeParameterArray : IParameterArray, IEnumerable<IRelativeAmplitudeParameter> { new IRelativeAmplitudeParameter this[int index] { get; } double DefaultValue { get; set; } double MinimumValue { get; set; } double MaximumValue { get; set; } }
-    public interface IMarkerYParameterArray : IParameterArray, IEnumerable<IMarkerYParameter> { new IMarkerYParameter this[int index] { get; } double DefaultValue { get; set; } double MinimumValue { get; set; } double MaximumValue { get; set; } }
-    public interface ITimeFreqParameterArray : IParameterArray, IEnumerable<ITimeFreqParameter> { new ITimeFreqParameter this[int index] { get; } double DefaultValue { get; set; } double MinimumValue { get; set; } double MaximumValue { get; set; } }
+    public interface IFrequencyParameterArray : IDoubleParameterArray, IEnumerable<IFrequencyParameter> { new IFrequencyParameter this[int index] { get; } new IEnumerator<IFrequencyParameter> GetEnumerator(); }
+    public interface ITimeParameterArray : IDoubleParameterArray, IEnumerable<ITimeParameter> { new ITimeParameter this[int index] { get; } new IEnumerator<ITimeParameter> GetEnumerator(); }
+    public interface IAmplitudeParameterArray : IDoubleParameterArray, IEnumerable<IAmplitudeParameter> { new IAmplitudeParameter this[int index] { get; } new IEnumerator<IAmplitudeParameter> GetEnumerator(); }
+    public interface IRelativeAmplitudeParameterArray : IDoubleParameterArray, IEnumerable<IRelativeAmplitudeParameter> { new IRelativeAmplitudeParameter this[int index] { get; } new IEnumerator<IRelativeAmplitudeParameter> GetEnumerator(); }
+    public interface IMarkerYParameterArray : IDoubleParameterArray, IEnumerable<IMarkerYParameter> { new IMarkerYParameter this[int index] { get; } new IEnumerator<IMarkerYParameter> GetEnumerator(); }
+    public interface ITimeFreqParameterArray : IDoubleParameterArray, IEnumerable<ITimeFreqParameter> { new ITimeFreqParameter this[int index] { get; } new IEnumerator<ITimeFreqParameter> GetEnumerator(); }
     public interface IEnumParameterArray : IParameterArray, IEnumerable<IEnumParameter> { new IEnumParameter this[int index] { get; } EnumParamValue DefaultValue { get; set; } }
 
     public class BooleanParameterArray : ValueArray<IBooleanParameter, bool>, IBooleanParameterArray { protected override IBooleanParameter CreateElement() => new BooleanParameter(); }
@@ -627,12 +635,12 @@ namespace Keysight.SA.Data
     public class ListParameterArray : ValueArray<IListParameter, ListValue>, IListParameterArray { protected override IListParameter CreateElement() => new Keysight.Ccl.Api.UI.Scpi.ListParameter(); }
     public class IntParameterArray : NumericArray<IIntParameter, int>, IIntParameterArray { protected override IIntParameter CreateElement() => new IntParameter(); }
     public class DoubleParameterArray : NumericArray<IDoubleParameter, double>, IDoubleParameterArray { protected override IDoubleParameter CreateElement() => new DoubleParameter(); }
-    public class FrequencyParameterArray : NumericArray<IFrequencyParameter, double>, IFrequencyParameterArray { protected override IFrequencyParameter CreateElement() => new FrequencyParameter(); }
-    public class TimeParameterArray : NumericArray<ITimeParameter, double>, ITimeParameterArray { protected override ITimeParameter CreateElement() => new TimeParameter(); }
-    public class AmplitudeParameterArray : NumericArray<IAmplitudeParameter, double>, IAmplitudeParameterArray { protected override IAmplitudeParameter CreateElement() => new AmplitudeParameter(); }
-    public class RelativeAmplitudeParameterArray : NumericArray<IRelativeAmplitudeParameter, double>, IRelativeAmplitudeParameterArray { protected override IRelativeAmplitudeParameter CreateElement() => new RelativeAmplitudeParameter(); }
-    public class MarkerYParameterArray : NumericArray<IMarkerYParameter, double>, IMarkerYParameterArray { protected override IMarkerYParameter CreateElement() => new MarkerYParameter(); }
-    public class TimeFreqParameterArray : NumericArray<ITimeFreqParameter, double>, ITimeFreqParameterArray { protected override ITimeFreqParameter CreateElement() => new TimeFreqParameter(); }
+    public class FrequencyParameterArray : DoubleArray<IFrequencyParameter>, IFrequencyParameterArray { protected override IFrequencyParameter CreateElement() => new FrequencyParameter(); }
+    public class TimeParameterArray : DoubleArray<ITimeParameter>, ITimeParameterArray { protected override ITimeParameter CreateElement() => new TimeParameter(); }
+    public class AmplitudeParameterArray : DoubleArray<IAmplitudeParameter>, IAmplitudeParameterArray { protected override IAmplitudeParameter CreateElement() => new AmplitudeParameter(); }
+    public class RelativeAmplitudeParameterArray : DoubleArray<IRelativeAmplitudeParameter>, IRelativeAmplitudeParameterArray { protected override IRelativeAmplitudeParameter CreateElement() => new RelativeAmplitudeParameter(); }
+    public class MarkerYParameterArray : DoubleArray<IMarkerYParameter>, IMarkerYParameterArray { protected override IMarkerYParameter CreateElement() => new MarkerYParameter(); }
+    public class TimeFreqParameterArray : DoubleArray<ITimeFreqParameter>, ITimeFreqParameterArray { protected override ITimeFreqParameter CreateElement() => new TimeFreqParameter(); }
     public class SAListParameterArray<T> : ValueArray<SAListParameter<T>, SAListValue<T>> { protected override SAListParameter<T> CreateElement() => new SAListParameter<T>(); }
 
     // Elements are EnumParameter<EnumType>; the generic form fixes the enum type.

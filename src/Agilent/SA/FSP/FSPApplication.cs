@@ -182,6 +182,8 @@ namespace Agilent.SA.FSP
                     ModeSF.RSRLCFSEString.ValueChanged -= new System.EventHandler(customIdn_ValueChanged);
                     ModeSF.RSRLCFSPString.ValueChanged -= new System.EventHandler(customIdn_ValueChanged);
                     ModeSF.RSRLCFSUString.ValueChanged -= new System.EventHandler(customIdn_ValueChanged);
+                    ModeSF.RSRLCESUString.ValueChanged -= new System.EventHandler(customIdn_ValueChanged);
+                    ModeSF.RSRLCFSLString.ValueChanged -= new System.EventHandler(customIdn_ValueChanged);
                     ModeSF.CurrentIDNMode.ValueChanged -= new System.EventHandler(customIdn_ValueChanged);
                     ModeSF.CurrentRSRLCMode.ValueChanged -= new System.EventHandler(CurrentRSRLCMode_ValueChanged);
                 }
@@ -335,6 +337,8 @@ namespace Agilent.SA.FSP
             ModeSF.RSRLCFSEString.ValueChanged += new EventHandler(customIdn_ValueChanged);
             ModeSF.RSRLCFSPString.ValueChanged += new EventHandler(customIdn_ValueChanged);
             ModeSF.RSRLCFSUString.ValueChanged += new EventHandler(customIdn_ValueChanged);
+            ModeSF.RSRLCESUString.ValueChanged += new EventHandler(customIdn_ValueChanged);
+            ModeSF.RSRLCFSLString.ValueChanged += new EventHandler(customIdn_ValueChanged);
             ModeSF.CurrentIDNMode.ValueChanged += new EventHandler(customIdn_ValueChanged);
             // This is called once here, so the identity reflects the current mode and model before
             // any value changes.
