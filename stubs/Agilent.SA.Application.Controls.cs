@@ -30,7 +30,7 @@ namespace Agilent.SA.Application.Controls
     }
 
     // One result window: a border, a graph and/or a metrics control it is given.
-    public class ResultControl : UserControl
+    public partial class ResultControl : UserControl
     {
         protected Control _border = new Panel { Visible = false }; // the frame; hidden so it never covers the content
         private bool _traceAnnotationVisible = true;
@@ -98,7 +98,7 @@ namespace Agilent.SA.Application.Controls
     }
 
     // A view holding result windows side by side.
-    public class ResultsView : UserControl, IResultsView
+    public partial class ResultsView : UserControl, IResultsView
     {
         protected DockingManager _dockingManager = new DockingManager();
         private readonly List<ResultControl> _windows = new List<ResultControl>();
@@ -201,7 +201,7 @@ namespace Agilent.SA.Application.Controls
     }
 
     // Base of a mode's results container: layouts, hard keys, and the swept result of the measurement.
-    public class GpsaMeasViewContainer : UserControl, IMeasurementViewContainer
+    public partial class GpsaMeasViewContainer : UserControl, IMeasurementViewContainer
     {
         protected IContainer components = new Container();
         protected LayoutResultsView _resultsView = new LayoutResultsView { Dock = DockStyle.Fill };

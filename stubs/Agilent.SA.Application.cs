@@ -269,7 +269,7 @@ namespace Agilent.SA.Application
     public class ActiveFunctionArea { public bool ParameterVisible { get; set; } = true; }
 
     // Shows the current soft panel: its title and seven keys with labels and readbacks.
-    public class SoftPanelContainer : Panel
+    public partial class SoftPanelContainer : Panel
     {
         private readonly Stack<SoftPanelInfo> _history = new Stack<SoftPanelInfo>();
         private readonly Label _title = new Label { Dock = DockStyle.Top, Height = 28, TextAlign = ContentAlignment.MiddleCenter };

@@ -89,7 +89,7 @@ namespace Agilent.SA.GPSA
     }
 
     // Peak search over one trace: CalcMax finds the highest point, CalcNextLower the next lower peak.
-    public class BasePeakSearch : IPeakSearch, IPeakTableSearch
+    public partial class BasePeakSearch : IPeakSearch, IPeakTableSearch
     {
         private readonly Func<TraceResult> _trace;
         public BasePeakSearch(Func<TraceResult> trace) { _trace = trace; }
@@ -146,7 +146,7 @@ namespace Agilent.SA.GPSA
         }
     }
 
-    public class PeakSearchHandler
+    public partial class PeakSearchHandler
     {
         private readonly GpsaEngine _engine;
         public PeakSearchHandler(GpsaEngine engine)
@@ -166,7 +166,7 @@ namespace Agilent.SA.GPSA
     }
 
     // The swept engine: user traces (six), peak search handler, sweep inputs.
-    public class GpsaEngine
+    public partial class GpsaEngine
     {
         public GpsaEngine() { PkSearchHandler = new PeakSearchHandler(this); }
         public SweepEngine Sweep { get; } = new SweepEngine();
@@ -288,7 +288,7 @@ namespace Agilent.SA.GPSA
     public class GateGroup { public IBooleanParameter GateView { get; set; } }
 
     // Twelve markers (0-5 normal, 6-11 delta); every array registered under its platform key.
-    public class MarkerGroup
+    public partial class MarkerGroup
     {
         public const int Count = 12;
         public IEnumParameterArray MarkerModes { get; set; }

@@ -10,7 +10,7 @@ namespace Agilent.SA.GpsaApp
     public interface IMeasurementViewContainer { }
 
     // The mode's screen: the measurement's view container, the soft panel on the right and a row of hard keys.
-    public class GpsaAppDisplay : UserControl
+    public partial class GpsaAppDisplay : UserControl
     {
         protected Control _currentMeasView;
         private readonly Dictionary<IMeasurement, IMeasurementViewContainer> _views = new Dictionary<IMeasurement, IMeasurementViewContainer>();

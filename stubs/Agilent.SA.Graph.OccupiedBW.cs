@@ -4,7 +4,7 @@ using System.Windows.Forms;
 namespace Agilent.SA.Graph.OccupiedBW
 {
     // Occupied-bandwidth numeric results.
-    public class ObwResultDisplay : Control
+    public partial class ObwResultDisplay : Control
     {
         public double OccupiedBW { get; set; }
         public double TotalPower { get; set; }

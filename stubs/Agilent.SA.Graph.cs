@@ -42,7 +42,7 @@ namespace Agilent.SA.Graph
     }
 
     // One trace of a graph: the points it was last given and how to show them.
-    public class Trace
+    public partial class Trace
     {
         public bool On { get; set; } = true;
         public bool ViewMode { get; set; }
@@ -110,7 +110,7 @@ namespace Agilent.SA.Graph
     }
 
     // Common part of the graph controls: designer settings, axes, traces and annotations.
-    public class GraphControl : Control
+    public partial class GraphControl : Control
     {
         public GraphControl(int traceCount) { Traces = new TraceCollection(traceCount); }
 
@@ -208,7 +208,7 @@ namespace Agilent.SA.Graph
     }
 
     // CCDF graph: X in dB above average power, Y the probability on a log axis.
-    public class CcdfGraph : GraphControl
+    public partial class CcdfGraph : GraphControl
     {
         public CcdfGraph() : base(3) { }
 
@@ -238,7 +238,7 @@ namespace Agilent.SA.Graph
     }
 
     // RF envelope (IQ waveform) graph with its capture annotations.
-    public class IQWaveformOrgGraph : GraphControl
+    public partial class IQWaveformOrgGraph : GraphControl
     {
         public IQWaveformOrgGraph() : base(1) { }
 
@@ -251,7 +251,7 @@ namespace Agilent.SA.Graph
     }
 
     // RF envelope numeric results.
-    public class IQWaveformTextGraph : Control
+    public partial class IQWaveformTextGraph : Control
     {
         public double MeanPower { get; set; }
         public double PeakToMean { get; set; }
@@ -261,7 +261,7 @@ namespace Agilent.SA.Graph
     }
 
     // CCDF numeric results: average power and the power levels at the listed probabilities.
-    public class CcdfResultWindow : Control
+    public partial class CcdfResultWindow : Control
     {
         public double AvgPowDbmValue { get; set; }
         public double AvgPowPercentValue { get; set; }
@@ -300,7 +300,7 @@ namespace Agilent.SA.Graph
         public void SetStartStopFreq(double[] range) { StartStopFreq = range; }
     }
 
-    public class ChpGraphControl : ResultControl
+    public partial class ChpGraphControl : ResultControl
     {
         public ChpGraphControl(IDataDictionary data)
         {

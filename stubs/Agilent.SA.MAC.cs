@@ -59,7 +59,7 @@ namespace Agilent.SA.MAC
     }
 
     // A MAC that runs a measurement cycle against the physics server.
-    public abstract class MacMeasurement : MacComponent
+    public abstract partial class MacMeasurement : MacComponent
     {
         internal readonly MacVariableCollection Variables;
 
@@ -87,13 +87,13 @@ namespace Agilent.SA.MAC
     }
 
     // The common IQ acquisition the auto attenuator uses; created by name with the physics host.
-    public class IQAcqHandler : MacComponent, IMacSyncEngine
+    public partial class IQAcqHandler : MacComponent, IMacSyncEngine
     {
         public IQAcqHandler(string hostName) { HostName = hostName; }
         internal string HostName { get; private set; }
     }
 
-    public class HwDataHandler : IDisposable
+    public partial class HwDataHandler : IDisposable
     {
         public HwDataHandler(string hostName) { }
         public void Setup() { }
@@ -148,7 +148,7 @@ namespace Agilent.SA.MAC
     }
 
     // Copies dictionary values into the engine's MAC variables through the operations' key tables.
-    public class SetupAssistant
+    public partial class SetupAssistant
     {
         private readonly Agilent.SA.Measurements.GPSAMeasurement _measurement;
         private readonly List<AssignOperationBase> _operations = new List<AssignOperationBase>();
@@ -297,7 +297,7 @@ namespace Agilent.SA.MAC
     }
 
     // Adjacent channel power engine: takes channel and trace settings, returns channel results.
-    public class Aclr : MacMeasurement
+    public partial class Aclr : MacMeasurement
     {
         public enum AverageModeSelection { Finite, Infinite }
         public enum AverageTypeSelection { Rms, MaxHold, MinHold, Off }
@@ -378,7 +378,7 @@ namespace Agilent.SA.MAC
 
     #region Channel power and OBW
 
-    public class ChannelPowerEngine : MacComponent
+    public partial class ChannelPowerEngine : MacComponent
     {
         public double TraceStartFrequency { get; set; }
         public double TraceStopFrequency { get; set; }
@@ -395,7 +395,7 @@ namespace Agilent.SA.MAC
         public void Execute() { }
     }
 
-    public class OccupiedBWCalcEngine : MacComponent
+    public partial class OccupiedBWCalcEngine : MacComponent
     {
         public enum AverageTypeSelection { NONE, RMS, MAX, MIN }
 
@@ -418,7 +418,7 @@ namespace Agilent.SA.MAC
         public void CalcObw() { }
     }
 
-    public class Obw : MacComponent
+    public partial class Obw : MacComponent
     {
         public OccupiedBWCalcEngine OBWEngine { get; set; }
         public OccupiedBWCalcEngine.AverageTypeSelection AverageType { get; set; }
@@ -429,14 +429,14 @@ namespace Agilent.SA.MAC
     #region IQ and sweep MACs
 
     // The IQ engine state the MAC works on; also the lock readers take while copying results.
-    public class FspIqEngine
+    public partial class FspIqEngine
     {
         public double[] Data { get; internal set; } = new double[0];
         public int CurrentCounts { get; internal set; }
         public int TargetCounts { get; internal set; }
     }
 
-    public class FSPIqMac : MacMeasurement
+    public partial class FSPIqMac : MacMeasurement
     {
         public enum CurrentMeasCategory { Zero_Span_Trace, IQCAPTURE }
 
@@ -504,7 +504,7 @@ namespace Agilent.SA.MAC
         public void ReleaseResources() { }
     }
 
-    public class FSPSweepMac : MacMeasurement
+    public partial class FSPSweepMac : MacMeasurement
     {
         public event EventHandler SyncTraceReady;
         public event EventHandler ZeroSpanTraceReady;
@@ -533,7 +533,7 @@ namespace Agilent.SA.MAC
     #region Auto attenuation
 
     // Auto attenuation over the common IQ acquisition; the mode builds it as MeasurementOperation.AutoAttenuator.
-    public class AutoAttenuator
+    public partial class AutoAttenuator
     {
         public class AttenAndMaxPowerValueResult
         {
@@ -582,7 +582,7 @@ namespace Agilent.SA.MAC
         public enum PowerSearchModeType { PeakPlus }
         public enum PeakToMeanType { PeakPlus }
 
-        public class AutoAttenuator : Agilent.SA.MAC.AutoAttenuator
+        public partial class AutoAttenuator : Agilent.SA.MAC.AutoAttenuator
         {
             public AutoAttenuator(IMacSyncEngine acquisition, IDataDictionary data) : base(acquisition, data) { }
         }

@@ -43,7 +43,7 @@ namespace Agilent.SA.Measurements
     }
 
     // ---- application ----
-    public class ApplicationBase : IApplication
+    public partial class ApplicationBase : IApplication
     {
         public IMeasurement CurrentMeasurement { get; protected set; }
         public bool IsStateRecalling { get; protected set; }
@@ -55,7 +55,7 @@ namespace Agilent.SA.Measurements
     }
 
     // The swept-analyzer application (base of the mode's application).
-    public class GPSAApplication : ApplicationBase, IDisposable
+    public partial class GPSAApplication : ApplicationBase, IDisposable
     {
         protected Type[] m_measList = new Type[0];
         protected Hashtable m_db = new Hashtable();
@@ -199,7 +199,7 @@ namespace Agilent.SA.Measurements
     }
 
     // ---- measurement ----
-    public class MeasurementBase : IMeasurement, IDataContainer, IDisposable
+    public partial class MeasurementBase : IMeasurement, IDataContainer, IDisposable
     {
         protected IApplication _parentApp;
         protected IDataDictionary _dataDictionary;
@@ -220,7 +220,7 @@ namespace Agilent.SA.Measurements
     }
 
     // The swept measurement: UI groups, dependencies and the measurement cycle.
-    public class GPSAMeasurement : MeasurementBase
+    public partial class GPSAMeasurement : MeasurementBase
     {
         protected Hashtable _platformDatabase;
         protected IMessageService _messageServiceRef;
@@ -543,7 +543,7 @@ namespace Agilent.SA.Measurements
     }
 
     // ---- limit lines (six) ----
-    public class LimitUiFunctionality
+    public partial class LimitUiFunctionality
     {
         private readonly IDataDictionary _dict;
         public LimitUiFunctionality(IDataDictionary dict) { _dict = dict; }

@@ -4,7 +4,7 @@ using Agilent.SA.Graph;
 namespace Agilent.SA.Spectrum
 {
     // Swept-spectrum graph: frequency axis, bandwidth and sweep annotations, six traces.
-    public class SpectralGraph : GraphControl
+    public partial class SpectralGraph : GraphControl
     {
         public SpectralGraph() : base(6) { }
 

@@ -13,7 +13,7 @@ using Keysight.SA.Data;
 namespace Keysight.Ccl.Api.UI.Scpi
 {
     // Runs one line of SCPI (units separated by ';') and returns the replies of its queries.
-    public class ScpiEngine
+    public partial class ScpiEngine
     {
         private readonly ScpiTree _tree;
 

@@ -78,7 +78,7 @@ namespace Keysight.SA.Data
     // ---- data dictionary ----
     public static class DataObject { public static readonly object SyncRoot = new object(); }
 
-    public class DataDictionary : IDataDictionary
+    public partial class DataDictionary : IDataDictionary
     {
         readonly Dictionary<string, object> _items = new Dictionary<string, object>();
         readonly object _sync = new object();
