@@ -302,7 +302,7 @@ namespace Agilent.SA.Measurements.FSP
                 m_funcFixedRpoX[i].MinValue = double.NegativeInfinity;
                 m_funcFixedRpoX[i].MaxValue = double.PositiveInfinity;
                 m_funcFixedRpoX[i].DefaultValue = double.NaN;
-                m_funcFixedRpoX[i].Value = m_funcFixedRpoX.DefaultValue;
+                m_funcFixedRpoX[i].Value = m_funcFixedRpoX[i].DefaultValue;
                 m_funcFixedRpoX[i].AllowReentrantCalls = true;
 
                 m_funcFixedRpoX[i].InternalUnit = TimeFrequencyUnit.Hz;

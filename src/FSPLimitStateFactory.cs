@@ -446,10 +446,13 @@ namespace Agilent.SA.Measurements.FSP
 
 
         /// <summary>
-        /// This is the callback target of m_limEspRestore and runs when that action is invoked.
+        /// This is the callback target of m_limEspRestore and runs when that action is invoked. It
+        /// restores the emission-mask mode and value to their defaults.
         /// </summary>
         public void DoLimitEspectrumRestore()
         {
+            m_limEspMode.Value = m_limEspMode.DefaultValue;
+            m_limEspValue.Value = m_limEspValue.DefaultValue;
         }
     }
 }

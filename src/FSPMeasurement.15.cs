@@ -463,7 +463,7 @@ namespace Agilent.SA.Measurements.FSP
 
 			#region START TRACe:[IQ]:IQ:SAMPles:RATE SCPI StartCurScpiEntry
 
-			IFrequencyParameter setSampleRateCount = DataDictionary.SafeGet<IFrequencyParameter>(FSPNameStrings.SampleRate);
+			IFrequencyParameter setSampleRateCount = DataDictionary.SafeGet<IFrequencyParameter>(FSPNameStrings.FspSampleRate);
 
 			ScpiExtender.SetScpiCommand(setSampleRateCount, ":TRACe<>:IQ:SAMPles:RATE");
 			ScpiExtender.SetScpiQuery(setSampleRateCount, ":TRACe<>:IQ:SAMPles:RATE");

@@ -110,6 +110,8 @@ namespace Agilent.SA.Measurements.FSP
             // AmplitudeFunctionality.
             this.DependencyResolver.Add(new InputGainStateDepInfo(base.AmplitudeFunctionality.PreampMode, base.DataDictionary));
             this.DependencyResolver.Add(new InternalPreampModeDepInfo(base.AmplitudeFunctionality.PreampMode, base.DataDictionary));
+            this.DependencyResolver.Add(new AutoAlignMXADepInfo(base.DataDictionary));
+            this.DependencyResolver.Add(new AutoAlignDepInfo(base.DataDictionary));
             this.DependencyResolver.Add(new IQSetPretriggerSamplesDepInfo(base.DataDictionary));
             this.DependencyResolver.Add(new IQSetSampleCountDepInfo(base.DataDictionary));
             this.DependencyResolver.Add(new IQSaveDepInfo(base.DataDictionary, this));

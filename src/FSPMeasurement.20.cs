@@ -175,6 +175,10 @@ namespace Agilent.SA.Measurements.FSP
 						if (!(CurMeasIsAcpMcac && CurAcpMcacIsHsp))
 						{
 							base.OnProcessResults();
+							if ((CurMeasEnum)m_curMeas.Value == CurMeasEnum.OBW)
+							{
+								OnProcessObwResults();
+							}
 							// Phase-noise auto mode searches markers 1 and 6 first. The fixed
 							// reference in slot 5 is then copied from the refreshed marker slot 5,
 							// with its Y offset reset to zero.
@@ -260,9 +264,10 @@ namespace Agilent.SA.Measurements.FSP
 
 							break;
 						case CurMeasEnum.WAVeform:
-							// If either trace is empty, none of the waveform results below change.
-							// The sample rate and result flags after the switch are still updated.
-							if (m_RfEnvelopeTrace.Value.Length > 0 && m_RawIQDataTrace.Value.Length > 0)
+							// If the engine gave no envelope or no IQ samples, none of the waveform
+							// results below change. The sample rate and result flags after the switch
+							// are still updated.
+							if (m_fspIqMac.IQ_dBm_Avg.Length > 0 && m_fspIqMac.IQ_Volts.Length > 0)
 							{
 								m_acqPoints.Value = m_fspIqMac.ActualAcquisitionPoints;
 								m_actualAcqPoints.Value = m_fspIqMac.ActualAcquisitionPoints;

@@ -572,7 +572,8 @@ namespace Agilent.SA.Measurements.FSP
     }
     public class MacpTxCHannelCountDepInfo : DataObjDepInfo
     {
-        private static Type[] m_sups = new Type[] {};
+        // The count TxChannelCountMap2XA gives also follows the current measurement.
+        private static Type[] m_sups = new Type[] { typeof(AcpMeasValueDepInfo) };
 
         private IBooleanParameter m_numOfCarriersChangedFlag;
         private IIntParameterArray m_numberOfCarriers;
@@ -600,6 +601,11 @@ namespace Agilent.SA.Measurements.FSP
 
                 m_fspMeas.SetDisplayLinesDataForACP();
             }
+        }
+
+        public override void Adjust()
+        {
+            FirstChange();
         }
     }
 

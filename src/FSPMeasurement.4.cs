@@ -850,9 +850,23 @@ namespace Agilent.SA.Measurements.FSP
             }
         }
 
+        // With the limit test on, the offset's fail condition combines the absolute limit check with
+        // the relative one (PSD-relative for the PSD reference type, else carrier-relative).
         protected bool DoLimitTest(Offset offset, int arrayIndex)
         {
-            return false;
+            if (!m_limitTest.Value)
+                return true;
+            bool absFail = m_absPowerResults[arrayIndex] > m_offsetAbsLimitArrayBS[(int)offset].Value;
+            bool relFail = (MeasurementType)m_measurementType.Value == MeasurementType.PSDRef
+                ? m_relPsdResults[arrayIndex] > m_offsetPsdRelLimArrayBS[(int)offset].Value
+                : m_relPowerResults[arrayIndex] > m_offsetCarRelLimArrayBS[(int)offset].Value;
+            switch ((FailCondition)m_offsetFailConditionArrayBS[(int)offset].Value)
+            {
+                case FailCondition.Absolute: return !absFail;
+                case FailCondition.AND: return !(absFail && relFail);
+                case FailCondition.OR: return !(absFail || relFail);
+                default: return !relFail;
+            }
         }
 
         #endregion

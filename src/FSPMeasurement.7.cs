@@ -51,7 +51,7 @@ namespace Agilent.SA.Measurements.FSP
         /// <summary>
         /// The arguments are passed on in from/to order. Copying a limit onto itself does nothing.
         /// </summary>
-        public void CopyLimit(int limitNumTo, int limitNumFrom) 
+        public void CopyLimit(int limitNumFrom, int limitNumTo) 
         {
 			if (limitNumTo == limitNumFrom)
 				return;
@@ -261,7 +261,7 @@ namespace Agilent.SA.Measurements.FSP
             {
                 return "FAILED, FAILED";
             }
-            else if (acpCh < 2 || LimitSF.LimitAcpState.Value == false)
+            else if (acpCh < limitAlt + 1 || LimitSF.LimitAcpState.Value == false)
             {
                 return "FAILED, FAILED";
             }
@@ -602,7 +602,7 @@ namespace Agilent.SA.Measurements.FSP
         public void OffsetCommand(int intSuffix, double dbValue)
         {
             // Offset's set action is changed to related to LimitOffset
-            if (ControlModeQueryUIAction(intSuffix) == FSPLimitMode.RELative)
+            if (YModeQueryUIAction(intSuffix) == FSPLimitMode.RELative)
             {
                 base.LimitFunctionality.YOffset[intSuffix - 1].Value =
                     dbValue - LimitSF.LimitYOffset[intSuffix - 1].Value;
@@ -677,7 +677,12 @@ namespace Agilent.SA.Measurements.FSP
 
         public double ShiftQuery(Int32 intSuffix)
         {
-            return 0.0;
+            return base.LimitFunctionality.YOffset[intSuffix - 1].Value;
+        }
+
+        public double ShiftControlQuery(Int32 intSuffix)
+        {
+            return base.LimitFunctionality.XOffset[intSuffix - 1].Value;
         }
     }
 }

@@ -508,7 +508,7 @@ using System.Collections.Generic;
        }
        else 
        {
-         return sum + Math.Pow(10, off/20.0);
+         return sum * Math.Pow(10, off/20.0);
        }
       }
 
@@ -541,8 +541,9 @@ using System.Collections.Generic;
       //Marker Function: Band Function: Noise state
       public void MarkerFuncNoisStatUIAction(int intMarkerIndex, bool bState)
       {
-         // There is one noise state flag for all markers. The index is zero-based here, with no
-         // -1.
+         // There is one noise state flag for all markers. The marker number is 1-based, like the
+         // other marker handlers fed by the same suffix.
+         intMarkerIndex = intMarkerIndex - 1;
          MarkerFunctionPF.MarkerFunctionNoiseState.Value = bState;
          IDoubleParameterArray markerXBaseArray = MarkerUI.MarkerXBase;
          if (bState)

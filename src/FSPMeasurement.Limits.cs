@@ -432,7 +432,7 @@ namespace Agilent.SA.Measurements.FSP
       FrequencyDataElement fShiftDataElement = new FrequencyDataElement(0.0, AccuracyFactory.Fixed(8));
       DecimalNumericParameter fShiftListNum = new DecimalNumericParameter(fShiftDataElement);
 
-      QueryUIAction limitShiftSweepQueryUIAction = new QueryUIAction(new FSPMeasurement.ShiftQueryDelegate(this.ShiftQuery), fShiftDataElement, new IScpiSetting[] { n6 });
+      QueryUIAction limitShiftSweepQueryUIAction = new QueryUIAction(new FSPMeasurement.ShiftQueryDelegate(this.ShiftControlQuery), fShiftDataElement, new IScpiSetting[] { n6 });
       ScpiQuery fShiftSweepQueryCommand = new ScpiQuery(null, limitShiftSweepQueryUIAction, new ScpiParameter[] { fShiftListNum });
 
       // CONTrol:SHIFt[:ZSPan]
@@ -446,7 +446,7 @@ namespace Agilent.SA.Measurements.FSP
       TimeDataElement fShiftDataElement1 = new TimeDataElement(0.0, AccuracyFactory.Fixed(8));
       DecimalNumericParameter fShiftListNum1 = new DecimalNumericParameter(fShiftDataElement1);
 
-      QueryUIAction limitShiftZSpanQueryUIAction = new QueryUIAction(new FSPMeasurement.ShiftQueryDelegate(this.ShiftQuery), fShiftDataElement1, new IScpiSetting[] { n6 });
+      QueryUIAction limitShiftZSpanQueryUIAction = new QueryUIAction(new FSPMeasurement.ShiftQueryDelegate(this.ShiftControlQuery), fShiftDataElement1, new IScpiSetting[] { n6 });
       ScpiQuery fShiftZSpanQueryCommand = new ScpiQuery(null, limitShiftZSpanQueryUIAction, new ScpiParameter[] { fShiftListNum1 });
 
       ScpiNode limitControlShift = limitControl.FindChild("SHIFt");
@@ -455,7 +455,7 @@ namespace Agilent.SA.Measurements.FSP
         theTree.RemoveNode(limitControlShift);// remove the original scpi nodes
       }
 
-      // The same pattern applies to SHIFt. Both nodes call ShiftControlCommand and ShiftQuery, and
+      // The same pattern applies to SHIFt. Both nodes call ShiftControlCommand and ShiftControlQuery, and
       // only the frequency version is attached here.
       limitXShiftSweep = new ScpiNode("SHIFt", fShiftSweepCommandCommand, fShiftSweepQueryCommand);
       limitXShiftZeroSpan = new ScpiNode("SHIFt", fShiftZSpanCommandCommand, fShiftZSpanQueryCommand);
@@ -586,8 +586,7 @@ namespace Agilent.SA.Measurements.FSP
       30, fImpedanceDataElement, fDbmDataElement);
       DecimalNumericParameter fLowerOffsetShiftListNum = new DecimalNumericParameter(fLowerOffsetShiftDataElement);
 
-      // This calls ShiftQuery, the same method the CONTrol:SHIFt sweep and zero-span queries call
-      // with only n6. Only the response element differs: amplitude here, frequency or time there.
+      // ShiftQuery answers the Y shift; the CONTrol:SHIFt queries call ShiftControlQuery for the X shift.
       QueryUIAction limitLowerOffsetShiftGetQueryUIAction = new QueryUIAction(new FSPMeasurement.ShiftQueryDelegate(this.ShiftQuery), fLowerOffsetShiftDataElement, new IScpiSetting[] { n6 });
       ScpiQuery limitLowerOffsetShiftQueryCommand = new ScpiQuery(null, limitLowerOffsetShiftGetQueryUIAction, new ScpiParameter[] { fLowerOffsetShiftListNum });
 

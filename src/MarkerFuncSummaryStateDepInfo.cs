@@ -19,7 +19,7 @@ namespace Agilent.SA.Measurements.FSP
 
         public MarkerFuncSummaryStateDepInfo(IDataDictionary dict, IMeasurement theMeas)
             : base(((FSPMeasurement)theMeas).MarkerFunctionPF.MarkerFuncSummaryState,
-                   dict)
+                   dict, m_superiors)
         {
             m_fspMeas = (FSPMeasurement)theMeas;
             m_span = ((FSPMeasurement)theMeas).SpanUI.Span;

@@ -51,50 +51,11 @@ namespace Agilent.SA.Application.Controls
         public void DoDisconnectEvents() { EventConnectionManager.Disconnect(); }
     }
 
-    // The host's swept result: traces it is given, drawn as lines over a 10 x 10 grid.
+    // The host's swept result: a spectrum graph showing the traces, markers and display lines it is given.
     internal class SweptResultControl : ResultControl
     {
-        private readonly List<double[]> _traces = new List<double[]>();
-        private double _start, _stop, _top = 0, _bottom = -100;
-        public SweptResultControl() { DoubleBuffered = true; }
-        internal void SetTraces(IEnumerable<double[]> traces, double start, double stop, double top, double bottom)
-        {
-            _traces.Clear();
-            _traces.AddRange(traces.Where(t => t != null));
-            _start = start; _stop = stop; _top = top; _bottom = bottom;
-            Invalidate();
-        }
-        protected override void OnPaint(PaintEventArgs e)
-        {
-            base.OnPaint(e);
-            Graphics g = e.Graphics;
-            Rectangle r = new Rectangle(40, 10, Math.Max(10, Width - 50), Math.Max(10, Height - 40));
-            using (var grid = new Pen(Color.DimGray))
-                for (int i = 0; i <= 10; i++)
-                {
-                    g.DrawLine(grid, r.Left + r.Width * i / 10, r.Top, r.Left + r.Width * i / 10, r.Bottom);
-                    g.DrawLine(grid, r.Left, r.Top + r.Height * i / 10, r.Right, r.Top + r.Height * i / 10);
-                }
-            Color[] colors = { Color.Yellow, Color.Cyan, Color.Magenta, Color.LimeGreen, Color.Orange, Color.White };
-            double span = _top - _bottom == 0 ? 1 : _top - _bottom;
-            for (int t = 0; t < _traces.Count; t++)
-            {
-                double[] y = _traces[t];
-                if (y.Length < 2) continue;
-                PointF[] pts = new PointF[y.Length];
-                for (int i = 0; i < y.Length; i++)
-                {
-                    double v = Math.Max(_bottom, Math.Min(_top, double.IsNaN(y[i]) ? _bottom : y[i]));
-                    pts[i] = new PointF(r.Left + (float)(r.Width * i / (double)(y.Length - 1)), r.Top + (float)(r.Height * (_top - v) / span));
-                }
-                using (var pen = new Pen(colors[t % colors.Length])) g.DrawLines(pen, pts);
-            }
-            using (var b = new SolidBrush(Color.White))
-            {
-                g.DrawString(_top.ToString("0.##") + " dBm", Font, b, 2, r.Top);
-                g.DrawString(string.Format("Start {0:0.######} GHz   Stop {1:0.######} GHz", _start / 1e9, _stop / 1e9), Font, b, r.Left, r.Bottom + 5);
-            }
-        }
+        internal readonly Agilent.SA.Spectrum.SpectralGraph Graph = new Agilent.SA.Spectrum.SpectralGraph { Dock = DockStyle.Fill, BackColor = Color.Black };
+        public SweptResultControl() { Controls.Add(Graph); Graph.BringToFront(); DefaultGraph = Graph; }
     }
 
     // A view holding result windows side by side.
@@ -281,22 +242,42 @@ namespace Agilent.SA.Application.Controls
         public virtual void DoAmpcorState(bool state) { }
         protected virtual void SetSize() { SizeLayout(); }
 
-        // Draws the measurement's displayed traces into the swept result.
+        // Draws the measurement's displayed traces, its markers and the frequency lines into the swept result.
         protected virtual void DrawResults()
         {
             var meas = _measurement as Agilent.SA.Measurements.GPSAMeasurement;
-            var swept = m_sweptMeasResultControl as SweptResultControl;
-            if (meas == null || swept == null) return;
-            var traces = new List<double[]>();
-            var results = meas.UserTraceUI.UserTraceResults;
-            for (int i = 0; i < results.Size; i++)
-                if (meas.UserTraceUI.TraceDisplays[i].Value) traces.Add(results[i].Value.ToArray().Cast<object>().Select(Convert.ToDouble).ToArray());
+            var graph = (m_sweptMeasResultControl as SweptResultControl)?.Graph;
+            if (meas == null || graph == null) return;
             var cf = DataDictionary?.SafeGetIfExists<Keysight.SA.Data.IFrequencyParameter>("Center Frequency");
             var span = DataDictionary?.SafeGetIfExists<Keysight.SA.Data.IFrequencyParameter>("Span");
             double start = 0, stop = 0;
             if (cf != null && span != null) { start = cf.Value - span.Value / 2; stop = cf.Value + span.Value / 2; }
+            var results = meas.UserTraceUI.UserTraceResults;
+            for (int i = 0; i < graph.Traces.Count; i++)
+            {
+                double[] y = i < results.Size ? results[i].Value.ToArray().Cast<object>().Select(Convert.ToDouble).ToArray() : new double[0];
+                graph.Traces[i].On = i < results.Size && meas.UserTraceUI.TraceDisplays[i].Value;
+                graph.Traces[i].Update(start, y.Length > 1 ? (stop - start) / (y.Length - 1) : 0, y, y.Length, y.Length);
+            }
+            graph.StartStopFreq = new[] { start, stop };
             double top = meas.AmplitudeFunctionality.RefLevelUI.Value, pdiv = meas.AmplitudeFunctionality.ScalePdiv.Value;
-            swept.SetTraces(traces, start, stop, top, top - 10 * (pdiv > 0 ? pdiv : 10));
+            graph.SetUpYRange(top - 10 * (pdiv > 0 ? pdiv : 10), top);
+            graph.Title = "Ref " + top.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + " dBm";
+            graph.Rbw = meas.BandUI.Rbw?.Value ?? 0;
+            graph.Vbw = meas.BandUI.Vbw?.Value ?? 0;
+            graph.SweepTime = meas.SweepTimePtsUI.SweepTime?.Value ?? 0;
+            var marks = new List<Tuple<string, double, double>>();
+            var markY = DataDictionary?.SafeGetIfExists<Keysight.SA.Data.IDoubleParameterArray>("MarkerYBase");
+            var markers = meas.MarkerUI;
+            for (int i = 0; markers != null && i < markers.MarkerModes.Size; i++)
+                if ((int)markers.MarkerModes[i].Value != (int)Agilent.SA.GPSA.MarkerMode.Off)
+                    marks.Add(Tuple.Create((i + 1).ToString(), markers.MarkerXBase[i].Value, markY != null ? markY[i].Value : markers.MarkerYPos[i].Value));
+            graph.Marks = marks;
+            var lines = DataDictionary?.SafeGetIfExists<Keysight.SA.Data.IFrequencyParameterArray>(Agilent.SA.GPSA.DisplayLinesNameStrings.FrequencyLineArray);
+            var lineOn = DataDictionary?.SafeGetIfExists<Keysight.SA.Data.IBooleanParameterArray>(Agilent.SA.GPSA.DisplayLinesNameStrings.FrequencyLineStateArray);
+            graph.XLines = lines == null || lineOn == null ? new List<double>()
+                : Enumerable.Range(0, Math.Min(lines.Size, lineOn.Size)).Where(i => lineOn[i].Value).Select(i => lines[i].Value).ToList();
+            graph.Refresh(Agilent.SA.Graph.DrawEngine.RefreshType.Normal);
         }
 
         protected virtual void ProcessFrequencyKey() { }

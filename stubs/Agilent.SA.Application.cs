@@ -90,7 +90,7 @@ namespace Agilent.SA.Application
         {
             if (factory == null) return;
             factory.RegisterInto(_data);
-            if (register && _scpi != null && !ReferenceEquals(_scpi, factory.Scpi)) _scpi.ScpiTable.AddRange(factory.Scpi.ScpiTable);
+            if (register && _scpi != null && !ReferenceEquals(_scpi, factory.Scpi)) _scpi.Registered.Add(factory.Scpi);
         }
         public void Dispose() { }
     }
@@ -274,7 +274,7 @@ namespace Agilent.SA.Application
         private readonly Stack<SoftPanelInfo> _history = new Stack<SoftPanelInfo>();
         private readonly Label _title = new Label { Dock = DockStyle.Top, Height = 28, TextAlign = ContentAlignment.MiddleCenter };
         private readonly Button[] _buttons = new Button[SoftPanelInfo.KeysPerPage];
-        private readonly Button _more = new Button { Text = "More", Dock = DockStyle.Bottom, Height = 30 };
+        private readonly Button _more = new Button { Text = "More", Dock = DockStyle.Bottom, Height = 30, Visible = false };
         private readonly Timer _timer = new Timer { Interval = 300 };
         private int _page;
 

@@ -57,7 +57,7 @@ namespace Agilent.SA.GPSA
     public class SweepParms { public GateDelayCompensation GateDelayCompensation { get; set; } }
     public class SweepEngine { public SweepParms Inputs { get; } = new SweepParms(); }
 
-    public class TraceResult
+    public partial class TraceResult
     {
         public double[] X { get; set; } = new double[0];
         public double[] Y { get; set; } = new double[0];
@@ -88,109 +88,11 @@ namespace Agilent.SA.GPSA
         double LOFreq { get; }
     }
 
-    // Peak search over one trace: CalcMax finds the highest point, CalcNextLower the next lower peak.
-    public partial class BasePeakSearch : IPeakSearch, IPeakTableSearch
-    {
-        private readonly Func<TraceResult> _trace;
-        public BasePeakSearch(Func<TraceResult> trace) { _trace = trace; }
-
-        public bool EnableLoExclude { get; set; }
-        public double LOFreq { get; set; }
-        public PeakSearchResults Results { get; } = new PeakSearchResults();
-        public double CurrentPosX { get; set; }
-        public double CurrentPosY { get; set; }
-        public bool ThresholdOn { get; set; }
-        public bool ExcursionOn { get; set; }
-        public double Threshold { get; set; } = double.NegativeInfinity;
-        public double Excursion { get; set; }
-        public TraceResult TargetTrace { get { return _trace() ?? new TraceResult(); } }
-        public int[] Peaks { get; private set; } = new int[0];
-        public int PeaksLength { get { return Peaks.Length; } }
-
-        // Local maxima above the threshold, sorted by falling amplitude.
-        public void BuildPeakList()
-        {
-            double[] y = TargetTrace.Y;
-            List<int> p = new List<int>();
-            for (int i = 0; i < y.Length; i++)
-            {
-                bool left = i == 0 || y[i] > y[i - 1];
-                bool right = i == y.Length - 1 || y[i] >= y[i + 1];
-                if (left && right && (!ThresholdOn || y[i] >= Threshold)) p.Add(i);
-            }
-            p.Sort((a, b) => y[b].CompareTo(y[a]));
-            Peaks = p.ToArray();
-        }
-
-        public void CalcMax()
-        {
-            BuildPeakList();
-            Set(Peaks.Length > 0 ? Peaks[0] : -1);
-        }
-
-        public void CalcNextLower()
-        {
-            BuildPeakList();
-            double[] y = TargetTrace.Y;
-            int best = -1;
-            foreach (int i in Peaks)
-                if (y[i] < CurrentPosY) { best = i; break; }
-            Set(best);
-        }
-
-        private void Set(int i)
-        {
-            TraceResult t = TargetTrace;
-            Results.Valid = i >= 0 && i < t.Y.Length;
-            if (Results.Valid) { Results.X = i < t.X.Length ? t.X[i] : i; Results.Y = t.Y[i]; }
-        }
-    }
-
-    public partial class PeakSearchHandler
-    {
-        private readonly GpsaEngine _engine;
-        public PeakSearchHandler(GpsaEngine engine)
-        {
-            _engine = engine;
-            for (int i = 0; i < 12; i++) { int m = i; Items.Add(new BasePeakSearch(() => _engine.TraceOfMarker(m))); }
-            PeakTableSearch = (BasePeakSearch)Items[6];
-        }
-        public List<object> Items { get; } = new List<object>();
-        public IList<IPeakSearch> PeakSearchArray { get { return Items.ConvertAll(o => (IPeakSearch)o); } }
-        public IPeakTableSearch PeakTableSearch { get; private set; }
-        public PeakSearchType LastSearchType { get; set; }
-
-        public PeakSearchType DeterminePeakSearchType() { return LastSearchType; }
-        public void SetThresholdOn(bool on) { foreach (BasePeakSearch p in Items) p.ThresholdOn = on; }
-        public void SetExcursionOn(bool on) { foreach (BasePeakSearch p in Items) p.ExcursionOn = on; }
-    }
-
-    // The swept engine: user traces (six), peak search handler, sweep inputs.
+    // The swept engine: user traces (six), peak search handler, sweep inputs (peak search in Agilent.SA.GPSA.Markers.cs).
     public partial class GpsaEngine
     {
-        public GpsaEngine() { PkSearchHandler = new PeakSearchHandler(this); }
         public SweepEngine Sweep { get; } = new SweepEngine();
-        public PeakSearchHandler PkSearchHandler { get; }
         public UserTrace[] UserTraces { get; } = new UserTrace[] { new UserTrace(), new UserTrace(), new UserTrace(), new UserTrace(), new UserTrace(), new UserTrace() };
-        public int[] MarkerTrace { get; } = new int[12];
-
-        internal TraceResult TraceOfMarker(int marker)
-        {
-            int t = marker >= 0 && marker < MarkerTrace.Length ? MarkerTrace[marker] : 0;
-            return UserTraces[t >= 0 && t < UserTraces.Length ? t : 0].Result;
-        }
-
-        // Moves marker mkrNum (1-based) to the peak the search type names; false when there is none.
-        public bool PeakSearch(int mkrNum, PeakSearchType type)
-        {
-            PkSearchHandler.LastSearchType = type;
-            int idx = Math.Max(0, Math.Min(11, mkrNum - 1));
-            BasePeakSearch ps = (BasePeakSearch)PkSearchHandler.Items[idx];
-            if (type == PeakSearchType.NextPeak) ps.CalcNextLower(); else ps.CalcMax();
-            if (!ps.Results.Valid) return false;
-            ps.CurrentPosX = ps.Results.X; ps.CurrentPosY = ps.Results.Y;
-            return true;
-        }
     }
 
     public interface ISpectrum { }
@@ -319,6 +221,7 @@ namespace Agilent.SA.GPSA
             Add(dict, "MarkerCountState", Sized(new BooleanParameterArray()));
             MarkerTableState = Add(dict, "MarkerTableState", new BooleanParameter());
             SelectMarker = Add(dict, "SelectedMarker", new IntParameter { MinValue = 1, MaxValue = Count, DefaultValue = 1, Value = 1 });
+            Link(dict);
         }
 
         public void MarkerAllOff()

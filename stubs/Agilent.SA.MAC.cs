@@ -366,9 +366,11 @@ namespace Agilent.SA.MAC
         {
             if (!ExecutePostProcessOnly)
             {
+                Acquire();
                 Raise(SyncTraceReady);
                 Raise(ZeroSpanTraceReady);
             }
+            Calculate();
             Raise(NewData);
             base.Execute();
         }
@@ -391,8 +393,6 @@ namespace Agilent.SA.MAC
 
         public double ChannelPower { get; private set; }
         public double PowerSpectralDensity { get; private set; }
-
-        public void Execute() { }
     }
 
     public partial class OccupiedBWCalcEngine : MacComponent
@@ -414,8 +414,6 @@ namespace Agilent.SA.MAC
         public double TransmitFreqError { get; private set; }
         public double XdbBandwidth { get; private set; }
         public double CenterOfOBWRange { get; private set; }
-
-        public void CalcObw() { }
     }
 
     public partial class Obw : MacComponent
@@ -522,6 +520,7 @@ namespace Agilent.SA.MAC
 
         public override void Execute()
         {
+            SweepZeroSpan();
             Raise(SyncTraceReady);
             Raise(ZeroSpanTraceReady);
             base.Execute();
@@ -569,10 +568,7 @@ namespace Agilent.SA.MAC
         public double CalcTimeInterval { get; set; }
         public MeasurementOperation.PeakToMeanType PeakToMeanMode { get; set; }
 
-        public AttenAndMaxPowerValueResult Operate()
-        {
-            return new AttenAndMaxPowerValueResult { EAttenValue = 0, MAttenValue = MAttenInitValue, PeakPower = -100 };
-        }
+        public AttenAndMaxPowerValueResult Operate() { return MeasureAndChoose(); }
     }
 
     public static class MeasurementOperation

@@ -18,7 +18,7 @@ using Xsa.Measurement.Core;
 namespace Agilent.SA.Measurements
 {
     public enum LimitUpperLower { Upper, Lower, UPPer = Upper }
-    public enum EnumFreqTime { Frequency, Time }
+    public enum EnumFreqTime { [ScpiName("FREQuency")] Frequency, [ScpiName("TIME")] Time }
     public enum GateDelayCompensation { Off, On, Compensate = On }
 
     // Average mode parameter: its value is an ExpRepeat.
@@ -85,7 +85,7 @@ namespace Agilent.SA.Measurements
             if (DataDictionary == null) DataDictionary = new DataDictionary();
             if (!m_db.ContainsKey("FreqMax")) m_db["FreqMax"] = 26.5e9;
             if (!m_db.ContainsKey("MaxIFBW")) m_db["MaxIFBW"] = 40e6;
-            if (!m_db.ContainsKey("FftWidths")) m_db["FftWidths"] = new List<double> { 4.01e6, 10.01e6, 25e6, 40e6 };
+            if (!m_db.ContainsKey("FftWidths")) m_db["FftWidths"] = new List<double> { 4010, 28810, 167400, 411900, 7.99e6, 10e6, 25e6, 40e6 };
             if (!m_db.ContainsKey("PrefilterAvail")) m_db["PrefilterAvail"] = true;
             if (!m_db.ContainsKey("MaxMechAttenuation")) m_db["MaxMechAttenuation"] = 70.0;
             if (!DataDictionary.Contains("PlatformDatabase")) DataDictionary.Add("PlatformDatabase", m_db);
@@ -96,12 +96,14 @@ namespace Agilent.SA.Measurements
             if (!m_db.ContainsKey("MaxIfGainInDb")) m_db["MaxIfGainInDb"] = 24.0;
             if (!m_db.ContainsKey("RbwSixdBTable")) m_db["RbwSixdBTable"] = new[] { 200.0, 9e3, 120e3, 1e6 };
             if (!m_db.ContainsKey("RbwFlattopTable")) m_db["RbwFlattopTable"] = new[] { 1e3, 10e3, 100e3, 1e6, 3e6 };
-            if (!m_db.ContainsKey("RbwSetTenPercent")) m_db["RbwSetTenPercent"] = new[] { 1.0, 1.5, 2.0, 3.0, 5.0, 7.5, 10.0 };
-            if (!m_db.ContainsKey("VbwSetRpgTenPercent")) m_db["VbwSetRpgTenPercent"] = new[] { 1.0, 1.5, 2.0, 3.0, 5.0, 7.5, 10.0 };
+            if (!m_db.ContainsKey("RbwSetTenPercent")) m_db["RbwSetTenPercent"] = TenPercentTable((double[])m_db["RbwSixdBTable"], 4e6, 5e6, 6e6, 8e6);
+            if (!m_db.ContainsKey("VbwSetRpgTenPercent")) m_db["VbwSetRpgTenPercent"] = TenPercentTable(new double[0], 4e6, 5e6, 6e6, 8e6, 50e6);
             if (!m_db.ContainsKey("RbwFlattopNoiseBwRatio")) m_db["RbwFlattopNoiseBwRatio"] = new Hashtable();
             if (!m_db.ContainsKey("RbwGaussianNoiseBwFactor")) m_db["RbwGaussianNoiseBwFactor"] = new Hashtable();
             if (_scpiExtender == null) _scpiExtender = new ScpiExtender();
             if (m_msgService == null) m_msgService = new MessageService();
+            InstrumentServiceProvider.AddService<IMessageService>(m_msgService);
+            InstrumentServiceProvider.AddService<IDataDictionary>(DataDictionary); // the instrument settings the hardware (sweep MAC) sees
             InitializeGlobalParameters();
             InitializeModeSetup();
             InitializeMeasurements(measName);
@@ -147,10 +149,11 @@ namespace Agilent.SA.Measurements
                 new ScpiQuery(null, new QueryUIAction(new Func<string>(errors.Next), next), new ArbitraryAsciiResponse(next));
             ScpiNode init = ScpiUtil.FindOrCreateChildNode(tree, ":INITiate[:IMMediate]");
             init.Command = new ScpiCommand(null, new CommandUIAction(new Action(() => (CurrentMeasurement as GPSAMeasurement)?.InitiateMeasurement()), null));
+            (CurrentMeasurement as GPSAMeasurement)?.LimitFunctionality?.AddScpi(tree);
             var marker = (CurrentMeasurement as GPSAMeasurement)?.MarkerUI;
             if (marker == null) return;
             var platform = new ScpiExtender();
-            platform.SetArrayScpiCommand(marker.MarkerXPos, "CALCulate:MARKer<12>:X");
+            marker.AddScpi(platform);
             platform.SetArrayScpiQuery(marker.MarkerXPos, "CALCulate:MARKer<12>:X");
             platform.SetArrayScpiCommand(marker.MarkerYPos, "CALCulate:MARKer<12>:Y");
             platform.SetArrayScpiQuery(marker.MarkerYPos, "CALCulate:MARKer<12>:Y");
@@ -235,7 +238,6 @@ namespace Agilent.SA.Measurements
         protected MeasSetupParamGroup _measSetupGroup;
         protected TriggerParamEvents _triggerParamEvents = new TriggerParamEvents();
         protected LimitUiFunctionality _limitFuncs;
-        private bool _running;
 
         public GPSAMeasurement(PhysicsRequestFactory phys, IApplication parentApp, Hashtable platformConfig, IMessageService msgService,
             IMeasConfig measConfig, string scpiName, bool arg1, bool arg2)
@@ -293,6 +295,7 @@ namespace Agilent.SA.Measurements
             PeakSearchUI = new PeakSearchGroup(this, GpsaEngine);
             MarkerToUI = new MarkerToGroup(this);
             CreateParameterGroups();
+            GpsaEngine.Attach(this);
             CreateDependencies();
             CustomizeDepsEvent?.Invoke(this, EventArgs.Empty);
         }
@@ -336,8 +339,9 @@ namespace Agilent.SA.Measurements
             SweepTimePtsUI.SweepPoints = Reg("Sweep Points", () => I(new IntParameter(), 1, 100001, 1001));
             SweepTypeUI.SweepTypeUI = Reg("SweepTypeUI", () => new SweepTypeUIEnumParam());
             SweepTypeUI.SweepTypeMode = Reg("SweepTypeMode", () => new BooleanParameter());
-            AmplitudeFunctionality.RefLevelUI = Reg("Ref Level", () => D(new AmplitudeParameter(), -170, 30, 0));
-            AmplitudeFunctionality.ScalePdiv = Reg("Scale Per Division", () => D(new RelativeAmplitudeParameter(), 0.1, 20, 10));
+            // The display's reference level and scale are the Y scale settings the mode's application holds.
+            AmplitudeFunctionality.RefLevelUI = Reg("YRefValue", () => D(new AmplitudeParameter(), -170, 30, 0));
+            AmplitudeFunctionality.ScalePdiv = Reg("YScalePerDiv", () => D(new RelativeAmplitudeParameter(), 0.1, 20, 10));
             AmplitudeFunctionality.YScaleType = Reg("Y Scale Type", () => new ScaleTypeEnumParam());
             AmplitudeFunctionality.PreampMode = Reg("Preamp Mode", () => new PreampModeEnumParam());
             AmplitudeFunctionality.MechAttenAuto = Reg("Mechanical Atten Auto", () => new BooleanParameter { DefaultValue = true, Value = true });
@@ -437,9 +441,9 @@ namespace Agilent.SA.Measurements
             Reg("AmpcorSelected2", () => new EnumParameter<AmpcorTable>());
             Reg("AmpcorState", () => Sized(new BooleanParameterArray(), 6));
             Reg("AmpcorFrequencyInterpolation", () => Sized(new EnumParameterArray<ScaleType>(), 6));
-            Reg("AmpcorComment", () => new Keysight.Ccl.Api.UI.Scpi.ListParameter());
-            Reg("AmpcorX", () => Sized(new ListParameterArray(), 6));
-            Reg("AmpcorY", () => Sized(new ListParameterArray(), 6));
+            Reg("AmpcorComment", () => AmpcorComments(6));
+            Reg("AmpcorX", () => AmpcorPoints(6));
+            Reg("AmpcorY", () => AmpcorPoints(6));
             Reg("Y Axis Unit", () => new AmplitudeUnitParameter());
             Reg(Agilent.SA.Names.EmcStandard, () => new EnumParameter<EmcStandard>());
             Reg("TriggerSource", () => new EnumParameter<TriggerSource>());
@@ -447,40 +451,15 @@ namespace Agilent.SA.Measurements
 
         protected virtual void AddSpecificStateFactories() { }
         protected virtual StateFactoryBase CreateDisplayLinesFactory() { return new DisplayLinesStateFactory(_dataDictionary, true); }
-        protected virtual void CreateDependencies() { }
+        protected virtual void CreateDependencies() { CreatePlatformDependencies(); }
 
-        public virtual void AddScpi(ScpiTree theTree) { }
+        public virtual void AddScpi(ScpiTree theTree) { AddPlatformMeasScpi(theTree); }
         public virtual void RecallingState(Hashtable data) { }
         public virtual void PrepareResources() { }
         public virtual void ReleaseResources() { }
         public virtual void Preset() { }
 
-        // ---- measurement cycle (synchronous: one pass per initiate) ----
-        public void InitiateMeasurement()
-        {
-            if (_running) return;
-            _running = true;
-            try
-            {
-                OnSetup();
-                OnReady();
-                OnAcquisition();
-                OnProcessResults();
-                ExitProcessResults();
-            }
-            finally { _running = false; }
-        }
-
-        public void Abort() { if (_running) OnAbort(MeasStateMachine.MeasState.Acquisition); }
-        public void WaitMeasureDone() { }
-        public override void AbortAndRestart(bool forceRestart) { Abort(); if (forceRestart || (ContinuousMode != null && ContinuousMode.Value)) InitiateMeasurement(); }
-
-        protected virtual void OnSetup() { }
-        protected virtual void OnReady() { }
-        protected virtual void OnAcquisition() { }
-        protected virtual void OnProcessResults() { }
-        protected virtual void ExitProcessResults() { }
-        protected virtual void OnAbort(MeasStateMachine.MeasState lastState) { }
+        // ---- measurement cycle: Agilent.SA.Measurements.Sweep.cs ----
         protected virtual ListValue UpdateMeasReadFetchData(int index) { return null; }
 
         protected void SignalMeasControlEv(object ev) { LastMeasControlEv = ev; }
@@ -490,7 +469,6 @@ namespace Agilent.SA.Measurements
 
         protected void SubscribeToFrequencyChangeEvents(IFrequencyParameter center, IFrequencyParameter span) { }
 
-        internal void MarkerToRefLevel(int mkrNum) { }
     }
 
     public class TriggerParamEvents { public void PrepareResources() { } }
@@ -512,7 +490,7 @@ namespace Agilent.SA.Measurements
     }
 
     // The display lines: four defined (amplitude), frequency and time lines, the peak-search limits, the phase-noise lines.
-    public class DisplayLinesStateFactory : StateFactoryBase
+    public partial class DisplayLinesStateFactory : StateFactoryBase
     {
         private readonly AmplitudeParameterArray _definedLines = Lines(new AmplitudeParameterArray { MinimumValue = -400, MaximumValue = 400, DefaultValue = -50 }, DisplayLinesNameStrings.DefinedLineArray);
         private readonly BooleanParameterArray _definedLineStates = Lines(new BooleanParameterArray(), DisplayLinesNameStrings.DefinedLineStateArray);
@@ -572,9 +550,9 @@ namespace Agilent.SA.Measurements
         internal void CreateParameters(GPSAMeasurement m)
         {
             LimitDisplay = m.Reg("LimitDisplay", () => Six(new BooleanParameterArray()));
-            ControlLimit = m.Reg("LimitControl", () => Six(new ListParameterArray()));
-            UpperLimit = m.Reg("LimitUpper", () => Six(new ListParameterArray()));
-            LowerLimit = m.Reg("LimitLower", () => Six(new ListParameterArray()));
+            ControlLimit = m.Reg("LimitControl", () => Six(new ListParameterArray { DefaultValue = new ListValue(new double[0]) }));
+            UpperLimit = m.Reg("LimitUpper", () => Six(new ListParameterArray { DefaultValue = new ListValue(new double[0]) }));
+            LowerLimit = m.Reg("LimitLower", () => Six(new ListParameterArray { DefaultValue = new ListValue(new double[0]) }));
             XUnits = m.Reg("LimitXUnits", () => new EnumParameter<EnumFreqTime>());
             XOffset = m.Reg("LimitXOffset", () => Six(new DoubleParameterArray()));
             YOffset = m.Reg("LimitYOffsetBase", () => Six(new RelativeAmplitudeParameterArray()));
@@ -588,23 +566,16 @@ namespace Agilent.SA.Measurements
             Description = m.Reg("LimitMxaDescription", () => new Keysight.Ccl.Api.UI.Scpi.ListParameter());
             MarginVal = m.Reg("LimitMargin", () => Six(new RelativeAmplitudeParameterArray()));
             MarginState = m.Reg("LimitMarginStateBase", () => Six(new BooleanParameterArray()));
-            AmplitudeInterpolate = m.Reg("LimitAmplitudeInterpolate", () => Six(new EnumParameterArray()));
-            ControlInterpolate = m.Reg("LimitControlInterpolate", () => Six(new EnumParameterArray()));
+            AmplitudeInterpolate = m.Reg("LimitAmplitudeInterpolate", () => Six(new EnumParameterArray<EnumLogLin>()));
+            ControlInterpolate = m.Reg("LimitControlInterpolate", () => Six(new EnumParameterArray<EnumLogLin> { DefaultValue = EnumLogLin.LIN }));
             m.Reg("LimitRelAmpls", () => Six(new RelativeAmplitudeParameterArray()));
             m.Reg("LimitAbsAmpls", () => Six(new AmplitudeParameterArray()));
             DeleteLimitImmAction = m.Reg("LimitDeleteAll", () => new ImmediateAction { IsArray = true, CallbackDelegate = new Action<int>(n => { for (int i = 1; i <= 6; i++) DeleteLimit(i); }) });
+            Attach(m);
         }
 
         private static TA Six<TA>(TA a) where TA : IParameterArray { a.Size = 6; return a; }
 
-        public static void UpdateOffset(IDataDictionary dict, int limitNum) { }
-        public void UpdateLimitByThreshold(int limitNum) { }
-        public void CopyLimit(int limitNumFrom, int limitNumTo) { }
-        public void DeleteLimit(int limitNum) { }
-        public void LowerCommand(int limitNum, ListValue lv) { }
-        public ListValue LowerQuery(int limitNum) { return null; }
-        public void UpperCommand(int limitNum, ListValue lv) { }
-        public ListValue UpperQuery(int limitNum) { return null; }
     }
 
     // Limit types with typed elements (also an enum array under "LimitType").

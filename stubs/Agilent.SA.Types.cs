@@ -57,7 +57,7 @@ namespace Agilent.SA.Types
     public enum ExtGain { Preamp, Ms, Bts, BTS = Bts }
 
     // Y scale of the swept measurement (the "Y Scale Type" parameter).
-    public enum ScaleType { Log, Linear }
+    public enum ScaleType { [Keysight.Ccl.Api.UI.ScpiName("LOGarithmic")] Log, [Keysight.Ccl.Api.UI.ScpiName("LINear")] Linear }
 
     // ACP offset frequency reference; Center (the default) measures carrier centre to offset centre.
     public enum OffsetFreqDefineType { OffsetOnly, LstartOffset, CenterOffset, CstartOffset, Center = OffsetOnly }
@@ -66,7 +66,8 @@ namespace Agilent.SA.Types
     // (value 3 of the "AcpMeasurementMethod" parameter, Agilent.SA.MAC.AclrEnum.MeasurementMethod.RBW).
     public enum AclrMeasurementMethod { Spectrum = 3 }
 
-    public enum FailCondition { Relative }
+    // ACP offset fail condition: the absolute limit, the relative limit, both, or either.
+    public enum FailCondition { [Keysight.Ccl.Api.UI.ScpiName("ABSolute")] Absolute, [Keysight.Ccl.Api.UI.ScpiName("RELative")] Relative, AND, OR }
 
     // ACP auto sweep-time rule: normal speed or accuracy.
     public enum AutoSweepTimeRulesSelection { [Keysight.Ccl.Api.UI.ScpiName("NORMal")] Norm, [Keysight.Ccl.Api.UI.ScpiName("ACCuracy")] Accy }

@@ -123,26 +123,37 @@ namespace Common.DR
 
         public void DeferResolve() { _defer++; }
 
+        // A write the platform makes itself (a marker following its trace): the rules that depend on the
+        // written objects adjust, but their owners take it for no user change.
+        public void RunInternal(Action write)
+        {
+            if (_inPass) write();
+            else Run(write);
+        }
+
         public void Resolve()
         {
             if (_defer > 0) _defer--;
             if (_defer == 0 && !_inPass) Run(null);
         }
 
+        // Only a change from outside the pass (the user's) runs FirstChange; a rule's own writes
+        // during the pass only make the rules that depend on it Adjust.
         internal void Changed(DependencyInfo rule, int index)
         {
             if (!_inPass && _defer == 0)
             {
                 Instigator = rule;
-                Run(() => Record(rule, index));
+                Run(() => Record(rule, index, true));
             }
-            else Record(rule, index);
+            else Record(rule, index, !_inPass);
         }
 
-        private void Record(DependencyInfo rule, int index)
+        private void Record(DependencyInfo rule, int index, bool user)
         {
             bool first = _changed.Add(rule);
-            if (index < 0) { if (first) rule.FirstChange(); }
+            if (index < 0) { if (first && user) rule.FirstChange(); }
+            else if (!user) { }
             else if (rule is ParameterArrayDepInfo pa)
             {
                 if (_elements.Add(new KeyValuePair<DependencyInfo, int>(rule, index))) pa.ElementFirstChanged(index);

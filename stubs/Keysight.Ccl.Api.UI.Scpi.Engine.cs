@@ -33,6 +33,7 @@ namespace Keysight.Ccl.Api.UI.Scpi
             {
                 string u = unit.Trim();
                 if (u.Length == 0) continue;
+                if (HasInvalidCharacter(u)) { Errors.Post(ScpiStatusNumber.InvalidCharacter, "Invalid character"); continue; }
                 int sp = 0;
                 while (sp < u.Length && !char.IsWhiteSpace(u[sp])) sp++;
                 string header = u.Substring(0, sp);
@@ -51,6 +52,21 @@ namespace Keysight.Ccl.Api.UI.Scpi
                 }
             }
             return replies;
+        }
+
+        // A character that no header, number, enum or separator may hold (outside strings and block data).
+        private static bool HasInvalidCharacter(string unit)
+        {
+            char quote = '\0';
+            foreach (char ch in unit)
+            {
+                if (quote != '\0') { if (ch == quote) quote = '\0'; continue; }
+                if (ch == '"' || ch == '\'') { quote = ch; continue; }
+                if (ch == '#') return false;
+                if (char.IsLetterOrDigit(ch) || char.IsWhiteSpace(ch) || ":*?,.+-_()[]<>=/".IndexOf(ch) >= 0) continue;
+                return true;
+            }
+            return false;
         }
 
         private string Common(string header, List<string> args)
@@ -152,6 +168,14 @@ namespace Keysight.Ccl.Api.UI.Scpi
             return array[index];
         }
 
+        private static int Suffix(ScpiBinding b, ScpiNode leaf, List<KeyValuePair<ScpiNode, int>> path)
+        {
+            ScpiNode n = leaf;
+            for (int up = 0; up < b.SuffixLevelsUp && n != null; up++) n = n.Parent;
+            foreach (var step in path) if (b.SuffixLevelsUp >= 0 && step.Key == n) return step.Value;
+            return 1;
+        }
+
         private static object Read(ScpiBinding b, ScpiNode leaf, List<KeyValuePair<ScpiNode, int>> path)
         {
             object t = Target(b, leaf, path);
@@ -165,7 +189,10 @@ namespace Keysight.Ccl.Api.UI.Scpi
             {
                 DataElement[] ps = action.MethodParameters ?? new DataElement[0];
                 object[] values = new object[ps.Length];
-                for (int i = 0; i < ps.Length && i < args.Count; i++) values[i] = Parse(args[i], ps[i].ValueType, null);
+                // An arrayed action gets the header's numeric suffix as its first argument.
+                int first = action.IsArray && ps.Length > 0 ? 1 : 0;
+                if (first == 1) values[0] = Suffix(b, leaf, path);
+                for (int i = first; i < ps.Length && i - first < args.Count; i++) values[i] = Parse(args[i - first], ps[i].ValueType, null);
                 action.Invoke(values);
                 return;
             }
@@ -175,7 +202,10 @@ namespace Keysight.Ccl.Api.UI.Scpi
             object value = p is IListParameter ? new ListValue(args.Select(a => Parse(a, typeof(double), null)).Cast<double>().ToArray())
                                                : Parse(args[0], p.ValueType, p);
             p.Value = value;
-            if (value is double requested && p.Value is double set && !double.IsNaN(requested) && Math.Abs(set - requested) > 1e-9 * Math.Max(1, Math.Abs(requested)))
+            // A number outside the parameter's limits is clipped by it and reported; a value that a
+            // rule changes afterwards is not.
+            if (value is double requested && !double.IsNaN(requested)
+                && (requested < Bound(p, "MinValue", double.MinValue) || requested > Bound(p, "MaxValue", double.MaxValue)))
                 Errors.Post(ScpiStatusNumber.DataOutOfRange, "Data out of range");
         }
 

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using Keysight.Ccl.Api;
 using Keysight.Ccl.Api.UI.UIAdapters;
 
@@ -295,6 +296,10 @@ namespace Keysight.Ccl.Api.UI.Scpi
 
         public List<ScpiTableEntry> ScpiTable { get; } = new List<ScpiTableEntry>();
 
+        // The bindings of the state factories registered through a StateFactoryManager: installed with
+        // this extender's own, and kept when the mode clears ScpiTable to rebuild its own entries.
+        internal List<ScpiExtender> Registered { get; } = new List<ScpiExtender>();
+
         public void SetScpiCommand(object parameter, string path = null) => Add(parameter, path, false, true, false, true);
         public void SetScpiQuery(object parameter, string path = null) => Add(parameter, path, false, false, true, true);
 
@@ -333,13 +338,14 @@ namespace Keysight.Ccl.Api.UI.Scpi
         public static void AddScpiExtender(SAScpiFactory factory, ScpiExtender extender, string name, string groupName)
         {
             if (factory?.ScpiTree == null || extender == null) return;
-            foreach (ScpiTableEntry entry in extender.ScpiTable)
+            foreach (ScpiTableEntry entry in extender.Registered.SelectMany(r => r.ScpiTable).Concat(extender.ScpiTable))
             {
                 if (string.IsNullOrWhiteSpace(entry.Path) || entry.Target == null) continue;
                 List<PathSegment> segments = ParsePath(entry.Path);
                 if (segments.Count == 0) continue;
                 ScpiNode node = Walk(factory.ScpiTree, segments, true);
-                var binding = new ScpiBinding(entry.Target, entry.IsArray, SuffixLevelsUp(segments, entry.IsArray), entry.Path);
+                bool addressed = entry.IsArray || (entry.Target as Keysight.SA.Data.ImmediateAction)?.IsArray == true;
+                var binding = new ScpiBinding(entry.Target, entry.IsArray, SuffixLevelsUp(segments, addressed), entry.Path);
                 if (entry.Command) node.Command = new ScpiCommand(binding);
                 if (entry.Query) node.Query = new ScpiQuery(binding);
             }

@@ -342,19 +342,19 @@ namespace Keysight.SA.Data
         protected override T Coerce(T v)
         {
             if (v is double d && double.IsNaN(d)) return v;
+            // A value set goes through the entry quantizer first (e.g. onto a bandwidth table).
+            if (v is double entry && EntryQuantizer is INumericQuantizationProvider quantizer) v = (T)(object)quantizer.AdjustValue(entry);
             T hi = Limit(DynamicMax, _max, true), lo = Limit(DynamicMin, _min, false);
             if (v.CompareTo(hi) > 0) v = hi;
             if (v.CompareTo(lo) < 0) v = lo;
             return v;
         }
+        // A dynamic limit, when given, takes the place of the fixed one (e.g. the reference carrier's
+        // maximum is the carrier count).
         static T Limit(IParameter dyn, T fixedLimit, bool upper)
         {
             if (dyn == null) return fixedLimit;
-            try
-            {
-                T d = ValueConvert.To<T>(((IDataObject)dyn).Value);
-                return (upper ? d.CompareTo(fixedLimit) < 0 : d.CompareTo(fixedLimit) > 0) ? d : fixedLimit;
-            }
+            try { return ValueConvert.To<T>(((IDataObject)dyn).Value); }
             catch (Exception) { return fixedLimit; }
         }
     }

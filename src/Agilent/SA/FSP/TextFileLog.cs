@@ -93,6 +93,7 @@ namespace Agilent.SA.FSP
                     else
                     {
                         outFile = File.Open(filePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read);
+                        outFile.Seek(0, SeekOrigin.End);
                     }
                 }
             }

@@ -79,6 +79,7 @@ namespace Agilent.SA.Measurements
 			Add(_fsp);
 			Add(_fsu);
 			Add(_esu);
+			Add(_fsl);
 
 			//Name and picture that show up at the top of the panel
 			Title = "Compat Model";

@@ -1,0 +1,154 @@
+// Stand-in for the analyzer platform: the six limit lines of the swept measurement (data, offsets, relative modes, copy, delete, and the pass/fail check against a trace).
+using System;
+using System.Linq;
+using Agilent.SA.GPSA;
+using Agilent.SA.InstInterfaces;
+using Keysight.Ccl.Api.UI;
+using Keysight.Ccl.Api.UI.Scpi;
+using Keysight.Ccl.Api.UI.UIAdapters;
+using Keysight.SA.Data;
+
+namespace Agilent.SA.Measurements
+{
+    // A limit line n (1..6) is its control (X) list and its upper or lower (Y) list, as stored, plus
+    // additive offsets: X + XOffset (+ centre frequency when relative to the centre, frequency domain
+    // only), Y + YOffset (+ reference level when relative to it, raised to the threshold when the
+    // threshold is on). The line is evaluated from these parameters whenever it is used, so nothing
+    // is cached and UpdateOffset/UpdateLimitByThreshold have nothing to recompute.
+    public partial class LimitUiFunctionality
+    {
+        private const int Count = 6;
+        private GPSAMeasurement _meas;
+
+        private void Attach(GPSAMeasurement m)
+        {
+            _meas = m;
+            RelativeToRL.ValueChanged += (s, e) => KeepLineInPlace(((ArrayElementEventArgs)e).Index);
+        }
+
+        // Switching a line to or from relative-to-reference-level converts its points so that the
+        // line stays where it was: relative points are the absolute ones minus the reference level.
+        private void KeepLineInPlace(int i)
+        {
+            IListParameter list = (LimitType[i].Value == LimitUpperLower.Upper ? UpperLimit : LowerLimit)[i];
+            double rl = _meas.AmplitudeFunctionality.RefLevelUI.Value * (RelativeToRL[i].Value ? -1 : 1);
+            list.Value = new ListValue(Values(list.Value).Select(y => y + rl).ToArray());
+        }
+
+        public static void UpdateOffset(IDataDictionary dict, int limitNum) { }
+        public void UpdateLimitByThreshold(int limitNum) { }
+
+        public void LowerCommand(int limitNum, ListValue lv) { LowerLimit[limitNum - 1].Value = Copy(lv); }
+        public ListValue LowerQuery(int limitNum) { return Copy(LowerLimit[limitNum - 1].Value); }
+        public void UpperCommand(int limitNum, ListValue lv) { UpperLimit[limitNum - 1].Value = Copy(lv); }
+        public ListValue UpperQuery(int limitNum) { return Copy(UpperLimit[limitNum - 1].Value); }
+
+        // Settings first and the point lists last, so that rules reacting to a mode change see the
+        // lists they belong to before those are replaced.
+        private IParameterArray[] Settings => new IParameterArray[]
+        {
+            LimitType, RelativeToCF, RelativeToRL, XOffset, YOffset, LimitThresholdState, LimitThreshold,
+            MarginVal, MarginState, LimitTrace, AmplitudeInterpolate, ControlInterpolate, LimitDisplay,
+        };
+        private IListParameterArray[] Points => new[] { ControlLimit, UpperLimit, LowerLimit };
+
+        public void CopyLimit(int limitNumFrom, int limitNumTo)
+        {
+            int from = limitNumFrom - 1, to = limitNumTo - 1;
+            foreach (IParameterArray a in Settings) ((IDataObject)a[to]).Value = ((IDataObject)a[from]).Value;
+            foreach (IListParameterArray a in Points) a[to].Value = Copy(a[from].Value);
+            SetText(Comment, to, Text(Comment, from));
+            SetText(Description, to, Text(Description, from));
+        }
+
+        public void DeleteLimit(int limitNum)
+        {
+            int i = limitNum - 1;
+            foreach (IParameterArray a in Settings) a[i].Preset();
+            foreach (IListParameterArray a in Points) a[i].Value = new ListValue(new double[0]);
+            SetText(Comment, i, "");
+            SetText(Description, i, "");
+        }
+
+        // True when the limit is on and its trace crosses it: above an upper line or below a lower
+        // line at any trace point within the line's X range.
+        public bool LimitFail(int limitNum)
+        {
+            int i = limitNum - 1;
+            if (!LimitDisplay[i].Value) return false;
+            double[] lx = Values(ControlLimit[i].Value);
+            bool upper = LimitType[i].Value == LimitUpperLower.Upper;
+            double[] ly = Values((upper ? UpperLimit : LowerLimit)[i].Value);
+            int n = Math.Min(lx.Length, ly.Length);
+            if (n == 0) return false;
+
+            bool time = XUnits.Value == EnumFreqTime.Time;
+            double xShift = XOffset[i].Value + (RelativeToCF[i].Value && !time ? Setting("Center Frequency") : 0);
+            double yShift = YOffset[i].Value + (RelativeToRL[i].Value ? _meas.AmplitudeFunctionality.RefLevelUI.Value : 0);
+            bool floor = RelativeToRL[i].Value && LimitThresholdState[i].Value;
+            var points = Enumerable.Range(0, n)
+                .Select(k => new { X = lx[k] + xShift, Y = floor ? Math.Max(ly[k] + yShift, LimitThreshold[i].Value) : ly[k] + yShift })
+                .OrderBy(p => p.X).ToArray();
+
+            double[] tx, ty;
+            Trace(LimitTrace[i].Value, time, out tx, out ty);
+            for (int k = 0; k < ty.Length; k++)
+            {
+                if (tx[k] < points[0].X || tx[k] > points[n - 1].X) continue;
+                int j = 1;
+                while (j < n - 1 && points[j].X < tx[k]) j++;
+                var a = points[Math.Max(0, j - 1)];
+                var b = points[j < n ? j : n - 1];
+                double line = b.X == a.X ? Math.Max(a.Y, b.Y) : a.Y + (b.Y - a.Y) * (tx[k] - a.X) / (b.X - a.X);
+                if (upper ? ty[k] > line : ty[k] < line) return true;
+            }
+            return false;
+        }
+
+        // The trace the engine holds for user trace t (1-based); X from the trace or, when it has
+        // none, spread over the sweep: centre +- span/2, or 0 .. sweep time in the time domain.
+        private void Trace(int t, bool time, out double[] x, out double[] y)
+        {
+            TraceResult r = _meas.GpsaEngine.UserTraces[Math.Max(1, Math.Min(Count, t)) - 1].Result;
+            y = r.Y ?? new double[0];
+            x = r.X;
+            if (x != null && x.Length == y.Length) return;
+            double start = time ? 0 : Setting("Center Frequency") - Setting("Span") / 2;
+            double width = time ? Setting("Sweep Time") : Setting("Span");
+            x = new double[y.Length];
+            for (int k = 0; k < y.Length; k++) x[k] = start + (y.Length > 1 ? width * k / (y.Length - 1) : 0);
+        }
+
+        // CALCulate:LIMit<n>:FAIL? answers 1 when the limit fails on the current trace, 0 when it passes.
+        internal void AddScpi(ScpiTree tree)
+        {
+            ScpiNode limit = ScpiUtil.FindOrCreateChildNode(tree, "CALCulate:LIMit<6>");
+            var result = new BooleanDataElement(false);
+            var fail = new QueryUIAction(new Func<int, bool>(LimitFail), result, limit.NumericSuffix);
+            limit.AddChild(new ScpiNode("FAIL", null, new ScpiQuery(null, fail, new BoolParameter(result))));
+        }
+
+        private double Setting(string key) { return _dict.SafeGet<IDoubleParameter>(key).Value; }
+
+        private static double[] Values(ListValue lv)
+        {
+            if (lv == null) return new double[0];
+            return lv.ToArray().Cast<object>().Select(o => Convert.ToDouble(o, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+        }
+
+        private static ListValue Copy(ListValue lv) { return new ListValue(Values(lv)); }
+
+        private static string Text(IListParameter list, int i)
+        {
+            ListValue v = list.Value;
+            return v != null && i < v.Length ? v[i] as string ?? "" : "";
+        }
+
+        private static void SetText(IListParameter list, int i, string text)
+        {
+            string[] texts = Enumerable.Range(0, Count).Select(k => Text(list, k)).ToArray();
+            texts[i] = text;
+            list.Value = new ListValue(texts);
+        }
+    }
+}

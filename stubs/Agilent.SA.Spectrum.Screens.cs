@@ -1,0 +1,37 @@
+// Stand-in for the analyzer platform: the spectrum graph's axes and annotations (bandwidths, sweep time,
+// trace labels, markers, centre and span).
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Agilent.SA.Spectrum
+{
+    public partial class SpectralGraph
+    {
+        protected override void GetXRange(out double min, out double max)
+        {
+            if (StopFreq > StartFreq) { min = StartFreq; max = StopFreq; }
+            else base.GetXRange(out min, out max);
+        }
+        protected override string XLabel(double x) => Agilent.SA.Graph.ScreenText.Scaled(x, "Hz");
+        protected override string YLabel(double y) => Agilent.SA.Graph.ScreenText.Number(y, "0.##", "dBm");
+        protected override IEnumerable<string> TopAnnotation()
+        {
+            foreach (string s in base.TopAnnotation()) yield return s;
+            var sweep = Annotation.XAxis.SweepTime;
+            yield return Annotation.XAxis.Rbw.Name + " " + Agilent.SA.Graph.ScreenText.Scaled(Rbw, "Hz")
+                + "   " + Annotation.XAxis.Vbw.Name + " " + Agilent.SA.Graph.ScreenText.Scaled(Vbw, "Hz")
+                + "   " + sweep.Name + " " + (sweep.UseExternalFormat ? sweep.FormatedString : Agilent.SA.Graph.ScreenText.Scaled(SweepTime, "s"));
+            string labels = string.Join("   ", Enumerable.Range(0, Traces.Count).Where(i => Traces[i].On && Traces[i].Label.Visible && Traces[i].Values.Length > 0)
+                .Select(i => (i + 1) + " " + Traces[i].Label.Name));
+            if (labels.Length > 0) yield return labels;
+            foreach (var m in Marks)
+                yield return "Mkr" + m.Item1 + " " + Agilent.SA.Graph.ScreenText.Scaled(m.Item2, "Hz") + "  " + Agilent.SA.Graph.ScreenText.Number(m.Item3, "0.00", "dBm");
+        }
+        protected override IEnumerable<string> BottomAnnotation()
+        {
+            if (StopFreq > StartFreq)
+                yield return "Center " + Agilent.SA.Graph.ScreenText.Scaled((StartFreq + StopFreq) / 2, "Hz")
+                    + "   Span " + Agilent.SA.Graph.ScreenText.Scaled(StopFreq - StartFreq, "Hz");
+        }
+    }
+}
