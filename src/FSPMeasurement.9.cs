@@ -714,7 +714,7 @@ using System.Collections.Generic;
                       }
                   }
 
-                  if (CurrentMeasureQuery != SAMeasCategory.OBANdwidth && CurrentMeasureQuery!= SAMeasCategory.OBWidth)
+                  if (CurrentMeasureQuery != SAMeasCategory.OBANdwidth && CurrentMeasureQuery!= SAMeasCategory.OBWidth && CurrentMeasureQuery != SAMeasCategory.FOBWidth)
                   {
                      if (((IParameter<bool>)this.SenseSF.ACPPowResultsPhz).Value &&
                         ((AcpModeEnum)((IDataObject)this.SenseSF.ACPMode).Value) == AcpModeEnum.Absolute)

@@ -147,7 +147,7 @@ namespace Agilent.SA.MAC
             base.Execute();
         }
 
-        // Power statistics over all samples: mean, peak over mean, the CCDF curve and its percentage points.
+        // Power statistics over all samples: mean, peak over mean, the CCDF curve (in percent) and its percentage points.
         private void Statistics(double[] fi, double[] fq, int count)
         {
             var p = new double[count];
@@ -165,7 +165,7 @@ namespace Agilent.SA.MAC
             OneThousandthPercentPower = Point(p, mean, 1e-5);
             TenThousandthPercentPower = Point(p, mean, 1e-6);
             var curve = new double[CcdfPoints];
-            for (int k = 0; k < CcdfPoints; k++) curve[k] = (double)Above(p, mean * Math.Pow(10, k * CcdfStepDb / 10)) / count;
+            for (int k = 0; k < CcdfPoints; k++) curve[k] = 100.0 * Above(p, mean * Math.Pow(10, k * CcdfStepDb / 10)) / count;
             CcdfTrace = curve;
         }
 

@@ -1,6 +1,6 @@
-// Stand-in for the measurement-algorithm libraries (kind 2): the ACP engine (Aclr), the channel power
-// engine and the occupied-bandwidth engine. Each integrates the trace it is given (dBm per point over a
-// start-stop range); the ACP engine, when asked to acquire, sweeps the simulated signal itself.
+// Stand-in for the analyzer platform: the measurement-algorithm libraries of ACP (Aclr), channel power and
+// occupied bandwidth (kind 2, working replacements). Each integrates the trace it is given (dBm per point over
+// a start-stop range); the ACP engine, when asked to acquire, sweeps the simulated signal itself.
 using System;
 using System.Collections;
 

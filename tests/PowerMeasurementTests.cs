@@ -20,14 +20,14 @@ namespace FSP.Tests
         private const string AcpSetup = "CF 1GHz;SP 30MHz;BAND 100kHz;POW:ACH:ACP 2;POW:ACH:SPAC 5MHz;POW:ACH:SPAC:ALT1 10MHz;"
             + "POW:ACH:BWID 1MHz;POW:ACH:BWID:ACH 1MHz;POW:ACH:BWID:ALT1 1MHz";
 
-        private static T WithSignal<T>(string signal, Func<FspHost, T> run)
+        private static void WithSignal(string signal, Action<FspHost> run)
         {
             SimulatedSignal old = SimulatedSignal.Current;
             SimulatedSignal.Current = SimulatedSignal.Parse(signal);
             try
             {
                 using (var host = new FspHost())
-                    return run(host);
+                    run(host);
             }
             finally { SimulatedSignal.Current = old; }
         }
@@ -54,7 +54,6 @@ namespace FSP.Tests
                 host.Send("POW:ACH:MODE REL");
                 Near(new[] { -20, -70, -30, -40, -70.0 }, Numbers(host, "CALC:MARK:FUNC:POW:RES? ACP"), 1);
                 Assert.Equal("0,\"No error\"", host.Send("SYST:ERR?").Single());
-                return 0;
             });
         }
 
@@ -67,6 +66,7 @@ namespace FSP.Tests
             {
                 host.Send("CF 1GHz;SP 30MHz;BAND 100kHz;CALC:MARK:FUNC:POW:SEL MCAC;POW:ACH:TXCH:COUN 2;POW:ACH:SPAC:CHAN 5MHz;"
                     + "POW:ACH:ACP 1;POW:ACH:SPAC 5MHz;POW:ACH:BWID 1MHz;POW:ACH:BWID:ACH 1MHz;POW:ACH:MODE ABS;INIT;*WAI");
+                Assert.Equal("2", host.Send("SENS:MCP:CARR:COUN?").Single());
                 Near(new[] { -20, -26, -19.03, -70, -60 }, Numbers(host, "CALC:MARK:FUNC:POW:RES? MCAC"), 1);
 
                 host.Send("POW:ACH:MODE REL;POW:ACH:REF:TXCH:AUTO MAX");
@@ -76,7 +76,9 @@ namespace FSP.Tests
                 // Lower channels against the lowest carrier, upper ones against the highest.
                 host.Send("POW:ACH:REF:TXCH:AUTO LHIG");
                 Near(new[] { -20, -26, -19.03, -50, -34 }, Numbers(host, "CALC:MARK:FUNC:POW:RES? MCAC"), 1);
-                return 0;
+                // Single-carrier ACP measures one Tx channel whatever the count.
+                host.Send("CALC:MARK:FUNC:POW:SEL ACP");
+                Assert.Equal("1", host.Send("SENS:ACP:CARR:COUN?").Single());
             });
         }
 
@@ -90,7 +92,6 @@ namespace FSP.Tests
                 // Per Hz: 1 MHz channel, 60 dB less.
                 host.Send("CALC:MARK:FUNC:POW:RES:PHZ ON");
                 Near(new[] { -80.0 }, Numbers(host, "CALC:MARK:FUNC:POW:RES? CPOW"), 1);
-                return 0;
             });
         }
 
@@ -111,11 +112,13 @@ namespace FSP.Tests
                 var result = host.App.FSPMeasInstance.ResultTraceHolder;
                 Assert.Equal(1001, result.ResultTrace.Length);
                 Assert.Equal(997.5e6, result.StartFrequency);
+                // Per-Hz results convert channel powers, not these frequencies.
+                host.Send("POW:ACH:MODE ABS;CALC:MARK:FUNC:POW:RES:PHZ ON");
+                Assert.Equal(all, Numbers(host, "CALC:MARK:FUNC:POW:RES? FOBW"));
 
                 host.Send("POW:BWID 90PCT;INIT;*WAI");
                 Assert.Equal("90", host.Send("POW:BWID?").Single());
                 Assert.InRange(Numbers(host, "CALC:MARK:FUNC:POW:RES? OBW").Single(), 10e3, 20e3);
-                return 0;
             });
         }
 
@@ -139,7 +142,6 @@ namespace FSP.Tests
                 // The second alternate channel is not measured with two pairs.
                 Assert.Equal("FAILED, FAILED", host.Send("CALC:LIM:ACP:ALT2:RES?").Single());
                 Assert.Equal("0,\"No error\"", host.Send("SYST:ERR?").Single());
-                return 0;
             });
         }
 
@@ -177,7 +179,18 @@ namespace FSP.Tests
                 host.Send("ACP:TYPE PSDRef");
                 Assert.False(fails());
                 Assert.True(((IBooleanParameter)dd["AcpLimitTestResult"]).Value);
-                return 0;
+            });
+        }
+
+        // In high-speed mode the ACP engine sweeps the channels itself.
+        [Fact]
+        public void HighSpeedAcpMeasuresWithItsOwnSweep()
+        {
+            WithSignal(AcpSignal, host =>
+            {
+                host.Send(AcpSetup + ";POW:ACH:MODE ABS;CALC:MARK:FUNC:POW:SEL ACP;POW:HSP ON;INIT;*WAI");
+                Assert.Equal("1", host.Send("POW:HSP?").Single());
+                Near(new[] { -20, -90, -50, -60, -90.0 }, Numbers(host, "CALC:MARK:FUNC:POW:RES? ACP"), 1);
             });
         }
     }
