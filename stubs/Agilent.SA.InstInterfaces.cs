@@ -67,20 +67,12 @@ namespace Agilent.SA.InstInterfaces
     }
 
     // Service registry: the host registers instances; GetService returns the one registered for T (or null).
-    // A service registered on a thread is that thread's first answer, so that instruments run side by side
-    // (one per thread) each reach their own.
     public static class InstrumentServiceProvider
     {
         static readonly Dictionary<Type, object> s_services = new Dictionary<Type, object>();
-        [ThreadStatic] static Dictionary<Type, object> t_services;
-        public static void AddService<T>(T service)
-        {
-            lock (s_services) s_services[typeof(T)] = service;
-            (t_services ?? (t_services = new Dictionary<Type, object>()))[typeof(T)] = service;
-        }
+        public static void AddService<T>(T service) { lock (s_services) s_services[typeof(T)] = service; }
         public static T GetService<T>()
         {
-            if (t_services != null && t_services.TryGetValue(typeof(T), out object mine)) return (T)mine;
             lock (s_services) return s_services.TryGetValue(typeof(T), out object s) ? (T)s : default(T);
         }
     }

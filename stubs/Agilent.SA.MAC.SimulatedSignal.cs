@@ -16,29 +16,11 @@ namespace Agilent.SA.MAC
         public List<KeyValuePair<double, double>> Tones { get; } = new List<KeyValuePair<double, double>>();
         public double NoiseDensity { get; set; } = -150;
 
-        [ThreadStatic] private static SimulatedSignal t_applied;
-
-        // Puts a signal at the input for the calling thread only (a test's own signal) until disposed.
-        public static IDisposable Apply(SimulatedSignal signal)
-        {
-            SimulatedSignal before = t_applied;
-            t_applied = signal;
-            return new Restore(() => t_applied = before);
-        }
-
-        private sealed class Restore : IDisposable
-        {
-            private readonly Action _undo;
-            public Restore(Action undo) { _undo = undo; }
-            public void Dispose() { _undo(); }
-        }
-
-        // The signal at the input: one applied on this thread, else the file FSP_SIGNAL names, else the default.
+        // The signal at the input: the file FSP_SIGNAL names, else the default.
         public static SimulatedSignal Current
         {
             get
             {
-                if (t_applied != null) return t_applied;
                 if (s_current == null)
                 {
                     string file = Environment.GetEnvironmentVariable("FSP_SIGNAL");

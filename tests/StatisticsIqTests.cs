@@ -16,7 +16,7 @@ namespace FSP.Tests
     public class StatisticsIqTests
     {
         // The test's own input on this thread: a -20 dBm tone at 1 GHz over -150 dBm/Hz of Gaussian noise.
-        private static IDisposable Signal() => SimulatedSignal.Apply(SimulatedSignal.Parse("tone 1e9 -20\nnoise -150"));
+        private static IDisposable Signal() => new TestSignal("tone 1e9 -20\nnoise -150");
         private static string One(FspHost host, string line) => host.Send(line).Single();
         private static double Num(FspHost host, string line) => double.Parse(One(host, line), CultureInfo.InvariantCulture);
         private static double[] List(FspHost host, string line) =>

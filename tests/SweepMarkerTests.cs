@@ -15,7 +15,7 @@ namespace FSP.Tests
         // Three tones 2 MHz and 3 MHz apart over a -150 dBm/Hz floor (-100 dBm in a 100 kHz RBW).
         private const string Tones = "tone 1e9 -20\ntone 1.002e9 -40\ntone 0.997e9 -50\nnoise -150";
 
-        private static IDisposable Signal(string text) => SimulatedSignal.Apply(SimulatedSignal.Parse(text));
+        private static IDisposable Signal(string text) => new TestSignal(text);
 
         private static string One(FspHost host, string line) => host.Send(line).Single();
 
