@@ -10,7 +10,6 @@ namespace Agilent.Common.MemoryManager
     public class ArrayManagerObserver : IArrayManagerObserver
     {
         private readonly List<IArrayManagerObserver> _parents = new List<IArrayManagerObserver>();
-        private readonly List<ArrayManagerObserver> _children = new List<ArrayManagerObserver>();
 
         public event EventHandler AllocateArraySegments;
 
@@ -18,20 +17,12 @@ namespace Agilent.Common.MemoryManager
         {
             if (parent == null || _parents.Contains(parent)) return;
             _parents.Add(parent);
-            (parent as ArrayManagerObserver)?._children.Add(this);
         }
 
         public ArraySegmentEx<T> AllocSegment<T>(ArraySegmentEx<T> segmentToAllocate, int maxLength)
         {
             segmentToAllocate.Allocate(maxLength);
             return segmentToAllocate;
-        }
-
-        // Raised by the owner when resources are prepared; passes down to every child observer.
-        internal void NotifyAllocate()
-        {
-            AllocateArraySegments?.Invoke(this, EventArgs.Empty);
-            foreach (ArrayManagerObserver child in _children.ToArray()) child.NotifyAllocate();
         }
     }
 

@@ -23,8 +23,6 @@ namespace Agilent.SA.GPSA
         private IFrequencyParameterArray _countResults;
         private int _linking;
 
-        // The marker X as the user enters it (CALC:MARK:X); the marker takes it as its shown position.
-        public IDoubleParameterArray MarkerX { get { return _markerX; } }
         public IDoubleParameterArray MarkerYBase { get { return _yBase; } }
 
         private void Link(IDataDictionary dict)

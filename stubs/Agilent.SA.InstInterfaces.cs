@@ -35,11 +35,10 @@ namespace Agilent.SA.InstInterfaces
         ICollection<Keysight.Ccl.Api.ScpiStatusNumber> DisabledEvents { get; }
     }
 
-    // Plain message service: keeps posted errors (unless their number is disabled) and advisories.
+    // Plain message service: keeps posted errors (unless their number is disabled).
     public class MessageService : IMessageService
     {
         public readonly List<KeyValuePair<Keysight.Ccl.Api.ScpiStatusNumber, string>> Errors = new List<KeyValuePair<Keysight.Ccl.Api.ScpiStatusNumber, string>>();
-        public readonly List<string> Advisories = new List<string>();
         public event EventHandler MessagePosted;
         public ICollection<Keysight.Ccl.Api.ScpiStatusNumber> DisabledEvents { get; } = new List<Keysight.Ccl.Api.ScpiStatusNumber>();
         public void PostErrorMsg(Keysight.Ccl.Api.ScpiStatusNumber number, string message)
@@ -50,7 +49,6 @@ namespace Agilent.SA.InstInterfaces
         }
         public void PostAdvisoryMsg(string message)
         {
-            lock (Advisories) Advisories.Add(message);
             MessagePosted?.Invoke(this, EventArgs.Empty);
         }
     }

@@ -39,7 +39,7 @@ namespace Agilent.SA.Measurements
 
     public class MeasStateMachine
     {
-        public enum MeasState { Idle, Setup, Ready, Acquisition, ProcessResults }
+        public enum MeasState { Acquisition }
     }
 
     // ---- application ----

@@ -141,10 +141,6 @@ namespace Keysight.Ccl.Api.UI
         public bool WriteOnly { get; }
         public NumericConstraint DomainLowLimit { get; protected set; }
         public NumericConstraint DomainHighLimit { get; protected set; }
-        // Base unit of the value ("HZ", "S", "DBM", "DB", "OHM"), or null for a plain number.
-        public virtual string BaseUnit => null;
-        // An enum marked [UnitList] whose members name the accepted unit suffixes, or null.
-        public virtual Type UnitType => null;
 
         public override object Value
         {
@@ -161,25 +157,21 @@ namespace Keysight.Ccl.Api.UI
         public FrequencyDataElement(double defaultValue, Accuracy accuracy, bool writeOnly,
             NumericConstraint domainLowLimit, NumericConstraint domainHighLimit)
             : base(defaultValue, accuracy, writeOnly, domainLowLimit, domainHighLimit) { }
-        public override string BaseUnit => "HZ";
     }
 
     public class TimeDataElement : DoubleDataElement
     {
         public TimeDataElement(double defaultValue, Accuracy accuracy) : base(defaultValue, accuracy) { }
-        public override string BaseUnit => "S";
     }
 
     public class DecibelDataElement : DoubleDataElement
     {
         public DecibelDataElement(double defaultValue) : base(defaultValue, null) { }
-        public override string BaseUnit => "DB";
     }
 
     public class ImpedanceDataElement : DoubleDataElement
     {
         public ImpedanceDataElement(double defaultValue, Accuracy accuracy) : base(defaultValue, accuracy) { }
-        public override string BaseUnit => "OHM";
     }
 
     // An absolute power in dBm; the impedance converts volt units, the reference element relative ones.
@@ -211,22 +203,14 @@ namespace Keysight.Ccl.Api.UI
 
         public ImpedanceDataElement Impedance { get; }
         public DbmDataElement Reference { get; }
-        public override string BaseUnit => "DBM";
     }
 
     // A number whose unit suffixes come from an enum of unit names (FSPPctUnitCategory, ...).
     public class FixedUnitDataElement : DoubleDataElement
     {
-        private readonly Type _unitType;
-
         public FixedUnitDataElement(double defaultValue, Type unitType, Accuracy accuracy, bool writeOnly,
             NumericConstraint domainLowLimit, NumericConstraint domainHighLimit)
-            : base(defaultValue, accuracy, writeOnly, domainLowLimit, domainHighLimit)
-        {
-            _unitType = unitType;
-        }
-
-        public override Type UnitType => _unitType;
+            : base(defaultValue, accuracy, writeOnly, domainLowLimit, domainHighLimit) { }
     }
 
     public class IntDataElement : DataElement

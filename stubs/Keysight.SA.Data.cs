@@ -40,7 +40,6 @@ namespace Keysight.SA.Data
     {
         readonly object _v;
         SaveRecallSetting(object v) { _v = v; }
-        public object Kind => _v;
         public static implicit operator SaveRecallSetting(Enum e) => new SaveRecallSetting(e);
         public static implicit operator SaveRecallSetting(int i) => new SaveRecallSetting(i);
         public static implicit operator int(SaveRecallSetting s) => s._v == null ? 0 : Convert.ToInt32(s._v);
@@ -195,7 +194,6 @@ namespace Keysight.SA.Data
         IParameter DynamicMin { get; set; }
         IParameter DynamicMax { get; set; }
         bool NanAllowed { get; set; }
-        event EventHandler MinValueChanged;
         event EventHandler MaxValueChanged;
     }
 
@@ -332,12 +330,11 @@ namespace Keysight.SA.Data
     {
         T _min, _max;
         public NumericParameter(T min, T max) { _min = min; _max = max; }
-        public T MinValue { get => _min; set { _min = value; MinValueChanged?.Invoke(this, EventArgs.Empty); Value = Value; } }
+        public T MinValue { get => _min; set { _min = value; Value = Value; } }
         public T MaxValue { get => _max; set { _max = value; MaxValueChanged?.Invoke(this, EventArgs.Empty); Value = Value; } }
         public IParameter DynamicMin { get; set; }
         public IParameter DynamicMax { get; set; }
         public bool NanAllowed { get; set; }
-        public event EventHandler MinValueChanged;
         public event EventHandler MaxValueChanged;
         protected override T Coerce(T v)
         {
@@ -416,11 +413,10 @@ namespace Keysight.SA.Data
         public bool Enabled { get; }
     }
 
-    // Member infos keyed by value; ByOrder lists them in their given order.
+    // Member infos keyed by value.
     public class EnumMemberInfoHashtable : Hashtable
     {
         public void Add(EnumMemberInfo info) => this[info.Value] = info;
-        public IEnumerable<EnumMemberInfo> ByOrder => Values.Cast<EnumMemberInfo>().OrderBy(m => m.Order);
     }
 
     public class EnumParameter<T> : ParameterBase, IEnumParameter<T> where T : struct, Enum
