@@ -94,8 +94,9 @@ namespace Common.DR
         internal override void OnObjectChanged(int index) { _dependencyResolver?.Changed(this, index); }
     }
 
-    // Runs the rules: a change runs the owner's FirstChange (ElementFirstChanged for an array
-    // element), then Adjust of every rule naming a changed rule among its superiors, in order.
+    // Runs the rules: a change runs the owner's FirstChange (for an array element ElementFirstChanged the
+    // first time in a pass, and ElementChanged each time), then Adjust of every rule naming a changed
+    // rule among its superiors, in order.
     public class DependencyResolver
     {
         private readonly List<DependencyInfo> _rules = new List<DependencyInfo>();
@@ -157,7 +158,7 @@ namespace Common.DR
             else if (rule is ParameterArrayDepInfo pa)
             {
                 if (_elements.Add(new KeyValuePair<DependencyInfo, int>(rule, index))) pa.ElementFirstChanged(index);
-                else pa.ElementChanged(index);
+                pa.ElementChanged(index);
             }
             if (first && !_pending.Contains(rule)) _pending.Add(rule);
         }
