@@ -156,18 +156,13 @@ namespace Keysight.Ccl.Api.UI.Scpi
         private static object Target(ScpiBinding b, ScpiNode leaf, List<KeyValuePair<ScpiNode, int>> path)
         {
             if (!b.IsArray) return b.Target;
-            int index = 0;
-            if (b.SuffixLevelsUp >= 0)
-            {
-                ScpiNode n = leaf;
-                for (int up = 0; up < b.SuffixLevelsUp && n != null; up++) n = n.Parent;
-                foreach (var step in path) if (step.Key == n) index = step.Value - 1;
-            }
+            int index = Suffix(b, leaf, path) - 1;
             var array = (IParameterArray)b.Target;
             if (index < 0 || index >= array.Size) throw new ScpiError(-114, "Header suffix out of range");
             return array[index];
         }
 
+        // The numeric suffix of the header keyword the binding names (1 when none).
         private static int Suffix(ScpiBinding b, ScpiNode leaf, List<KeyValuePair<ScpiNode, int>> path)
         {
             ScpiNode n = leaf;
