@@ -33,7 +33,6 @@ namespace Agilent.SA.Application.Controls
     public partial class ResultControl : UserControl
     {
         protected Control _border = new Panel { Visible = false }; // the frame; hidden so it never covers the content
-        private bool _traceAnnotationVisible = true;
         public ResultControl()
         {
             BackColor = Color.Black;
@@ -46,7 +45,7 @@ namespace Agilent.SA.Application.Controls
         public Control DefaultMetrics { get; set; }
         public Control DefaultGraph { get; set; }
         public EventConnectionManager EventConnectionManager { get; } = new EventConnectionManager();
-        public virtual bool TraceAnnotationVisible { get => _traceAnnotationVisible; set => _traceAnnotationVisible = value; }
+        public virtual bool TraceAnnotationVisible { get; set; } = true;
         public void DoConnectEvents() { EventConnectionManager.Connect(); }
         public void DoDisconnectEvents() { EventConnectionManager.Disconnect(); }
     }

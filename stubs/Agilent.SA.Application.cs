@@ -144,12 +144,12 @@ namespace Agilent.SA.Application
     public interface IRotarySoftKeyInfo : ISoftKeyInfo
     {
         RotaryStyle ButtonStyle { get; set; }
-        Keysight.SA.Data.IEnumParameter SelectedEnumParameter { get; set; }
+        IEnumParameter SelectedEnumParameter { get; set; }
         void AddElement(string label, object value);
     }
     public interface IBranchSoftKeyInfo : ISoftKeyInfo, IBranchInfo { BranchStyle ButtonStyle { get; set; } }
     public interface IOneOfNBranchSoftKeyInfo : ISoftKeyInfo, IBranchInfo { OneOfNBranchStyle ButtonStyle { get; set; } }
-    public interface IAutoOneOfNSoftKeyInfo : ISoftKeyInfo, IBranchInfo { Keysight.SA.Data.IEnumParameter SelectedEnumParameter { get; set; } }
+    public interface IAutoOneOfNSoftKeyInfo : ISoftKeyInfo, IBranchInfo { IEnumParameter SelectedEnumParameter { get; set; } }
     public interface IImmediateActionSoftKeyInfo : ISoftKeyInfo { ImmediateActionStyle ButtonStyle { get; set; } }
     public interface IOneOfNSelectionSoftKeyInfo : IImmediateActionSoftKeyInfo, IBranchInfo, IOneOfNSelectionInfo { }
     public interface IActiveFunctionSoftKeyInfo : ISoftKeyInfo
@@ -179,7 +179,7 @@ namespace Agilent.SA.Application
         public EventHandler Click { get; set; }
         public SoftPanelActivationInfo BranchContext { get; set; }
         public object ButtonData { get; set; }
-        public Keysight.SA.Data.IEnumParameter SelectedEnumParameter { get; set; }
+        public IEnumParameter SelectedEnumParameter { get; set; }
         public object SelectedDataParameter { get; set; }
         public void AddElement(string label, object value) { Elements.Add(new KeyValuePair<string, object>(label, value)); }
         public void SetMultilineLabels(string text)
@@ -205,7 +205,7 @@ namespace Agilent.SA.Application
     {
         internal readonly IOneOfNSelectionInfo[] Keys;
         public OneOfNInfoList(IOneOfNSelectionInfo[] keys) { Keys = keys ?? new IOneOfNSelectionInfo[0]; }
-        public Keysight.SA.Data.IEnumParameter BindParameter { get; set; }
+        public IEnumParameter BindParameter { get; set; }
     }
 
     internal static class EnumValue
@@ -430,8 +430,8 @@ namespace Agilent.SA.Application
             key.LabelText1 = label;
             key.Click = (s, e) =>
             {
-                Keysight.SA.Data.IBooleanParameter a = _dataDictionary.SafeGetIfExists<Keysight.SA.Data.IBooleanParameter>("IFGainAuto");
-                Keysight.SA.Data.IBooleanParameter g = _dataDictionary.SafeGetIfExists<Keysight.SA.Data.IBooleanParameter>("IFGain");
+                IBooleanParameter a = _dataDictionary.SafeGetIfExists<IBooleanParameter>("IFGainAuto");
+                IBooleanParameter g = _dataDictionary.SafeGetIfExists<IBooleanParameter>("IFGain");
                 if (a != null) a.Value = auto;
                 if (g != null && high.HasValue) g.Value = high.Value;
                 Previous();
@@ -442,8 +442,8 @@ namespace Agilent.SA.Application
 
         public static string GetReadback(IDataDictionary data)
         {
-            Keysight.SA.Data.IBooleanParameter a = data?.SafeGetIfExists<Keysight.SA.Data.IBooleanParameter>("IFGainAuto");
-            Keysight.SA.Data.IBooleanParameter g = data?.SafeGetIfExists<Keysight.SA.Data.IBooleanParameter>("IFGain");
+            IBooleanParameter a = data?.SafeGetIfExists<IBooleanParameter>("IFGainAuto");
+            IBooleanParameter g = data?.SafeGetIfExists<IBooleanParameter>("IFGain");
             if (a != null && a.Value) return "Auto";
             return g != null && g.Value ? "High" : "Low";
         }

@@ -42,7 +42,6 @@ namespace Agilent.SA.GPSA
                 if (_markerX != null) _markerX[i].ValueChanged += (s, e) => OnMarkerX(m);
                 if (_countState != null) _countState[i].ValueChanged += (s, e) => { if (_linking == 0) Update(); };
             }
-
         }
 
         internal void Attach(GpsaEngine engine)
@@ -147,28 +146,26 @@ namespace Agilent.SA.GPSA
 
         private void Refresh()
         {
+            for (int i = 0; i < Count; i++)
             {
-                for (int i = 0; i < Count; i++)
+                if (!IsOn(i) || Mode(i) == MarkerMode.DeltaToFixed) continue;
+                double y = Level(i, MarkerXBase[i].Value);
+                if (_yBase != null) _yBase[i].Value = y;
+            }
+            for (int i = 0; i < Count; i++)
+            {
+                if (!IsOn(i) || Mode(i) == MarkerMode.DeltaToFixed) continue;
+                double x = MarkerXBase[i].Value, y = YBase(i);
+                if (Mode(i) == MarkerMode.Delta)
                 {
-                    if (!IsOn(i) || Mode(i) == MarkerMode.DeltaToFixed) continue;
-                    double y = Level(i, MarkerXBase[i].Value);
-                    if (_yBase != null) _yBase[i].Value = y;
+                    int r = Reference(i);
+                    x = r < 0 ? double.NaN : x - MarkerXBase[r].Value;
+                    y = r < 0 ? double.NaN : y - YBase(r);
                 }
-                for (int i = 0; i < Count; i++)
-                {
-                    if (!IsOn(i) || Mode(i) == MarkerMode.DeltaToFixed) continue;
-                    double x = MarkerXBase[i].Value, y = YBase(i);
-                    if (Mode(i) == MarkerMode.Delta)
-                    {
-                        int r = Reference(i);
-                        x = r < 0 ? double.NaN : x - MarkerXBase[r].Value;
-                        y = r < 0 ? double.NaN : y - YBase(r);
-                    }
-                    MarkerXPos[i].Value = x;
-                    MarkerYPos[i].Value = y;
-                    if (_countState != null && _countResults != null && _countState[i].Value)
-                        _countResults[i].Value = Counted(MarkerXBase[i].Value, MarkerCountResolution[i].Value);
-                }
+                MarkerXPos[i].Value = x;
+                MarkerYPos[i].Value = y;
+                if (_countState != null && _countResults != null && _countState[i].Value)
+                    _countResults[i].Value = Counted(MarkerXBase[i].Value, MarkerCountResolution[i].Value);
             }
         }
 

@@ -207,20 +207,20 @@ namespace Agilent.SA.GPSA
 
         public MarkerGroup(IDataDictionary dict)
         {
-            MarkerModes = Add(dict, "MarkerMode", Sized(new EnumParameterArray<MarkerMode>()));
-            State = Add(dict, "MarkerState", Sized(new BooleanParameterArray()));
-            MarkerXPos = Add(dict, "MarkerXPos", Sized(new TimeFreqParameterArray { MinimumValue = double.NegativeInfinity, MaximumValue = double.PositiveInfinity, DefaultValue = double.NaN }));
-            Add(dict, "MarkerX", Sized(new TimeFreqParameterArray { MinimumValue = double.NegativeInfinity, MaximumValue = double.PositiveInfinity, DefaultValue = double.NaN }));
-            MarkerXBase = Add(dict, "MarkerXBase", Sized(new DoubleParameterArray { MinimumValue = double.NegativeInfinity, MaximumValue = double.PositiveInfinity, DefaultValue = double.NaN }));
-            MarkerYPos = Add(dict, "MarkerY", Sized(new MarkerYParameterArray { MinimumValue = double.NegativeInfinity, MaximumValue = double.PositiveInfinity, DefaultValue = double.NaN }));
-            Add(dict, "MarkerYBase", Sized(new DoubleParameterArray { MinimumValue = double.NegativeInfinity, MaximumValue = double.PositiveInfinity, DefaultValue = double.NaN }));
-            MarkerLines = Add(dict, "MarkerLines", Sized(new BooleanParameterArray()));
-            RefMarker = Add(dict, "MarkerRef", Sized(new IntParameterArray { MinimumValue = 1, MaximumValue = Count, DefaultValue = 1 }));
-            MarkerTrace = Add(dict, "MarkerTraceNum", Sized(new IntParameterArray { MinimumValue = 1, MaximumValue = 6, DefaultValue = 1 }));
-            MarkerCountResolution = Add(dict, "MarkerCountResolution", Sized(new FrequencyParameterArray { MinimumValue = 0.001, MaximumValue = 100e3, DefaultValue = 1000 }));
-            Add(dict, "MarkerCountState", Sized(new BooleanParameterArray()));
-            MarkerTableState = Add(dict, "MarkerTableState", new BooleanParameter());
-            SelectMarker = Add(dict, "SelectedMarker", new IntParameter { MinValue = 1, MaxValue = Count, DefaultValue = 1, Value = 1 });
+            MarkerModes = GPSAMeasurement.Reg(dict, "MarkerMode", () => Sized(new EnumParameterArray<MarkerMode>()));
+            State = GPSAMeasurement.Reg(dict, "MarkerState", () => Sized(new BooleanParameterArray()));
+            MarkerXPos = GPSAMeasurement.Reg(dict, "MarkerXPos", () => Sized(new TimeFreqParameterArray { MinimumValue = double.NegativeInfinity, MaximumValue = double.PositiveInfinity, DefaultValue = double.NaN }));
+            GPSAMeasurement.Reg(dict, "MarkerX", () => Sized(new TimeFreqParameterArray { MinimumValue = double.NegativeInfinity, MaximumValue = double.PositiveInfinity, DefaultValue = double.NaN }));
+            MarkerXBase = GPSAMeasurement.Reg(dict, "MarkerXBase", () => Sized(new DoubleParameterArray { MinimumValue = double.NegativeInfinity, MaximumValue = double.PositiveInfinity, DefaultValue = double.NaN }));
+            MarkerYPos = GPSAMeasurement.Reg(dict, "MarkerY", () => Sized(new MarkerYParameterArray { MinimumValue = double.NegativeInfinity, MaximumValue = double.PositiveInfinity, DefaultValue = double.NaN }));
+            GPSAMeasurement.Reg(dict, "MarkerYBase", () => Sized(new DoubleParameterArray { MinimumValue = double.NegativeInfinity, MaximumValue = double.PositiveInfinity, DefaultValue = double.NaN }));
+            MarkerLines = GPSAMeasurement.Reg(dict, "MarkerLines", () => Sized(new BooleanParameterArray()));
+            RefMarker = GPSAMeasurement.Reg(dict, "MarkerRef", () => Sized(new IntParameterArray { MinimumValue = 1, MaximumValue = Count, DefaultValue = 1 }));
+            MarkerTrace = GPSAMeasurement.Reg(dict, "MarkerTraceNum", () => Sized(new IntParameterArray { MinimumValue = 1, MaximumValue = 6, DefaultValue = 1 }));
+            MarkerCountResolution = GPSAMeasurement.Reg(dict, "MarkerCountResolution", () => Sized(new FrequencyParameterArray { MinimumValue = 0.001, MaximumValue = 100e3, DefaultValue = 1000 }));
+            GPSAMeasurement.Reg(dict, "MarkerCountState", () => Sized(new BooleanParameterArray()));
+            MarkerTableState = GPSAMeasurement.Reg(dict, "MarkerTableState", () => new BooleanParameter());
+            SelectMarker = GPSAMeasurement.Reg(dict, "SelectedMarker", () => new IntParameter { MinValue = 1, MaxValue = Count, DefaultValue = 1, Value = 1 });
             Link(dict);
         }
 
@@ -230,27 +230,23 @@ namespace Agilent.SA.GPSA
         }
 
         private static T Sized<T>(T a) where T : IParameterArray { a.Size = Count; return a; }
-        private static T Add<T>(IDataDictionary dict, string key, T p) where T : ISetting
-        {
-            if (dict != null && dict[key] is T old) return old;
-            p.Key = key; dict?.Add(key, p); return p;
-        }
 
         // Knob/step providers of the marker X and Y values (step: a tenth of the span / one division).
         public class MarkerXStepProvider : INumericStepProvider
         {
-            protected readonly int _index; protected readonly IDataDictionary _dict;
-            public MarkerXStepProvider(int index, IDataDictionary dict) { _index = index; _dict = dict; }
-            public double GetNextValue(double currentValue, int steps)
+            protected readonly IDataDictionary _dict;
+            public MarkerXStepProvider(int index, IDataDictionary dict) { _dict = dict; }
+            // A step is a tenth of the span (a millihertz at zero span).
+            protected virtual double Step
             {
-                double span = (_dict?["Span"] as IFrequencyParameter)?.Value ?? 0;
-                return currentValue + steps * (span > 0 ? span / 10 : 1e-3);
+                get { double span = (_dict?["Span"] as IFrequencyParameter)?.Value ?? 0; return span > 0 ? span / 10 : 1e-3; }
             }
+            public double GetNextValue(double currentValue, int steps) { return currentValue + steps * Step; }
         }
         public class MarkerXRpgProvider : MarkerXStepProvider
         {
             public MarkerXRpgProvider(int index, IDataDictionary dict) : base(index, dict) { }
-            public new double GetNextValue(double currentValue, int steps) { return base.GetNextValue(currentValue, steps) / 100; }
+            protected override double Step { get { return base.Step / 100; } }
         }
         public class MarkerYStepProvider : INumericStepProvider
         {

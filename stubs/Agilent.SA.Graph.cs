@@ -51,7 +51,7 @@ namespace Agilent.SA.Graph
         public double XStart { get; private set; }
         public double XStep { get; private set; }
         public double[] XPositions { get; private set; }
-        public int NumberOfPoints { get; private set; }
+        public int NumberOfPoints => Values.Length;
         public int ValidPoints { get; private set; }
         public double[] Values { get; private set; } = new double[0];
 
@@ -65,19 +65,22 @@ namespace Agilent.SA.Graph
 
         public void Update(double xStart, double xStep, double[] data, int numPoints, int validPoints)
         {
-            int n = data == null ? 0 : System.Math.Min(System.Math.Max(numPoints, 0), data.Length);
-            double[] v = new double[n];
-            if (n > 0) System.Array.Copy(data, v, n);
-            Store(xStart, xStep, v, numPoints, validPoints);
+            Store(xStart, xStep, Head(data, numPoints), numPoints, validPoints);
         }
 
         // Zero-span form: each point at its own time position (xPositions, evenly spaced).
         public void Update(double[] xPositions, double[] data, int numPoints, int validPoints)
         {
+            Store(xPositions, Head(data, numPoints), numPoints, validPoints);
+        }
+
+        // A copy of the first numPoints values (fewer when data is shorter).
+        private static double[] Head(double[] data, int numPoints)
+        {
             int n = data == null ? 0 : System.Math.Min(System.Math.Max(numPoints, 0), data.Length);
             double[] v = new double[n];
             if (n > 0) System.Array.Copy(data, v, n);
-            Store(xPositions, v, numPoints, validPoints);
+            return v;
         }
 
         private void Store(double[] xPositions, double[] values, int numPoints, int validPoints)
@@ -90,13 +93,12 @@ namespace Agilent.SA.Graph
         private void Store(double xStart, double xStep, double[] values, int numPoints, int validPoints)
         {
             XStart = xStart; XStep = xStep; XPositions = null; Values = values;
-            NumberOfPoints = values.Length;
             ValidPoints = System.Math.Min(System.Math.Max(validPoints, 0), values.Length);
         }
 
         internal void Release()
         {
-            Values = new double[0]; NumberOfPoints = 0; ValidPoints = 0;
+            Values = new double[0]; ValidPoints = 0;
         }
     }
 

@@ -18,9 +18,7 @@ namespace Agilent.SA.Measurements
         // "AmpcorX"/"AmpcorY": one point list per correction table, each empty at first.
         private static ListParameterArray AmpcorPoints(int tables)
         {
-            var points = new ListParameterArray { DefaultValue = new ListValue(new double[0]) };
-            points.Size = tables;
-            return points;
+            return Sized(new ListParameterArray { DefaultValue = new ListValue(new double[0]) }, tables);
         }
     }
 

@@ -300,13 +300,15 @@ namespace Agilent.SA.Measurements
             CustomizeDepsEvent?.Invoke(this, EventArgs.Empty);
         }
 
+        protected internal T Reg<T>(string key, Func<T> make) where T : class { return Reg(_dataDictionary, key, make); }
+
         // Returns the entry under key when it has type T; otherwise makes it, names it and adds it.
-        protected internal T Reg<T>(string key, Func<T> make) where T : class
+        internal static T Reg<T>(IDataDictionary dict, string key, Func<T> make) where T : class
         {
-            if (_dataDictionary != null && _dataDictionary[key] is T old) return old;
+            if (dict != null && dict[key] is T old) return old;
             T p = make();
             if (p is ISetting s) s.Key = key;
-            _dataDictionary?.Add(key, p);
+            dict?.Add(key, p);
             return p;
         }
 
@@ -462,8 +464,8 @@ namespace Agilent.SA.Measurements
         // ---- measurement cycle: Agilent.SA.Measurements.Sweep.cs ----
         protected virtual ListValue UpdateMeasReadFetchData(int index) { return null; }
 
-        protected void SignalMeasControlEv(object ev) { LastMeasControlEv = ev; }
-        public object LastMeasControlEv { get; private set; }
+        // The stand-in's cycle is synchronous (Agilent.SA.Measurements.Sweep.cs); nothing waits for these events.
+        protected void SignalMeasControlEv(object ev) { }
 
         protected void AllocSegment<T>(ArraySegmentEx<T> segment, int size) { }
 
@@ -657,7 +659,6 @@ namespace Agilent.SA.Measurements
 
         public event EventHandler UpdateDiagAcqData;
 
-        private ScpiExtender _scpi;
         public Agilent.SA.MAC.PhysicsEnums.LocationType PhysicsSourceLocationType { get; set; }
         public string PhysicsSourceLocation { get; set; } = "";
         public Agilent.SA.MAC.PhysicsEnums.SimulationType SimulationType { get; set; }
@@ -667,8 +668,8 @@ namespace Agilent.SA.Measurements
         public EnumParameter<Agilent.SA.MAC.PhysicsEnums.SimulationType> SimulationTypeEnum { get; }
         public EnumParameter<Agilent.SA.MAC.PhysicsEnums.SignalInput> SignalInputEnum { get; }
 
-        // The stand-in has no DIAG commands; the extender is kept for the group.
-        public void ConnectScpi(ScpiExtender scpi) { _scpi = scpi; }
+        // The stand-in has no DIAG commands to bind.
+        public void ConnectScpi(ScpiExtender scpi) { }
     }
 
     // ---- attenuation (application factories) ----

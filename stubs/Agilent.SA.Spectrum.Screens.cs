@@ -2,6 +2,7 @@
 // trace labels, markers, centre and span).
 using System.Collections.Generic;
 using System.Linq;
+using ScreenText = Agilent.SA.Graph.ScreenText;
 
 namespace Agilent.SA.Spectrum
 {
@@ -12,26 +13,26 @@ namespace Agilent.SA.Spectrum
             if (StopFreq > StartFreq) { min = StartFreq; max = StopFreq; }
             else base.GetXRange(out min, out max);
         }
-        protected override string XLabel(double x) => Agilent.SA.Graph.ScreenText.Scaled(x, "Hz");
-        protected override string YLabel(double y) => Agilent.SA.Graph.ScreenText.Number(y, "0.##", "dBm");
+        protected override string XLabel(double x) => ScreenText.Scaled(x, "Hz");
+        protected override string YLabel(double y) => ScreenText.Number(y, "0.##", "dBm");
         protected override IEnumerable<string> TopAnnotation()
         {
             foreach (string s in base.TopAnnotation()) yield return s;
             var sweep = Annotation.XAxis.SweepTime;
-            yield return Annotation.XAxis.Rbw.Name + " " + Agilent.SA.Graph.ScreenText.Scaled(Rbw, "Hz")
-                + "   " + Annotation.XAxis.Vbw.Name + " " + Agilent.SA.Graph.ScreenText.Scaled(Vbw, "Hz")
-                + "   " + sweep.Name + " " + (sweep.UseExternalFormat ? sweep.FormatedString : Agilent.SA.Graph.ScreenText.Scaled(SweepTime, "s"));
+            yield return Annotation.XAxis.Rbw.Name + " " + ScreenText.Scaled(Rbw, "Hz")
+                + "   " + Annotation.XAxis.Vbw.Name + " " + ScreenText.Scaled(Vbw, "Hz")
+                + "   " + sweep.Name + " " + (sweep.UseExternalFormat ? sweep.FormatedString : ScreenText.Scaled(SweepTime, "s"));
             string labels = string.Join("   ", Enumerable.Range(0, Traces.Count).Where(i => Traces[i].On && Traces[i].Label.Visible && Traces[i].Values.Length > 0)
                 .Select(i => (i + 1) + " " + Traces[i].Label.Name));
             if (labels.Length > 0) yield return labels;
             foreach (var m in Marks)
-                yield return "Mkr" + m.Item1 + " " + Agilent.SA.Graph.ScreenText.Scaled(m.Item2, "Hz") + "  " + Agilent.SA.Graph.ScreenText.Number(m.Item3, "0.00", "dBm");
+                yield return "Mkr" + m.Item1 + " " + ScreenText.Scaled(m.Item2, "Hz") + "  " + ScreenText.Number(m.Item3, "0.00", "dBm");
         }
         protected override IEnumerable<string> BottomAnnotation()
         {
             if (StopFreq > StartFreq)
-                yield return "Center " + Agilent.SA.Graph.ScreenText.Scaled((StartFreq + StopFreq) / 2, "Hz")
-                    + "   Span " + Agilent.SA.Graph.ScreenText.Scaled(StopFreq - StartFreq, "Hz");
+                yield return "Center " + ScreenText.Scaled((StartFreq + StopFreq) / 2, "Hz")
+                    + "   Span " + ScreenText.Scaled(StopFreq - StartFreq, "Hz");
         }
     }
 }

@@ -40,7 +40,7 @@ namespace Keysight.Ccl.Api.UI.Scpi
                 List<string> args = Split(u.Substring(sp), ',').Select(a => a.Trim()).Where(a => a.Length > 0).ToList();
                 try
                 {
-                    string reply = header.StartsWith("*") && _tree.FindNode(header) == null ? Common(header.ToUpperInvariant(), args) : Run(header, args, ref context);
+                    string reply = header.StartsWith("*") && _tree.FindNode(header) == null ? Common(header.ToUpperInvariant()) : Run(header, args, ref context);
                     if (reply != null) replies.Add(reply);
                 }
                 catch (InstrumentException e) { Errors.Post(e.StatusNumber, e.Message); }
@@ -69,7 +69,7 @@ namespace Keysight.Ccl.Api.UI.Scpi
             return false;
         }
 
-        private string Common(string header, List<string> args)
+        private string Common(string header)
         {
             switch (header)
             {

@@ -202,12 +202,11 @@ namespace Keysight.Ccl.Api.UI.Scpi
     // A platform parameter, parameter array or immediate action bound to a header.
     public class ScpiBinding
     {
-        internal ScpiBinding(object target, bool isArray, int suffixLevelsUp, string path)
+        internal ScpiBinding(object target, bool isArray, int suffixLevelsUp)
         {
             Target = target;
             IsArray = isArray;
             SuffixLevelsUp = suffixLevelsUp;
-            Path = path;
         }
 
         public object Target { get; }
@@ -215,7 +214,6 @@ namespace Keysight.Ccl.Api.UI.Scpi
         // Which header keyword's suffix selects the array element: 0 the bound keyword, 1 its
         // parent, and so on; -1 when none does.
         public int SuffixLevelsUp { get; }
-        public string Path { get; }
     }
 
     public interface IScpiBoolean : IScpiSetting { }
@@ -285,44 +283,40 @@ namespace Keysight.Ccl.Api.UI.Scpi
         public bool IsArray { get; set; }
         public bool Command { get; set; }
         public bool Query { get; set; }
-        public bool GenerateSuffixes { get; set; }
     }
 
     // Collects bindings (parameter or array -> header path); ScpiUtil.AddScpiExtender puts them in a tree.
     // Path syntax: ":A:B<6>:C[:D]", "[:SENSe]:X", "<N>" = array element by suffix 1..N, "<>" = suffix accepted.
+    // Array bindings always take their element from the header suffix (generateSuffixes is accepted, not used).
     public class ScpiExtender
     {
-        private readonly HashSet<object> _collisionWarningSuppressed = new HashSet<object>();
-
         public List<ScpiTableEntry> ScpiTable { get; } = new List<ScpiTableEntry>();
 
         // The bindings of the state factories registered through a StateFactoryManager: installed with
         // this extender's own, and kept when the mode clears ScpiTable to rebuild its own entries.
         internal List<ScpiExtender> Registered { get; } = new List<ScpiExtender>();
 
-        public void SetScpiCommand(object parameter, string path = null) => Add(parameter, path, false, true, false, true);
-        public void SetScpiQuery(object parameter, string path = null) => Add(parameter, path, false, false, true, true);
+        public void SetScpiCommand(object parameter, string path = null) => Add(parameter, path, false, true, false);
+        public void SetScpiQuery(object parameter, string path = null) => Add(parameter, path, false, false, true);
 
         public void SetArrayScpiCommand(object parameterArray, string path = null, bool generateSuffixes = true)
-            => Add(parameterArray, path, true, true, false, generateSuffixes);
+            => Add(parameterArray, path, true, true, false);
 
         public void SetArrayScpiQuery(object parameterArray, string path = null, bool generateSuffixes = true)
-            => Add(parameterArray, path, true, false, true, generateSuffixes);
+            => Add(parameterArray, path, true, false, true);
 
         public void SetImmediateActionCommand(Keysight.SA.Data.ImmediateAction action, string path)
-            => Add(action, path, false, true, false, true);
+            => Add(action, path, false, true, false);
 
         public void SetScpiAlias(object parameter, string path, bool command, bool query)
-            => Add(parameter, path, false, command, query, true);
+            => Add(parameter, path, false, command, query);
 
-        public void SuppressAmbiguousMnemonicCollisionWarning(object parameter) { _collisionWarningSuppressed.Add(parameter); }
+        // The stand-in reports no mnemonic collisions, so there is no warning to suppress.
+        public void SuppressAmbiguousMnemonicCollisionWarning(object parameter) { }
 
-        private void Add(object target, string path, bool isArray, bool command, bool query, bool generateSuffixes)
+        private void Add(object target, string path, bool isArray, bool command, bool query)
         {
-            ScpiTable.Add(new ScpiTableEntry
-            {
-                Target = target, Path = path, IsArray = isArray, Command = command, Query = query, GenerateSuffixes = generateSuffixes
-            });
+            ScpiTable.Add(new ScpiTableEntry { Target = target, Path = path, IsArray = isArray, Command = command, Query = query });
         }
     }
 
@@ -345,7 +339,7 @@ namespace Keysight.Ccl.Api.UI.Scpi
                 if (segments.Count == 0) continue;
                 ScpiNode node = Walk(factory.ScpiTree, segments, true);
                 bool addressed = entry.IsArray || (entry.Target as Keysight.SA.Data.ImmediateAction)?.IsArray == true;
-                var binding = new ScpiBinding(entry.Target, entry.IsArray, SuffixLevelsUp(segments, addressed), entry.Path);
+                var binding = new ScpiBinding(entry.Target, entry.IsArray, SuffixLevelsUp(segments, addressed));
                 if (entry.Command) node.Command = new ScpiCommand(binding);
                 if (entry.Query) node.Query = new ScpiQuery(binding);
             }

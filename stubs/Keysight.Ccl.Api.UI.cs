@@ -351,18 +351,17 @@ namespace Keysight.Ccl.Api.UI
         double AdjustValue(double candidate);
     }
 
-    public class LinearSequenceProvider : INumericSequenceProvider
-    {
-        private readonly double _step;
-        public LinearSequenceProvider(double step) { _step = step; }
-        public double GetNextValue(double currentValue, int stepCount) => currentValue + stepCount * _step;
-    }
-
     public class ConstantStepProvider : INumericStepProvider
     {
         private readonly double _step;
         public ConstantStepProvider(double step) { _step = step; }
         public double GetNextValue(double currentValue, int stepCount) => currentValue + stepCount * _step;
+    }
+
+    // The same constant step, as a sequence provider.
+    public class LinearSequenceProvider : ConstantStepProvider, INumericSequenceProvider
+    {
+        public LinearSequenceProvider(double step) : base(step) { }
     }
 
     // Steps by a factor of 10^(1/pointsPerDecade), rounded to the given accuracy.
@@ -476,7 +475,7 @@ namespace Keysight.Ccl.Api.UI
     // The "points per decade" sequences the arrow keys step through.
     public static class CommonPPDSequence
     {
-        public static readonly double[] sixPPD = { 1.0, 1.5, 2.0, 3.0, 5.0, 7.5 };
+        public static readonly double[] sixPPD = LegacyLogarithmicSequenceProvider<double>.Keysight6;
 
         // The next value of the sequence above or below current, never below minimum.
         public static double NextVal(double current, double minimum, double[] sequence, StepDirection direction)

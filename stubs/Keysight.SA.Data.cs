@@ -12,7 +12,7 @@ using Keysight.Ccl.Api.UI.Scpi;
 
 namespace Keysight.SA.Data
 {
-    // ---- shells placed here by the generator, not data model (left for the lead to move) ----
+    // ---- delegates and units the mode names from this namespace ----
     public delegate ListValue ListParamQueryDelegate(ListValue value);
     public delegate ListValue ListQueryDelegate();
     public enum PowerSpectralDensityUnit { DBMHZ, WHZ, WatthzAdB, dBm }
@@ -423,12 +423,11 @@ namespace Keysight.SA.Data
     {
         T _value, _default, _previous;
         public EnumParameter() { }
-        public EnumParameter(bool bUsePresentationNames) { UsePresentationNames = bUsePresentationNames; }
-        public EnumParameter(bool bUsePresentationNames, object memberInfos) : this(bUsePresentationNames)
+        public EnumParameter(bool bUsePresentationNames) { }
+        public EnumParameter(bool bUsePresentationNames, object memberInfos)
         {
             if (memberInfos is EnumMemberInfoHashtable h) foreach (EnumMemberInfo m in h.Values) Members.Add(m);
         }
-        public bool UsePresentationNames { get; }
         public EnumMemberInfoHashtable Members { get; } = new EnumMemberInfoHashtable();
         public override Type ValueType => typeof(T);
         public T Value
@@ -696,44 +695,22 @@ namespace Keysight.SA.Data
     // ---- step providers ----
     // Steps and knob turns leave the value unchanged.
     public class DeniedStepProvider : INumericStepProvider { public double GetNextValue(double currentValue, int steps) => currentValue; }
-    public class DeniedRpgProvider : INumericStepProvider { public double GetNextValue(double currentValue, int steps) => currentValue; }
+    public class DeniedRpgProvider : DeniedStepProvider { }
 
     // Steps through 1, 2, 5 per decade.
-    public class ThreePPDStepProvider : INumericStepProvider, INumericStepProvider<double>
+    public class ThreePPDStepProvider : LegacyLogarithmicSequenceProvider, INumericStepProvider<double>
     {
-        public double GetNextValue(double currentValue, int steps)
-        {
-            if (currentValue <= 0 || double.IsNaN(currentValue)) return currentValue;
-            double[] m = { 1, 2, 5 };
-            double dec = Math.Floor(Math.Log10(currentValue) + 1e-9);
-            double mant = currentValue / Math.Pow(10, dec);
-            int idx = mant >= 5 - 1e-9 ? 2 : mant >= 2 - 1e-9 ? 1 : 0;
-            bool onGrid = Math.Abs(mant - m[idx]) < 1e-9;
-            int pos = (int)dec * 3 + idx + (steps < 0 && !onGrid ? 1 : 0) + steps;
-            int d = (int)Math.Floor(pos / 3.0);
-            return m[pos - d * 3] * Math.Pow(10, d);
-        }
+        public ThreePPDStepProvider() : base(new double[] { 1.0, 2.0, 5.0 }) { }
     }
 
-    public class ExplicitSequenceNH
+    // The explicit sequence and its provider under the names the mode's sense settings use.
+    public class ExplicitSequenceNH : ExplicitSequence
     {
-        public ExplicitSequenceNH(double[] values) { Values = (values ?? new double[0]).OrderBy(v => v).ToArray(); }
-        public double[] Values { get; }
+        public ExplicitSequenceNH(double[] values) : base(values) { }
     }
 
-    // Steps along an explicit sequence and snaps entered values to its nearest member.
-    public class ExplicitSequenceProviderNH : INumericStepProvider, INumericStepProvider<double>, INumericQuantizationProvider
+    public class ExplicitSequenceProviderNH : ExplicitSequenceProvider, INumericStepProvider<double>
     {
-        readonly double[] _v;
-        public ExplicitSequenceProviderNH(ExplicitSequenceNH sequence) { _v = sequence.Values; }
-        int Nearest(double x)
-        {
-            int best = 0;
-            for (int i = 1; i < _v.Length; i++) if (Math.Abs(_v[i] - x) < Math.Abs(_v[best] - x)) best = i;
-            return best;
-        }
-        public double AdjustValue(double value) => _v.Length == 0 ? value : _v[Nearest(value)];
-        public double GetNextValue(double currentValue, int steps)
-            => _v.Length == 0 ? currentValue : _v[Math.Max(0, Math.Min(_v.Length - 1, Nearest(currentValue) + steps))];
+        public ExplicitSequenceProviderNH(ExplicitSequenceNH sequence) : base(sequence) { }
     }
 }
