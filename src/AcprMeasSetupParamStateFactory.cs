@@ -264,6 +264,7 @@ namespace Agilent.SA.Measurements.FSP
             // hundredth, for example 0.22 to 0.23, shown with two decimals.
             m_offsetFilterAlpha.Key = "AcpOffsetFilterAlpha";
             m_offsetFilterAlpha.RpgProvider = new Keysight.Ccl.Api.UI.LinearSequenceProvider(0.01);
+            m_offsetFilterAlpha.StepProvider = new AcpFilterAlphaStepProvider(m_offsetFilterAlpha);
             m_offsetFilterAlpha.SaveRecallType = Agilent.SA.InstInterfaces.SaveRecallType.Always;
             SetScpiCommand(m_offsetFilterAlpha, "[:SENSe]:ACPower:FILTer[:RRC]:ALPHa");
             SetScpiCommandAlias(m_offsetFilterAlpha, "[:SENSe]:ACPR:FILTer[:RRC]:ALPHa");

@@ -18,8 +18,9 @@ namespace Agilent.SA.Measurements.FSP
     /// <summary>
     /// Builds the parameters for six ACP offsets twice, once as the BS set and once as the MS set.
     /// Each setting the class exposes over SCPI goes through a two-slot list parameter, with slot 0
-    /// holding BS and slot 1 holding MS. All setup happens in the constructor, and the private
-    /// Set*List methods are the only place the lists receive values.
+    /// holding BS and slot 1 holding MS. All setup happens in the constructor. A list receives
+    /// values from SCPI and from the private Set*List methods, which JoinList runs on every
+    /// change of a per-band element.
     /// </summary>
     public class AcprOffsetLimitsParamStateFactory : StateFactoryBase
     {
@@ -560,7 +561,7 @@ namespace Agilent.SA.Measurements.FSP
             this.m_offsetFrequencyStateListArray.DisabledErrorMessage = "";
             this.m_offsetFrequencyStateListArray.Key = "AcpOffsetFrequencyStateListArray";
             // The list is FactoryColdStart while the per-band arrays behind it are
-            // SweepRecallOnly. Its values come only from SetOffsetFrequencyStateList.
+            // SweepRecallOnly. Its values come from SCPI and from SetOffsetFrequencyStateList.
             this.m_offsetFrequencyStateListArray.SaveRecallType = SaveRecallType.FactoryColdStart;
             // Two slots: 0 for BS and 1 for MS, matched by the ElementType assignments and every
             // Set*List method.
@@ -991,10 +992,10 @@ namespace Agilent.SA.Measurements.FSP
             // the per-band elements hold at that moment.
             ConfigureDataObjectsSAMS();
             // Each Set*List call takes a snapshot: the six values are copied into a fresh local
-            // array, so a later change to a per-band element reaches the list only when the
-            // matching method runs again. Lists exist only for frequency state, RBW mode, video BW
-            // state, filter type, filter BW, method, side, filter alpha and fail condition.
-            // Frequencies, bandwidth values and limits have no list in this class.
+            // array. JoinList below runs the matching method again on every change of a per-band
+            // element. Lists exist only for frequency state, RBW mode, video BW state, filter type,
+            // filter BW, method, side, filter alpha and fail condition. Frequencies, bandwidth
+            // values and limits have no list in this class.
             SetOffsetFrequencyStateList();
 
             SetOffsetInfoBwModeList();
@@ -1009,6 +1010,15 @@ namespace Agilent.SA.Measurements.FSP
             SetOffsetFilterAlphaList();           
             SetOffsetFailConditionList();
 
+            JoinList(m_offsetFrequencyStateListArray, m_offsetFrequencyStateArrayBS, m_offsetFrequencyStateArrayMS, SetOffsetFrequencyStateList);
+            JoinList(m_offsetResBwModeListArray, m_offsetResBwModeArrayBS, m_offsetResBwModeArrayMS, SetOffsetInfoBwModeList);
+            JoinList(m_offsetVideoBwStateListArray, m_offsetVideoBwStateArrayBS, m_offsetVideoBwStateArrayMS, SetOffsetVideoBwStateList);
+            JoinList(m_offsetFilterTypeListArray, m_offsetFilterTypeArrayBS, m_offsetFilterTypeArrayMS, SetOffsetFilterTypeList);
+            JoinList(m_offsetFilterBwListArray, m_offsetFilterBwArrayBS, m_offsetFilterBwArrayMS, SetOffsetFilterBwList);
+            JoinList(m_offsetMethodListArray, m_offsetMethodArrayBS, m_offsetMethodArrayMS, SetOffsetMethodList);
+            JoinList(m_offsetSideListArray, m_offsetSideArrayBS, m_offsetSideArrayMS, SetOffsetSideList);
+            JoinList(m_offsetFilterAlphaListArray, m_offsetFilterAlphaArrayBS, m_offsetFilterAlphaArrayMS, SetOffsetFilterAlphaList);
+            JoinList(m_offsetFailConditionListArray, m_offsetFailConditionArrayBS, m_offsetFailConditionArrayMS, SetOffsetFailConditionList);
         }
 
 
@@ -1920,6 +1930,39 @@ namespace Agilent.SA.Measurements.FSP
             m_negativeOffsetLimArrayMS[4].Value = m_negativeOffsetLimArrayMS[4].DefaultValue;
             m_negativeOffsetLimArrayMS[5].DefaultValue = 0;
             m_negativeOffsetLimArrayMS[5].Value = m_negativeOffsetLimArrayMS[5].DefaultValue;
+        }
+
+        /// <summary>
+        /// Joins a two-slot list with its per-band arrays both ways. A list written (slot 0 BS,
+        /// slot 1 MS) sets the per-offset elements its entries stand for, which the measurement
+        /// reads; every change of such an element runs setList again, so the list answers the
+        /// current values. A list emptied by a preset is taken anew from the elements.
+        /// </summary>
+        private void JoinList(IParameterArray list, IParameterArray arrayBS, IParameterArray arrayMS, Action setList)
+        {
+            IParameterArray[] arrays = new IParameterArray[] { arrayBS, arrayMS };
+            for (int slot = 0; slot < 2; slot++)
+            {
+                IParameter entry = list[slot];
+                IParameterArray array = arrays[slot];
+                entry.ValueChanged += delegate
+                {
+                    ListValue value = (ListValue)((IDataObject)entry).Value;
+                    if (value == null)
+                    {
+                        setList();
+                        return;
+                    }
+                    for (int i = 0; i < value.Length && i < c_NumberOfOffsets; i++)
+                    {
+                        ((IDataObject)array[i]).Value = value[i];
+                    }
+                };
+                for (int i = 0; i < c_NumberOfOffsets; i++)
+                {
+                    array[i].ValueChanged += delegate { setList(); };
+                }
+            }
         }
 
         /// <summary>

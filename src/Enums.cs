@@ -237,6 +237,9 @@ namespace Agilent.SA.Measurements.FSP
 		/// <summary>I/Q corrected data [mV] will be read out.</summary>
 		[ScpiName("IQ")]
 		IQ,
+		/// <summary>IF data [mV] will be read out.</summary>
+		[ScpiName("IF")]
+		IF,
 		/// <summary>I/Q corrected data [dBm] will be read out.</summary>
 		[ScpiName("IQDbm")]
 		IQDbm = 2,

@@ -410,6 +410,10 @@ namespace Agilent.SA.Measurements.FSP
 
         private void DoDisplayCmapDefault()
         {
+            m_dispCmapHArray.Preset();
+            m_dispCmapSArray.Preset();
+            m_dispCmapLArray.Preset();
+            m_dispCmapPdefArray.Preset();
         }
         public ImmediateAction Window1Select
         {

@@ -248,8 +248,10 @@ namespace Agilent.SA.Measurements.FSP
          #region Callback Method
          private void HcopyCmapDefaultMethod()
          {
-
-
+             m_hcopCmapHArray.Preset();
+             m_hcopCmapSArray.Preset();
+             m_hcopCmapLArray.Preset();
+             m_hcopyCmapPdefined.Preset();
          }
          /// <summary>
          /// Saves the screen image as a PNG in the service's screen default folder, using the name
@@ -307,8 +309,8 @@ namespace Agilent.SA.Measurements.FSP
          }
          private void HcopyItemAllMethod()
          {
-
-
+             m_hcopyItemWindowTableState.Value = true;
+             m_hcopyItemWindowTraceState.Value = true;
          }
          #endregion Callback Method
      }//FSPHcopyStateFactory class

@@ -348,7 +348,7 @@ namespace Agilent.SA.Measurements.FSP
                 SaveRecallType = SaveRecallTypes.InstrumentState
             };
 
-            // The requested sample rate starts at 15 MHz and has a lower limit of 0.
+            // The sample rate the IQ engine runs at (set from its sample interval) starts at 15 MHz and has a lower limit of 0.
             m_SampleRate = new FrequencyParameter
             {
                 Key = FSPNameStrings.SampleRate,
@@ -358,7 +358,7 @@ namespace Agilent.SA.Measurements.FSP
                 SaveRecallType = SaveRecallTypes.InstrumentState,
             };
 
-            // The built-in sample rate is kept separate from m_SampleRate and starts at 32 MHz.
+            // The requested sample rate (TRACe:IQ:SRATe, TRACe:IQ:SAMPles:RATE) is kept separate from m_SampleRate and starts at 32 MHz.
             m_FspSampleRate = new FrequencyParameter
             {
                 Key = FSPNameStrings.FspSampleRate,

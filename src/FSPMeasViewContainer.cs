@@ -164,6 +164,24 @@ namespace Agilent.SA.Measurements.FSP
 									SynchronizeEvents(newControls);
 									break;
 								}
+							case (int)CurMeasEnum.OBW:
+								{
+									if (ampcorTableEditorState.Value)
+									{
+										ampcorTableEditorState.Value = false;
+									}
+
+									if (!_resultsView.FindLayout("FSPObwView"))
+									{
+										controls.Add(m_obwView);
+										AddLayout("FSPObwView", LayoutType.OneResult, controls);
+									}
+									ActiveLayout("FSPObwView");
+									SetSize();
+									newControls.Add(m_obwView);
+									SynchronizeEvents(newControls);
+									break;
+								}
 							default:
 								{
 									if (!_resultsView.FindLayout("SweptMeasViewLayout"))
@@ -391,6 +409,20 @@ namespace Agilent.SA.Measurements.FSP
 									SynchronizeEvents(newControls);
 									break;
 								}
+							case (int)CurMeasEnum.OBW:
+								{
+									if (!_resultsView.FindLayout("FSPObwView"))
+									{
+										controls.Add(m_obwView);
+										AddLayout("FSPObwView", LayoutType.OneResult, controls);
+									}
+									ActiveLayout("FSPObwView");
+									SetSize();
+
+									newControls.Add(m_obwView);
+									SynchronizeEvents(newControls);
+									break;
+								}
 						}
 					}
 				});
@@ -449,6 +481,19 @@ namespace Agilent.SA.Measurements.FSP
 							if (m_theMeas.ResultsUpdated == true)
 							{
 								m_rfEnvView.UpdateResults();
+
+								m_theMeas.ResultsUpdated = false;
+							}
+						}
+					}
+					break;
+				case (int)CurMeasEnum.OBW:
+					{
+						lock (((ICollection)m_theMeas.DataDictionary).SyncRoot)
+						{
+							if (m_theMeas.ResultsUpdated == true)
+							{
+								m_obwView.UpdateResults();
 
 								m_theMeas.ResultsUpdated = false;
 							}

@@ -397,6 +397,7 @@ namespace Agilent.SA.Measurements.FSP
 
                     ListTransducerNames.Add(tmpTransducerNameIndex);
                     TransducerUsedState[iindex] = true;
+                    iindex = ListTransducerNames.Count - 1;
                 }
 
                 foreach (IBooleanParameter theOneParameter in OneParameter)

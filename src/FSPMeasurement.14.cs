@@ -163,9 +163,12 @@ namespace Agilent.SA.Measurements.FSP
                 base.SpanUI.Span.Value = Math.Ceiling(maxRange);
             }
         }
+        /// <summary>
+        /// The reference level becomes the measured Tx channel power.
+        /// </summary>
         public void PowerAchannelPresetRlevUIAction()
         {
-
+            AmplitudeFunctionality.RefLevelUI.Value = PerformACPMeasurement(true)[0];
         }
 
         public void PowerBandWidthCommand(double dbPct)

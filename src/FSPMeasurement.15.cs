@@ -294,6 +294,7 @@ namespace Agilent.SA.Measurements.FSP
 				switch (typeOfData)
 				{
 					case SAIQDataCategory.IQ:
+					case SAIQDataCategory.IF:
 						// Copies the first count.Value sample pairs (2 × count doubles), limited
 						// by the length of IQ_Volts. For example, count 1024 with a 1500-entry
 						// IQ_Volts gives 750 pairs, which is 1500 doubles.

@@ -193,11 +193,10 @@ namespace Agilent.SA.Measurements.FSP
         private double[] FSP_IFBW_ARRAY = new double[]
 		           {300 * 1e3, 1 * 1e6, 3 * 1e6, 10 * 1e6, 25 * 1e6};
         /// <summary>
-        /// Values are in Hz. From the second entry on, each value doubles the one before, from
-        /// 31.25 kHz up to 32 MHz.
+        /// Values are in Hz. Each value doubles the one before, from 15.625 kHz up to 32 MHz.
         /// </summary>
         private double[] FSP_SR_ARRAY = new double[] 
-                   {15635, 31.25*1e3, 62.5*1e3, 125*1e3, 250*1e3, 500*1e3,
+                   {15625, 31.25*1e3, 62.5*1e3, 125*1e3, 250*1e3, 500*1e3,
                     1*1e6, 2*1e6, 4*1e6, 8*1e6, 16*1e6, 32*1e6};
         /// <summary>
         /// @@@test_url@@@: [][MWA]

@@ -572,8 +572,9 @@ namespace Agilent.SA.Measurements.FSP
     }
     public class MacpTxCHannelCountDepInfo : DataObjDepInfo
     {
-        // The count TxChannelCountMap2XA gives also follows the current measurement.
-        private static Type[] m_sups = new Type[] { typeof(AcpMeasValueDepInfo) };
+        // The count TxChannelCountMap2XA gives also follows the current measurement, and the
+        // native carrier count.
+        private static Type[] m_sups = new Type[] { typeof(AcpMeasValueDepInfo), typeof(AcpNumberOfCarriersDepInfo) };
 
         private IBooleanParameter m_numOfCarriersChangedFlag;
         private IIntParameterArray m_numberOfCarriers;
@@ -606,6 +607,31 @@ namespace Agilent.SA.Measurements.FSP
         public override void Adjust()
         {
             FirstChange();
+        }
+    }
+
+    /// <summary>
+    /// A native carrier count (SENS:ACP|MCP:CARR:COUN) becomes the emulated Tx channel count, which
+    /// lays out the results; MacpTxCHannelCountDepInfo then sets the carrier count the engine
+    /// measures from it.
+    /// </summary>
+    public class AcpNumberOfCarriersDepInfo : ParameterArrayDepInfo
+    {
+        private static Type[] m_sups = new Type[] { };
+
+        private IIntParameterArray m_numberOfCarriers;
+        private IIntParameter m_macpTxCHannelCount;
+
+        public AcpNumberOfCarriersDepInfo(IDataDictionary info)
+            : base(info.SafeGet("AcpNumberOfCarriers") as IIntParameterArray, info, m_sups)
+        {
+            m_numberOfCarriers = (IIntParameterArray)_externalObj;
+            m_macpTxCHannelCount = (IIntParameter)info[FSPNameStrings.FSPMacpTxCHannelCount];
+        }
+
+        public override void ElementFirstChanged(int indexThatChanged)
+        {
+            m_macpTxCHannelCount.Value = m_numberOfCarriers[indexThatChanged].Value;
         }
     }
 

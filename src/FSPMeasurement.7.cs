@@ -171,12 +171,12 @@ namespace Agilent.SA.Measurements.FSP
 			{
 				double limitRelValue = LimitSF.LimitAcpAdjChannelRel.Value;
                        
-                if (limitRelValue < dbP)
+                if (dbP > -limitRelValue)
 			{
                     strArr[0] = "FAILED";
 				}
 
-                if (limitRelValue < dbM)
+                if (dbM > -limitRelValue)
                 {
 					strArr[1] = "FAILED";
 				}
@@ -306,12 +306,12 @@ namespace Agilent.SA.Measurements.FSP
             {
                 double limitRelValue = LimitSF.LimitAcpAltChannelRelArray[limitAlt - 1].Value;
 
-                if (limitRelValue < dbP)
+                if (dbP > -limitRelValue)
                 {
                     strArr[0] = "FAILED";
                 }
 
-                if (limitRelValue < dbM)
+                if (dbM > -limitRelValue)
                 {
                     strArr[1] = "FAILED";
                 }

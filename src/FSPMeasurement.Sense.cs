@@ -1,29 +1,9 @@
 namespace Agilent.SA.Measurements.FSP {
-    using Agilent.Common.MemoryManager;
-    using Agilent.Physics;
-    using Agilent.SA.AppCommon;
-    using Agilent.SA.Application;
-    using Agilent.SA.Application.ResourceCatalog;
-    using Agilent.SA.Data;
     using Agilent.SA.FSP;
-    using Agilent.SA.Instrument;
-    using Agilent.SA.Instrument.Shared;
-    using Agilent.SA.InstInterfaces;
-    using Agilent.SA.MAC;
-    using Agilent.SA.Measurements;
-    using Agilent.SA.Types;
-    using Agilent.SA.Utils;
-    using Keysight.Ccl.Api;
     using Keysight.Ccl.Api.UI;
     using Keysight.Ccl.Api.UI.Scpi;
     using Keysight.Ccl.Api.UI.UIAdapters;
     using Keysight.SA.Data;
-    using System;
-    using System.Collections;
-    using System.Collections.Generic;
-    using System.Diagnostics.CodeAnalysis;
-    using System.Drawing;
-    using System.Windows.Forms;
 
     public partial class FSPMeasurement : GPSAMeasurement {
         /// <summary>
@@ -132,7 +112,11 @@ namespace Agilent.SA.Measurements.FSP {
             EnumParameter presetParam = new EnumParameter(presetElement);
             CommandUIAction presetCommandUIAction = new CommandUIAction(new PowerAchannelPresetUIActionDelegate(PowerAchannelPresetUIAction), null, new IScpiSetting[] { presetElement });
             ScpiCommand presetCommand = new ScpiCommand(new ScpiParameter[] { presetParam }, presetCommandUIAction);
-            achannelNode.AddChild(new ScpiNode("PRESet", presetCommand, null));
+            ScpiNode presetNode = achannelNode.AddChild(new ScpiNode("PRESet", presetCommand, null));
+
+            // POWer:ACHannel:PRESet:RLEVel takes no parameters and has no query form.
+            CommandUIAction presetRlevCommandUIAction = new CommandUIAction(new PowerAchannelPresetRlevUIActionDelegate(PowerAchannelPresetRlevUIAction), null, new IScpiSetting[] { });
+            presetNode.AddChild(new ScpiNode("RLEVel", new ScpiCommand(null, presetRlevCommandUIAction), null));
 
             // POWer:BANDwidth|BWIDth <pct>, the power percentage of the occupied bandwidth, 10 to
             // 99.9 %.

@@ -425,6 +425,8 @@ namespace Agilent.SA.Measurements.FSP
 
             DependencyResolver.Add(new AcpMeasValueDepInfo(DataDictionary, this));
 
+            DependencyResolver.Add(new AcpNumberOfCarriersDepInfo(DataDictionary));
+
             DependencyResolver.Add(new MacpTxCHannelCountDepInfo(DataDictionary, this));
 
             DependencyResolver.Add(new AcpAdjChannerPairsDepInfo(DataDictionary, this));

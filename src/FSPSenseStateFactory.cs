@@ -427,6 +427,7 @@ namespace Agilent.SA.Measurements.FSP
 
         private void DoAcpPresetRlevel()
         {
+            m_fspMeas.PowerAchannelPresetRlevUIAction();
         }
 
         #endregion Call back

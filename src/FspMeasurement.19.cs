@@ -460,8 +460,8 @@ namespace Agilent.SA.Measurements.FSP
 
             lock (DataObject.SyncRoot)
             {
-                // Only WAVeform, CCDF, APD, ACP and MCAC set CurrentMeasurement and TargetCounts. Any
-                // other measurement leaves the previous values on the MAC.
+                // Only WAVeform, ACP and MCAC set CurrentMeasurement and TargetCounts. Any other
+                // measurement leaves the previous values on the MAC.
                 switch ((CurMeasEnum)m_curMeas.Value)
                 {
                     case CurMeasEnum.WAVeform:
@@ -472,8 +472,6 @@ namespace Agilent.SA.Measurements.FSP
                         }
                     case CurMeasEnum.ACP:
                     case CurMeasEnum.MCAC:
-                    case CurMeasEnum.CCDF:
-                    case CurMeasEnum.APD:
                         {
                             m_fspIqMac.CurrentMeasurement = FSPIqMac.CurrentMeasCategory.IQCAPTURE;
                             m_fspIqMac.TargetCounts = m_targetCounts.Value;

@@ -1,7 +1,8 @@
 // Stand-in for the analyzer platform: the base measurement's markers and peak search (namespace Agilent.SA.GPSA).
 // Twelve marker slots: a marker is on when its mode is not Off (State follows the mode and the mode the State);
 // MarkerXBase/MarkerYBase hold the absolute position and level, MarkerXPos/MarkerYPos what is shown (a delta
-// marker relative to its reference: the fixed reference point when one is on, else the marker MarkerRef names).
+// marker's X relative to the marker MarkerRef names, its level relative to the fixed reference point when one is
+// on, else to that marker).
 // A marker's Y follows its trace at its X after every sweep and every move; a fixed reference point keeps its
 // position and level. Peak search works on the marker's trace with threshold, excursion, LO exclusion and the
 // peak-search limits.
@@ -37,7 +38,7 @@ namespace Agilent.SA.GPSA
                 int m = i;
                 MarkerModes[i].ValueChanged += (s, e) => OnMode(m);
                 State[i].ValueChanged += (s, e) => OnState(m);
-                MarkerXBase[i].ValueChanged += (s, e) => { if (_linking == 0) Update(); };
+                MarkerXBase[i].ValueChanged += (s, e) => OnXBase(m);
                 MarkerXPos[i].ValueChanged += (s, e) => OnXPos(m);
                 if (_markerX != null) _markerX[i].ValueChanged += (s, e) => OnMarkerX(m);
                 if (_countState != null) _countState[i].ValueChanged += (s, e) => { if (_linking == 0) Update(); };
@@ -82,7 +83,7 @@ namespace Agilent.SA.GPSA
             if (State[i].Value != on) State[i].Value = on;
             // a marker that becomes the fixed reference point keeps the position and level it has now
             if (Mode(i) == MarkerMode.DeltaToFixed) Fix(i);
-            if (_linking == 0) Update();
+            if (_linking == 0) { Place(i); Update(); }
         }
 
         // A fixed reference point takes the position and level of its base X now and keeps them.
@@ -115,6 +116,37 @@ namespace Agilent.SA.GPSA
             else if (!State[i].Value && IsOn(i)) MarkerModes[i].Value = MarkerMode.Off;
         }
 
+        private void OnXBase(int i)
+        {
+            if (_linking != 0) return;
+            Place(i);
+            Update();
+        }
+
+        // A marker that is on with no X (NaN) falls to the centre of its trace when no peak is free for it:
+        // none that its peak search finds (highest, then each next lower) and no marker that is on holds.
+        private void Place(int i)
+        {
+            if (!double.IsNaN(MarkerXBase[i].Value) || !IsOn(i) || FreePeak(i)) return;
+            TraceResult t = _engine?.TraceOfMarker(i);
+            if (t != null && t.X.Length > 0) Internal(() => MarkerXBase[i].Value = (t.X[0] + t.X[t.X.Length - 1]) / 2);
+        }
+
+        private bool FreePeak(int i)
+        {
+            if (_engine == null) return false;
+            BasePeakSearch ps = (BasePeakSearch)_engine.PkSearchHandler.Items[i];
+            for (ps.CalcMax(); ps.Results.Valid; ps.CalcNextLower())
+            {
+                bool taken = false;
+                for (int j = 0; j < Count; j++) taken |= State[j].Value && MarkerXBase[j].Value == ps.Results.X;
+                if (!taken) return true;
+                ps.CurrentPosX = ps.Results.X;
+                ps.CurrentPosY = ps.Results.Y;
+            }
+            return false;
+        }
+
         // A shown position written from outside moves the marker: a delta's shown X is relative to its reference.
         private void OnXPos(int i)
         {
@@ -132,13 +164,19 @@ namespace Agilent.SA.GPSA
             if (!double.IsNaN(x) && !double.IsInfinity(x)) MarkerXPos[i].Value = x;
         }
 
-        // The reference of a delta marker: a fixed reference point that is on, else the MarkerRef slot.
+        // The reference of a delta marker's X: the MarkerRef slot (the mode keeps it at marker 1).
         public int Reference(int i)
+        {
+            int r = RefMarker[i].Value - 1;
+            return r >= 0 && r < Count && r != i ? r : (i == 0 ? -1 : 0);
+        }
+
+        // The reference of a delta marker's level: a fixed reference point that is on, else its X reference.
+        private int LevelReference(int i)
         {
             for (int j = 0; j < Count; j++)
                 if (j != i && Mode(j) == MarkerMode.DeltaToFixed) return j;
-            int r = RefMarker[i].Value - 1;
-            return r >= 0 && r < Count && r != i ? r : (i == 0 ? -1 : 0);
+            return Reference(i);
         }
 
         // Recomputes every marker that is on: level at its X on its trace, shown position and level.
@@ -158,9 +196,9 @@ namespace Agilent.SA.GPSA
                 double x = MarkerXBase[i].Value, y = YBase(i);
                 if (Mode(i) == MarkerMode.Delta)
                 {
-                    int r = Reference(i);
+                    int r = Reference(i), l = LevelReference(i);
                     x = r < 0 ? double.NaN : x - MarkerXBase[r].Value;
-                    y = r < 0 ? double.NaN : y - YBase(r);
+                    y = l < 0 ? double.NaN : y - YBase(l);
                 }
                 MarkerXPos[i].Value = x;
                 MarkerYPos[i].Value = y;
@@ -187,8 +225,12 @@ namespace Agilent.SA.GPSA
             if (_dict?["MarkerFunction"] is IEnumParameterArray func && i < func.Size) f = (BandFunctionMode)(int)func[i].Value;
             if (f == BandFunctionMode.Noise || f == BandFunctionMode.PhaseNoise)
             {
-                double rbw = (_dict?["Resolution Band Width"] as IDoubleParameter)?.Value ?? 1;
-                y -= 10 * Math.Log10(Math.Max(rbw, 1e-3));
+                double rbw = Math.Max((_dict?["Resolution Band Width"] as IDoubleParameter)?.Value ?? 1, 1e-3);
+                // in the trace's unit: a power is divided by the RBW, a voltage or a current by its root
+                AntennaAmplitudeUnit unit = (_dict?["Y Axis Unit"] as IAmplitudeUnitParameter)?.Value ?? AntennaAmplitudeUnit.DBM;
+                if (unit == AntennaAmplitudeUnit.Watt) y /= rbw;
+                else if (unit == AntennaAmplitudeUnit.Volt || unit == AntennaAmplitudeUnit.Ampere) y /= Math.Sqrt(rbw);
+                else y -= 10 * Math.Log10(rbw);
             }
             return y;
         }

@@ -23,9 +23,9 @@ namespace Agilent.SA.GPSA
 
     public enum MarkerMode
     {
-        Off, Normal, Delta, Fixed, Band, DeltaToFixed,
+        Off, Normal, Delta, Fixed, Band, Manual,
         OFF = Off, MarkerOff = Off, NORMal = Normal, NORMAL = Normal, DELta = Delta, DELTA = Delta, RELative = Delta,
-        Manual = Fixed, DELTAMARKERFIXEDRPT = DeltaToFixed,
+        DeltaToFixed = Fixed, DELTAMARKERFIXEDRPT = Fixed,
     }
 
     public enum BandFunctionMode { Off, Noise, PhaseNoise, Pnoise = PhaseNoise }

@@ -75,18 +75,23 @@ namespace Agilent.SA.MAC
         private double Rate => FspSampleRate > 0 ? FspSampleRate : 32e6;
 
         // Record length and bandwidth from the settings: an IQ capture (the RF envelope measurement) records its
-        // pre- and post-trigger samples, the statistics the acquisition time at the sample rate (at least their
-        // target count of samples).
+        // pre- and post-trigger samples, the statistics (CCDF or APD on in the mode's settings) the acquisition
+        // time at the sample rate, and at least the number of samples the settings ask for.
         public override void Setup()
         {
             double rate = Rate;
-            int points = CurrentMeasurement == CurrentMeasCategory.Zero_Span_Trace && PreTriggerSamples + AftTriggerSamples > 0
+            IDataDictionary settings = InstrumentServiceProvider.GetService<IDataDictionary>();
+            bool statistics = settings != null && (settings.SafeGet<IBooleanParameter>("CCDFMeasOnOff")?.Value == true
+                || settings.SafeGet<IBooleanParameter>("CalcStatApdStat")?.Value == true);
+            int points = !statistics && PreTriggerSamples + AftTriggerSamples > 0
                 ? PreTriggerSamples + AftTriggerSamples
                 : (int)Math.Round(AcquisitionTime * rate);
             AcquisitionPoints = Math.Max(1, Math.Min(IqMath.MaxPoints, points));
             SampleInterval = 1 / rate;
             ActualIFBw = IFBW > 0 && IFBW < rate ? IFBW : rate;
-            FspIqMacEngine.TargetCounts = CurrentMeasurement == CurrentMeasCategory.IQCAPTURE ? Math.Max(TargetCounts, AcquisitionPoints) : AcquisitionPoints;
+            FspIqMacEngine.TargetCounts = statistics
+                ? Math.Max(settings.SafeGet<IIntParameter>("TargetCounts")?.Value ?? 0, AcquisitionPoints)
+                : AcquisitionPoints;
         }
 
         // One acquisition: IQ samples of the input at the centre frequency, the IF filter, then the results.

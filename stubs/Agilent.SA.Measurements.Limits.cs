@@ -11,31 +11,48 @@ using Keysight.SA.Data;
 namespace Agilent.SA.Measurements
 {
     // A limit line n (1..6) is its control (X) list and its upper or lower (Y) list, as stored, plus
-    // additive offsets: X + XOffset (+ centre frequency when relative to the centre, frequency domain
-    // only), Y + YOffset (+ reference level when relative to it, raised to the threshold when the
-    // threshold is on). The line is evaluated from these parameters whenever it is used, so nothing
-    // is cached and UpdateOffset/UpdateLimitByThreshold have nothing to recompute.
+    // the centre frequency when relative to the centre (frequency domain only) and the reference
+    // level when relative to it (raised to the threshold when the threshold is on). XOffset and
+    // YOffset are steps: UpdateOffset moves the points by each offset written since the last call.
+    // The line is evaluated from these parameters whenever it is used, so nothing is cached and
+    // UpdateLimitByThreshold has nothing to recompute.
     public partial class LimitUiFunctionality
     {
         private const int Count = 6;
         private GPSAMeasurement _meas;
+        private readonly bool[] _xStep = new bool[Count], _yStep = new bool[Count];
 
         private void Attach(GPSAMeasurement m)
         {
             _meas = m;
             RelativeToRL.ValueChanged += (s, e) => KeepLineInPlace(((ArrayElementEventArgs)e).Index);
+            XOffset.DataTouched += (s, e) => _xStep[((ArrayElementEventArgs)e).Index] = true;
+            YOffset.DataTouched += (s, e) => _yStep[((ArrayElementEventArgs)e).Index] = true;
         }
 
         // Switching a line to or from relative-to-reference-level converts its points so that the
         // line stays where it was: relative points are the absolute ones minus the reference level.
         private void KeepLineInPlace(int i)
         {
-            IListParameter list = (LimitType[i].Value == LimitUpperLower.Upper ? UpperLimit : LowerLimit)[i];
-            double rl = _meas.AmplitudeFunctionality.RefLevelUI.Value * (RelativeToRL[i].Value ? -1 : 1);
-            list.Value = new ListValue(Values(list.Value).Select(y => y + rl).ToArray());
+            Move(YList(i), _meas.AmplitudeFunctionality.RefLevelUI.Value * (RelativeToRL[i].Value ? -1 : 1));
         }
 
-        public static void UpdateOffset(IDataDictionary dict, int limitNum) { }
+        public static void UpdateOffset(IDataDictionary dict, int limitNum)
+        {
+            dict.SafeGet<LimitUiFunctionality>("LimitFunctionality").MoveBySteps(limitNum - 1);
+        }
+
+        private void MoveBySteps(int i)
+        {
+            if (_xStep[i]) Move(ControlLimit[i], XOffset[i].Value);
+            if (_yStep[i]) Move(YList(i), YOffset[i].Value);
+            _xStep[i] = _yStep[i] = false;
+        }
+
+        private IListParameter YList(int i) { return (LimitType[i].Value == LimitUpperLower.Upper ? UpperLimit : LowerLimit)[i]; }
+
+        private static void Move(IListParameter list, double by) { list.Value = new ListValue(Values(list.Value).Select(v => v + by).ToArray()); }
+
         public void UpdateLimitByThreshold(int limitNum) { }
 
         public void LowerCommand(int limitNum, ListValue lv) { LowerLimit[limitNum - 1].Value = Copy(lv); }
@@ -59,6 +76,7 @@ namespace Agilent.SA.Measurements
             foreach (IListParameterArray a in Points) a[to].Value = Copy(a[from].Value);
             SetText(Comment, to, Text(Comment, from));
             SetText(Description, to, Text(Description, from));
+            _xStep[to] = _yStep[to] = false; // the copied points already carry the copied offsets
         }
 
         public void DeleteLimit(int limitNum)
@@ -78,13 +96,13 @@ namespace Agilent.SA.Measurements
             if (!LimitDisplay[i].Value) return false;
             double[] lx = Values(ControlLimit[i].Value);
             bool upper = LimitType[i].Value == LimitUpperLower.Upper;
-            double[] ly = Values((upper ? UpperLimit : LowerLimit)[i].Value);
+            double[] ly = Values(YList(i).Value);
             int n = Math.Min(lx.Length, ly.Length);
             if (n == 0) return false;
 
             bool time = XUnits.Value == EnumFreqTime.Time;
-            double xShift = XOffset[i].Value + (RelativeToCF[i].Value && !time ? Setting("Center Frequency") : 0);
-            double yShift = YOffset[i].Value + (RelativeToRL[i].Value ? _meas.AmplitudeFunctionality.RefLevelUI.Value : 0);
+            double xShift = RelativeToCF[i].Value && !time ? Setting("Center Frequency") : 0;
+            double yShift = RelativeToRL[i].Value ? _meas.AmplitudeFunctionality.RefLevelUI.Value : 0;
             bool floor = RelativeToRL[i].Value && LimitThresholdState[i].Value;
             var points = Enumerable.Range(0, n)
                 .Select(k => new { X = lx[k] + xShift, Y = floor ? Math.Max(ly[k] + yShift, LimitThreshold[i].Value) : ly[k] + yShift })

@@ -1,6 +1,7 @@
 // Stand-in for the analyzer platform: the base measurement's swept cycle and its hardware (namespace
 // Agilent.SA.Measurements). Setup reads centre, span, points, RBW, sweep time and each trace's detector;
-// acquisition takes the trace from the simulated input signal (SimulatedSignal); processing applies the trace
+// acquisition takes the trace from the simulated input signal (SimulatedSignal), adds the correction tables that
+// are on and gives it in the Y axis unit; processing applies the trace
 // type (clear/write, average, max hold, min hold) over the average count, publishes the user traces and moves
 // the markers' levels. The cycle is synchronous: INIT runs one measurement (the average count of sweeps when
 // averaging is on) from a cleared count; a wait (*WAI, *OPC?) runs the sweeps still due, and in continuous mode
@@ -128,7 +129,38 @@ namespace Agilent.SA.Measurements
             SweepSetup s = _setup;
             if (s == null) return;
             for (int t = 0; t < 6; t++)
-                _acquired[t] = Updating(t) ? Acquire(s, s.Detectors[t]) : null;
+                _acquired[t] = Updating(t) ? Shown(s, Acquire(s, s.Detectors[t])) : null;
+        }
+
+        // What the trace shows: the detected level plus the correction at each point's frequency, in the Y axis unit.
+        private double[] Shown(SweepSetup s, double[] dbm)
+        {
+            var unit = _dataDictionary?["Y Axis Unit"] as IAmplitudeUnitParameter;
+            double z = (_dataDictionary?["Impedance"] as IDoubleParameter)?.Value ?? 50;
+            double[] y = new double[dbm.Length];
+            for (int i = 0; i < y.Length; i++)
+            {
+                double f = s.ZeroSpan ? s.Start : (s.Points > 1 ? s.Start + (s.Stop - s.Start) * i / (s.Points - 1) : (s.Start + s.Stop) / 2);
+                y[i] = InUnit(dbm[i] + Correction(f), unit == null ? AntennaAmplitudeUnit.DBM : unit.Value, z);
+            }
+            return y;
+        }
+
+        // A level in dBm in the given unit, across the input impedance z (ohm).
+        private static double InUnit(double dbm, AntennaAmplitudeUnit unit, double z)
+        {
+            double watt = Math.Pow(10, (dbm - 30) / 10);
+            switch (unit)
+            {
+                case AntennaAmplitudeUnit.DBMV: return dbm + 30 + 10 * Math.Log10(z);
+                case AntennaAmplitudeUnit.DBUV: return dbm + 90 + 10 * Math.Log10(z);
+                case AntennaAmplitudeUnit.DBUA: return dbm + 90 - 10 * Math.Log10(z);
+                case AntennaAmplitudeUnit.DBPW: return dbm + 90;
+                case AntennaAmplitudeUnit.Watt: return watt;
+                case AntennaAmplitudeUnit.Volt: return Math.Sqrt(watt * z);
+                case AntennaAmplitudeUnit.Ampere: return Math.Sqrt(watt / z);
+                default: return dbm;
+            }
         }
 
         private bool Updating(int t) { return UserTraceUI.TraceUpdates == null || UserTraceUI.TraceUpdates[t].Value; }

@@ -1,4 +1,6 @@
-// Stand-in for the analyzer platform: the amplitude-correction (transducer) settings and the bandwidth tables of the platform database.
+// Stand-in for the analyzer platform: the amplitude-correction (transducer) settings, the correction they add
+// to a sweep, and the bandwidth tables of the platform database.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Keysight.Ccl.Api.UI;
@@ -19,6 +21,30 @@ namespace Agilent.SA.Measurements
         private static ListParameterArray AmpcorPoints(int tables)
         {
             return Sized(new ListParameterArray { DefaultValue = new ListValue(new double[0]) }, tables);
+        }
+
+        // The correction a sweep adds at frequency f, in dB: while corrections are applied, every table that is
+        // on, linearly interpolated between its points and held at its end values beyond them.
+        private double Correction(double f)
+        {
+            var states = _dataDictionary?["AmpcorState"] as IBooleanParameterArray;
+            var xs = _dataDictionary?["AmpcorX"] as IListParameterArray;
+            var ys = _dataDictionary?["AmpcorY"] as IListParameterArray;
+            if (!(_dataDictionary?["AmpcorApplyCorrections"] is IBooleanParameter apply) || !apply.Value || states == null || xs == null || ys == null) return 0;
+            double sum = 0;
+            for (int t = 0; t < states.Size; t++)
+            {
+                ListValue x = xs[t].Value, y = ys[t].Value;
+                int n = x == null || y == null ? 0 : Math.Min(x.Length, y.Length);
+                if (!states[t].Value || n == 0) continue;
+                Func<ListValue, int, double> at = (list, i) => Convert.ToDouble(list[i]);
+                if (n == 1 || f <= at(x, 0)) { sum += at(y, 0); continue; }
+                if (f >= at(x, n - 1)) { sum += at(y, n - 1); continue; }
+                int k = 1;
+                while (at(x, k) < f) k++;
+                sum += at(y, k - 1) + (at(y, k) - at(y, k - 1)) * (f - at(x, k - 1)) / (at(x, k) - at(x, k - 1));
+            }
+            return sum;
         }
     }
 

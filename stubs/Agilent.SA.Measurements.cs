@@ -159,6 +159,12 @@ namespace Agilent.SA.Measurements
             platform.SetArrayScpiQuery(marker.MarkerYPos, "CALCulate:MARKer<12>:Y");
             platform.SetScpiCommand(((GPSAMeasurement)CurrentMeasurement).ContinuousMode, ":INITiate:CONTinuous");
             platform.SetScpiQuery(((GPSAMeasurement)CurrentMeasurement).ContinuousMode, ":INITiate:CONTinuous");
+            // The platform settings the mode reacts to: the byte order of binary lists and the trigger holdoff.
+            foreach (var setting in new[] { new[] { "ByteOrder", ":FORMat:BORDer" }, new[] { "Trigger Holdoff", ":TRIGger[:SEQuence]:HOLDoff" } })
+            {
+                platform.SetScpiCommand(DataDictionary[setting[0]], setting[1]);
+                platform.SetScpiQuery(DataDictionary[setting[0]], setting[1]);
+            }
             ScpiUtil.AddScpiExtender(new SAScpiFactory { ScpiTree = tree }, platform, Name, "Platform SCPI");
         }
 
@@ -459,7 +465,9 @@ namespace Agilent.SA.Measurements
         public virtual void RecallingState(Hashtable data) { }
         public virtual void PrepareResources() { }
         public virtual void ReleaseResources() { }
-        public virtual void Preset() { }
+        // The measurement's preset: the dictionary's settings back to their defaults (Presetting first). The
+        // platform writes them itself, so the rules adjust to the defaults and take none for a user change.
+        public virtual void Preset() { DependencyResolver.RunInternal(() => (_dataDictionary as DataDictionary)?.Preset()); }
 
         // ---- measurement cycle: Agilent.SA.Measurements.Sweep.cs ----
         protected virtual ListValue UpdateMeasReadFetchData(int index) { return null; }
@@ -564,8 +572,8 @@ namespace Agilent.SA.Measurements
             LimitThreshold = m.Reg("LimitThreshold", () => Six(new AmplitudeParameterArray { MinimumValue = -200, MaximumValue = 200, DefaultValue = -200 }));
             LimitTrace = m.Reg("LimitTrace", () => Six(new IntParameterArray { MinimumValue = 1, MaximumValue = 6, DefaultValue = 1 }));
             LimitType = m.Reg("LimitType", () => Six(new LimitTypeArray()));
-            Comment = m.Reg("LimitMxaComment", () => new Keysight.Ccl.Api.UI.Scpi.ListParameter());
-            Description = m.Reg("LimitMxaDescription", () => new Keysight.Ccl.Api.UI.Scpi.ListParameter());
+            Comment = m.Reg("LimitMxaComment", SixTexts);
+            Description = m.Reg("LimitMxaDescription", SixTexts);
             MarginVal = m.Reg("LimitMargin", () => Six(new RelativeAmplitudeParameterArray()));
             MarginState = m.Reg("LimitMarginStateBase", () => Six(new BooleanParameterArray()));
             AmplitudeInterpolate = m.Reg("LimitAmplitudeInterpolate", () => Six(new EnumParameterArray<EnumLogLin>()));
@@ -577,6 +585,12 @@ namespace Agilent.SA.Measurements
         }
 
         private static TA Six<TA>(TA a) where TA : IParameterArray { a.Size = 6; return a; }
+        // A text per limit line, empty by default.
+        private static Keysight.Ccl.Api.UI.Scpi.ListParameter SixTexts()
+        {
+            var texts = new ListValue(new[] { "", "", "", "", "", "" });
+            return new Keysight.Ccl.Api.UI.Scpi.ListParameter { DefaultValue = texts, Value = texts };
+        }
 
     }
 

@@ -38,7 +38,9 @@ namespace Agilent.SA.Types
 
     public enum SweepTypeUI { AUTO_FFT_SWEEP, FFT_SWEEP, Accuracy = AUTO_FFT_SWEEP, Fft = FFT_SWEEP }
 
-    public enum AverageType { None, Rms, RmsAveraging = Rms }
+    // Rms is the averaging the RMS detector forces; RmsAveraging the user's own choice, which the mode
+    // records and restores when another detector is chosen.
+    public enum AverageType { None, Rms, RmsAveraging }
 
     public enum EmcStandard { None, CISPR, MIL, CISPR16 = CISPR, CISPR16_Auto = MIL }
 
@@ -46,7 +48,8 @@ namespace Agilent.SA.Types
 
     public enum LegacyEmulationMode { PSA, SWEPT }
 
-    public enum ByteOrderType { LittleEndian, BigEndian }
+    // FORMat:BORDer: NORMal sends the most significant byte first, SWAPped the least.
+    public enum ByteOrderType { [Keysight.Ccl.Api.UI.ScpiName("SWAPped")] LittleEndian, [Keysight.Ccl.Api.UI.ScpiName("NORMal")] BigEndian }
 
     public enum PreampMode { Off, Low }
 

@@ -94,9 +94,9 @@ namespace Common.DR
         internal override void OnObjectChanged(int index) { _dependencyResolver?.Changed(this, index); }
     }
 
-    // Runs the rules: a change runs the owner's FirstChange (for an array element ElementFirstChanged the
-    // first time in a pass, and ElementChanged each time), then Adjust of every rule naming a changed
-    // rule among its superiors, in order.
+    // Runs the rules: a change runs the owner's FirstChange once in a pass (for an array element also
+    // ElementFirstChanged the first time that element changes, and ElementChanged each time), then Adjust
+    // of every rule naming a changed rule among its superiors, in order.
     public class DependencyResolver
     {
         private readonly List<DependencyInfo> _rules = new List<DependencyInfo>();
@@ -157,6 +157,7 @@ namespace Common.DR
             else if (!user) { }
             else if (rule is ParameterArrayDepInfo pa)
             {
+                if (first) rule.FirstChange();
                 if (_elements.Add(new KeyValuePair<DependencyInfo, int>(rule, index))) pa.ElementFirstChanged(index);
                 pa.ElementChanged(index);
             }

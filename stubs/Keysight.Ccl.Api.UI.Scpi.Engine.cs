@@ -43,15 +43,19 @@ namespace Keysight.Ccl.Api.UI.Scpi
                     string reply = header.StartsWith("*") && _tree.FindNode(header) == null ? Common(header.ToUpperInvariant()) : Run(header, args, ref context);
                     if (reply != null) replies.Add(reply);
                 }
-                catch (InstrumentException e) { Errors.Post(e.StatusNumber, e.Message); }
-                catch (ScpiError e) { Errors.Post((ScpiStatusNumber)e.Number, e.Message); }
-                catch (Exception e)
-                {
-                    Trace?.WriteLine(e);
-                    Errors.Post((ScpiStatusNumber)(-200), "Execution error;" + e.Message);
-                }
+                catch (Exception e) { Report(e); }
             }
             return replies;
+        }
+
+        // An error as the queue holds it; an action called by reflection reports the exception inside.
+        private void Report(Exception e)
+        {
+            while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
+            if (e is InstrumentException ie) { Errors.Post(ie.StatusNumber, ie.Message); return; }
+            if (e is ScpiError se) { Errors.Post((ScpiStatusNumber)se.Number, se.Message); return; }
+            Trace?.WriteLine(e);
+            Errors.Post((ScpiStatusNumber)(-200), "Execution error;" + string.Join(" ", e.Message.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)));
         }
 
         // A character that no header, number, enum or separator may hold (outside strings and block data).
@@ -97,14 +101,19 @@ namespace Keysight.Ccl.Api.UI.Scpi
             if (!found) throw new ScpiError(-113, "Undefined header");
 
             foreach (var step in path)
-                if (step.Key.NumericSuffix != null) step.Key.NumericSuffix.Value = step.Value;
+            {
+                NumericSuffixDataElement suffix = step.Key.NumericSuffix;
+                if (suffix == null) continue;
+                if (step.Value < 1 || (suffix.MaxSuffix > 0 && step.Value > suffix.MaxSuffix)) throw new ScpiError(-114, "Header suffix out of range");
+                suffix.Value = step.Value;
+            }
             ScpiNode leaf = path[path.Count - 1].Key;
             context = leaf.Parent ?? _tree.Root;
 
             if (query)
             {
                 ScpiQuery q = leaf.Query;
-                if (q.Binding != null) return Format(Read(q.Binding, leaf, path));
+                if (q.Binding != null) return Reply(q.Binding, leaf, path);
                 Fill(q.Parameters, args);
                 q.Action?.Execute();
                 if (q.Responses.Length == 0) return q.Action?.BackingData == null ? null : Format(q.Action.BackingData.Value);
@@ -112,9 +121,20 @@ namespace Keysight.Ccl.Api.UI.Scpi
             }
             ScpiCommand c = leaf.Command;
             if (c.Binding != null) { Write(c.Binding, leaf, path, args); return null; }
-            Fill(c.Parameters, args);
-            c.Action?.Invoke();
+            List<double> given = Fill(c.Parameters, args);
+            ClipReported(given, () => c.Action?.Invoke());
             return null;
+        }
+
+        // Runs an action given numbers; a setting that clips one of them is reported as for a bound
+        // parameter (the mode's data-out-of-range switch mutes the report).
+        private void ClipReported(List<double> given, Action action)
+        {
+            bool clipped = false;
+            ParameterBase.Clipped = v => clipped |= given.Contains(v);
+            try { action(); }
+            finally { ParameterBase.Clipped = null; }
+            if (clipped) Errors.Post(ScpiStatusNumber.DataOutOfRange, "Data out of range");
         }
 
         private static bool IsSystemError(string[] k) =>
@@ -171,10 +191,12 @@ namespace Keysight.Ccl.Api.UI.Scpi
             return 1;
         }
 
-        private static object Read(ScpiBinding b, ScpiNode leaf, List<KeyValuePair<ScpiNode, int>> path)
+        // An enum parameter answers its value by the choice names its members give.
+        private static string Reply(ScpiBinding b, ScpiNode leaf, List<KeyValuePair<ScpiNode, int>> path)
         {
             object t = Target(b, leaf, path);
-            return t is IDataObject d ? d.Value : t;
+            if (t is IEnumParameter e) return EnumName(e.Value.Boxed, e.Members);
+            return Format(t is IDataObject d ? d.Value : t);
         }
 
         private void Write(ScpiBinding b, ScpiNode leaf, List<KeyValuePair<ScpiNode, int>> path, List<string> args)
@@ -188,24 +210,29 @@ namespace Keysight.Ccl.Api.UI.Scpi
                 int first = action.IsArray && ps.Length > 0 ? 1 : 0;
                 if (first == 1) values[0] = Suffix(b, leaf, path);
                 for (int i = first; i < ps.Length && i - first < args.Count; i++) values[i] = Parse(args[i - first], ps[i].ValueType, null);
-                action.Invoke(values);
+                ClipReported(values.Skip(first).Where(IsNumber).Select(ToDouble).ToList(), () => action.Invoke(values));
                 return;
             }
             var p = t as IParameter;
             if (p == null) throw new ScpiError(-200, "Execution error");
             if (args.Count == 0) throw new ScpiError(-109, "Missing parameter");
-            object value = p is IListParameter ? new ListValue(args.Select(a => Parse(a, typeof(double), null)).Cast<double>().ToArray())
-                                               : Parse(args[0], p.ValueType, p);
+            object value = typeof(ListValue).IsAssignableFrom(p.ValueType) ? ParseList(p, args) : Parse(args[0], p.ValueType, p);
             p.Value = value;
             // A number outside the parameter's limits is clipped by it and reported; a value that a
             // rule changes afterwards is not.
-            if (value is double requested && !double.IsNaN(requested)
+            double requested = IsNumber(value) ? ToDouble(value) : double.NaN;
+            if (!double.IsNaN(requested)
                 && (requested < Bound(p, "MinValue", double.MinValue) || requested > Bound(p, "MaxValue", double.MaxValue)))
                 Errors.Post(ScpiStatusNumber.DataOutOfRange, "Data out of range");
         }
 
-        private static void Fill(ScpiParameter[] ps, List<string> args)
+        private static bool IsNumber(object v) => v is double || v is int || v is long || v is short;
+        private static double ToDouble(object v) => Convert.ToDouble(v, CultureInfo.InvariantCulture);
+
+        // Parses the arguments into the parameters' elements; returns the single numbers given.
+        private static List<double> Fill(ScpiParameter[] ps, List<string> args)
         {
+            var numbers = new List<double>();
             int i = 0;
             foreach (ScpiParameter p in ps)
             {
@@ -219,9 +246,24 @@ namespace Keysight.Ccl.Api.UI.Scpi
                     e.Value = new ListValue(values);
                     continue;
                 }
-                if (i < args.Count) e.Value = Parse(args[i++], e.ValueType, null);
+                if (i >= args.Count) continue;
+                object value = Parse(args[i++], e.ValueType, null);
+                if (IsNumber(value)) numbers.Add(ToDouble(value));
+                e.Value = value;
             }
             if (i < args.Count) throw new ScpiError(-108, "Parameter not allowed");
+            return numbers;
+        }
+
+        // A list setting's entries parse as the setting they stand for (its ElementType), or as the T of
+        // an SAListValue<T>, else as numbers.
+        private static ListValue ParseList(IParameter p, List<string> args)
+        {
+            IParameter element = (p as IListParameter)?.ElementType as IParameter;
+            Type et = element?.ValueType ?? (p.ValueType.IsGenericType ? p.ValueType.GetGenericArguments()[0] : typeof(double));
+            Array values = Array.CreateInstance(et, args.Count);
+            for (int i = 0; i < args.Count; i++) values.SetValue(Parse(args[i], et, element), i);
+            return p.ValueType == typeof(ListValue) ? new ListValue(values) : (ListValue)Activator.CreateInstance(p.ValueType, values);
         }
 
         // One argument token as the type it fills.
@@ -238,7 +280,7 @@ namespace Keysight.Ccl.Api.UI.Scpi
                 }
                 throw new ScpiError(-224, "Illegal parameter value");
             }
-            if (type != null && type.IsEnum) return ParseEnum(s, type);
+            if (type != null && type.IsEnum) return ParseEnum(s, type, (target as IEnumParameter)?.Members);
             if (type == typeof(int) || type == typeof(long) || type == typeof(short))
                 return Convert.ChangeType(Math.Round(ParseNumber(s, target)), type, CultureInfo.InvariantCulture);
             if (type == typeof(double) || type == typeof(float) || type == null) return ParseNumber(s, target);
@@ -255,6 +297,9 @@ namespace Keysight.Ccl.Api.UI.Scpi
             if (u == "MAX" || u == "MAXIMUM") return Bound(target, "MaxValue", double.MaxValue);
             if (u == "MIN" || u == "MINIMUM") return Bound(target, "MinValue", double.MinValue);
             if (u == "DEF" || u == "DEFAULT") return Bound(target, "DefaultValue", 0);
+            // UP and DOWN step the setting as its arrow keys do.
+            if ((u == "UP" || u == "DOWN") && target?.StepProvider is INumericStepProvider step)
+                return step.GetNextValue(ToDouble(target.Value), u == "UP" ? 1 : -1);
             double scale = 1;
             foreach (string unit in Units)
             {
@@ -286,11 +331,17 @@ namespace Keysight.Ccl.Api.UI.Scpi
             return v is IConvertible c ? c.ToDouble(CultureInfo.InvariantCulture) : fallback;
         }
 
-        private static object ParseEnum(string s, Type type)
+        // A choice named by the parameter's members, or by the enum's own SCPI and member names.
+        private static object ParseEnum(string s, Type type, EnumMemberInfoHashtable members)
         {
             string u = Unquote(s);
             int n;
             if (int.TryParse(u, out n)) return Enum.ToObject(type, n);
+            if (members != null)
+                foreach (EnumMemberInfo m in members.Values)
+                    if (m.Value != null && !string.IsNullOrEmpty(m.ScpiName)
+                        && (string.Equals(u, m.ScpiName, StringComparison.OrdinalIgnoreCase) || string.Equals(u, ScpiUtil.ShortForm(m.ScpiName), StringComparison.OrdinalIgnoreCase)))
+                        return Enum.ToObject(type, Convert.ToInt64(m.Value, CultureInfo.InvariantCulture));
             foreach (FieldInfo f in type.GetFields(BindingFlags.Public | BindingFlags.Static))
             {
                 var scpi = f.GetCustomAttributes(typeof(ScpiNameAttribute), false).Cast<ScpiNameAttribute>().Select(a => a.Name);
@@ -315,15 +366,29 @@ namespace Keysight.Ccl.Api.UI.Scpi
                 case float f: return ((double)f).ToString("R", CultureInfo.InvariantCulture);
                 case string s: return "\"" + s + "\"";
                 case EnumParamValue e: return Format(e.Boxed);
-                case Enum e:
-                    FieldInfo field = e.GetType().GetField(e.ToString());
-                    var scpi = field?.GetCustomAttributes(typeof(ScpiNameAttribute), false).Cast<ScpiNameAttribute>().FirstOrDefault();
-                    return scpi != null ? ScpiUtil.ShortForm(scpi.Name) : e.ToString();
+                case Enum e: return EnumName(e, null);
                 case ListValue l: return string.Join(",", l.ToArray().Cast<object>().Select(Format));
                 case IConvertible c: return c.ToString(CultureInfo.InvariantCulture);
                 case IEnumerable list: return string.Join(",", list.Cast<object>().Select(Format));
                 default: return v.ToString();
             }
+        }
+
+        // An enum value as its SCPI choice: the name the parameter's members give it, else the SCPI name
+        // or, failing that, the first-declared name among the enum's spellings of that value.
+        private static string EnumName(object value, EnumMemberInfoHashtable members)
+        {
+            if (!(value is Enum e)) return Format(value);
+            long n = Convert.ToInt64(e, CultureInfo.InvariantCulture);
+            if (members != null)
+                foreach (EnumMemberInfo m in members.Values)
+                    if (m.Value != null && !string.IsNullOrEmpty(m.ScpiName) && Convert.ToInt64(m.Value, CultureInfo.InvariantCulture) == n)
+                        return ScpiUtil.ShortForm(m.ScpiName);
+            FieldInfo[] spellings = e.GetType().GetFields(BindingFlags.Public | BindingFlags.Static)
+                .Where(f => Convert.ToInt64(f.GetValue(null), CultureInfo.InvariantCulture) == n).ToArray();
+            var scpi = spellings.SelectMany(f => f.GetCustomAttributes(typeof(ScpiNameAttribute), false).Cast<ScpiNameAttribute>()).FirstOrDefault();
+            if (scpi != null) return ScpiUtil.ShortForm(scpi.Name);
+            return spellings.Length > 0 ? spellings[0].Name : e.ToString();
         }
 
         // Splits at the separator outside quotes and block data.

@@ -44,6 +44,8 @@ namespace Keysight.SA.Data
         public static implicit operator SaveRecallSetting(int i) => new SaveRecallSetting(i);
         public static implicit operator int(SaveRecallSetting s) => s._v == null ? 0 : Convert.ToInt32(s._v);
         public override string ToString() => _v?.ToString() ?? "0";
+        // The same kind, in whichever of the platform's same-named save/recall enums the mode names it.
+        internal bool Is(Enum e) => _v is Enum v && v.GetType().Name == e.GetType().Name && Convert.ToInt64(v) == Convert.ToInt64(e);
     }
 
     // The value of an enum parameter seen through IEnumParameter: compares with any enum member or int,
@@ -102,7 +104,8 @@ namespace Keysight.SA.Data
             object v = this[key];
             return v is T t ? t : default(T);
         }
-        // Presetting is raised first, then every parameter and array returns to its default.
+        // Presetting is raised first, then every parameter and array returns to its default, except the mode
+        // setup's: the settings saved as derived state (model, IDN mode and strings) or as Int16 preferences.
         public void Preset()
         {
             Presetting?.Invoke(this, EventArgs.Empty);
@@ -110,6 +113,7 @@ namespace Keysight.SA.Data
             lock (_sync) values = _items.Values.ToArray();
             foreach (object v in values)
             {
+                if (v is ISetting s && (s.SaveRecallType.Is(SaveRecallType.DerivedState) || s.SaveRecallType.Is(SaverRecaller.Int16))) continue;
                 (v as IParameter)?.Preset();
                 (v as IParameterArray)?.Preset();
             }
@@ -253,6 +257,8 @@ namespace Keysight.SA.Data
     {
         protected ParameterBase() : base(null) { }
         protected ParameterBase(DataElement dataElement) : base(dataElement) { }
+        // Hears every number a numeric parameter clips to its limits (set by the SCPI engine around an action).
+        internal static Action<double> Clipped;
         public string Key { get; set; }
         public SaveRecallSetting SaveRecallType { get; set; }
         public string DisplayName { get; set; }
@@ -331,7 +337,7 @@ namespace Keysight.SA.Data
         T _min, _max;
         public NumericParameter(T min, T max) { _min = min; _max = max; }
         public T MinValue { get => _min; set { _min = value; Value = Value; } }
-        public T MaxValue { get => _max; set { _max = value; MaxValueChanged?.Invoke(this, EventArgs.Empty); Value = Value; } }
+        public T MaxValue { get => _max; set { bool changed = _max.CompareTo(value) != 0; _max = value; if (changed) MaxValueChanged?.Invoke(this, EventArgs.Empty); Value = Value; } }
         public IParameter DynamicMin { get; set; }
         public IParameter DynamicMax { get; set; }
         public bool NanAllowed { get; set; }
@@ -342,8 +348,10 @@ namespace Keysight.SA.Data
             // A value set goes through the entry quantizer first (e.g. onto a bandwidth table).
             if (v is double entry && EntryQuantizer is INumericQuantizationProvider quantizer) v = (T)(object)quantizer.AdjustValue(entry);
             T hi = Limit(DynamicMax, _max, true), lo = Limit(DynamicMin, _min, false);
+            T entered = v;
             if (v.CompareTo(hi) > 0) v = hi;
             if (v.CompareTo(lo) < 0) v = lo;
+            if (v.CompareTo(entered) != 0) Clipped?.Invoke(Convert.ToDouble(entered, CultureInfo.InvariantCulture));
             return v;
         }
         // A dynamic limit, when given, takes the place of the fixed one (e.g. the reference carrier's

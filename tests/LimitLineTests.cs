@@ -99,8 +99,11 @@ namespace FSP.Tests
                 Assert.Equal("10", One(host, "CALC:LIM2:UPP:OFFS?"));
                 Assert.Equal("10", One(host, "CALC:LIM2:UPP:SHIF?"));
                 Assert.Equal("0", One(host, "CALC:LIM2:FAIL?"));
+                host.Send("CALC:LIM2:UPP:OFFS 13"); // moves the line by the 3 dB step, 13 dB in all
+                Assert.Equal("8,8", One(host, "CALC:LIM2:UPP?"));
+                Assert.Equal("0", One(host, "CALC:LIM2:FAIL?"));
                 host.Send("CALC:LIM2:UPP:MODE ABS");
-                Assert.Equal("-5,-5", One(host, "CALC:LIM2:UPP?"));
+                Assert.Equal("8,8", One(host, "CALC:LIM2:UPP?"));
             }
         }
 
@@ -126,6 +129,9 @@ namespace FSP.Tests
                 Assert.Equal("1", One(host, "CALC:LIM2:FAIL?"));
                 host.Send("CALC:LIM2:CONT:OFFS 20MHz");
                 Assert.Equal("0", One(host, "CALC:LIM2:FAIL?"));
+                host.Send("CALC:LIM2:CONT:OFFS 2MHz"); // moves the line by the -18 MHz step, 2 MHz in all
+                Assert.Equal("-3000000,7000000", One(host, "CALC:LIM2:CONT?"));
+                Assert.Equal("1", One(host, "CALC:LIM2:FAIL?"));
             }
         }
 

@@ -106,6 +106,32 @@ namespace FSP.Tests
             }
         }
 
+        // A transducer that is on adds its table, interpolated over frequency, to the trace: 5 dB at 1 GHz here.
+        [Fact]
+        public void TransducerThatIsOnLiftsTheTraceByItsTableInterpolated()
+        {
+            using (var host = new FspHost())
+            {
+                foreach (string line in new[] { "INIT:CONT OFF", "CF 1GHz", "SP 10MHz", "INIT", "CALC:MARK1:MAX" }) host.Send(line);
+                double plain = double.Parse(One(host, "CALC:MARK1:Y?"), System.Globalization.CultureInfo.InvariantCulture);
+                host.Send("CORR:TRAN:SEL 'Amp';:CORR:TRAN:DATA 0,0,2e9,10;:CORR:TRAN ON;:INIT");
+                Assert.Equal(plain + 5, double.Parse(One(host, "CALC:MARK1:Y?"), System.Globalization.CultureInfo.InvariantCulture), 0.01);
+            }
+        }
+
+        // A name given after a delete takes the freed list position, not its slot number.
+        [Fact]
+        public void TransducerNamedAfterADeleteWorks()
+        {
+            using (var host = new FspHost())
+            {
+                host.Send("CORR:TRAN:SEL 'T1';:CORR:TRAN:DEL;:CORR:TRAN:SEL 'T2';:CORR:TRAN:DATA 1e6,2");
+                Assert.Equal("\"T2\"", One(host, "CORR:TRAN:SEL?"));
+                Assert.Equal("1000000,2", One(host, "CORR:TRAN:DATA?"));
+                Assert.Equal("0,\"No error\"", One(host, "SYST:ERR?"));
+            }
+        }
+
         [Fact]
         public void TransducerSelectionFollowsStateAndReusesTheOldestSlot()
         {
@@ -142,10 +168,12 @@ namespace FSP.Tests
                 host.Send("CORR:TRAN:DATA " + string.Join(",", Enumerable.Range(0, 4002).Select(i => (i / 2 * 1000 + i % 2).ToString())));
                 Assert.Equal(2000, Points(host, "AmpcorX", 0).Length);
 
-                // A preset forgets the names but leaves the correction settings.
+                // A preset forgets the names and, as the mode holds the corrections while it runs, switches
+                // them off and empties their tables.
                 host.Send("*RST");
                 Assert.Equal("\"\"", One(host, "CORR:TRAN:SEL?"));
-                Assert.Equal(2000, Points(host, "AmpcorY", 0).Length);
+                Assert.False(state[0].Value);
+                Assert.Empty(Points(host, "AmpcorY", 0));
             }
         }
 
@@ -292,6 +320,11 @@ namespace FSP.Tests
                 var sweepTime = Get<ITimeParameter>(host, "Sweep Time");
                 Assert.Equal(0.021, Turn(sweepTime, 1));
                 Assert.Equal(0.03, Turn(sweepTime, 1, knob: false));
+
+                // The offset filter alpha: a tenth an arrow press, stopping at 1.
+                var alpha = Get<IDoubleParameter>(host, "AcpOffsetFilterAlpha");
+                Assert.Equal(1.0, Turn(alpha, 9, knob: false));
+                Assert.Equal(0.7, Turn(alpha, -3, knob: false), 9);
             }
         }
 

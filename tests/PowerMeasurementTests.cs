@@ -82,6 +82,22 @@ namespace FSP.Tests
             });
         }
 
+        // The native list forms write and answer the per-offset settings the engine measures with;
+        // the native carrier count sets the Tx channel count the reply lays out.
+        [Fact]
+        public void NativeAcpListsAndCarrierCountAreTheSettingsTheEngineMeasuresWith()
+        {
+            WithSignal(AcpSignal, host =>
+            {
+                host.Send(AcpSetup + ";POW:ACH:MODE ABS;CALC:MARK:FUNC:POW:SEL MCAC;SENS:MCP:CARR:COUN 1");
+                Assert.Equal("1,1,0,0,0,0", host.Send("SENS:ACP:OFFS:LIST:STAT?").Single());
+                // The adjacent channel on its upper side only: the lower one is not measured.
+                host.Send("SENS:ACP:OFFS:LIST:SIDE POS,BOTH,BOTH,BOTH,BOTH,BOTH;INIT;*WAI");
+                Near(new[] { -20, -999, -50, -60, -90.0 }, Numbers(host, "CALC:MARK:FUNC:POW:RES? MCAC"), 1);
+                Assert.Equal("0,\"No error\"", host.Send("SYST:ERR?").Single());
+            });
+        }
+
         [Fact]
         public void ChannelPowerIsTheTxChannelPowerOrItsDensity()
         {
@@ -92,6 +108,17 @@ namespace FSP.Tests
                 // Per Hz: 1 MHz channel, 60 dB less.
                 host.Send("CALC:MARK:FUNC:POW:RES:PHZ ON");
                 Near(new[] { -80.0 }, Numbers(host, "CALC:MARK:FUNC:POW:RES? CPOW"), 1);
+            });
+        }
+
+        [Fact]
+        public void AcpReferenceLevelPresetTakesTheMeasuredTxChannelPower()
+        {
+            WithSignal(AcpSignal, host =>
+            {
+                host.Send(AcpSetup + ";CALC:MARK:FUNC:POW:SEL ACP;INIT;*WAI;DISP:TRAC:Y:RLEV 10DBM;POW:ACH:PRES:RLEV");
+                Near(new[] { -20.0 }, Numbers(host, "DISP:TRAC:Y:RLEV?"), 1);
+                Assert.Equal("0,\"No error\"", host.Send("SYST:ERR?").Single());
             });
         }
 
@@ -131,11 +158,12 @@ namespace FSP.Tests
             {
                 host.Send(AcpSetup + ";CALC:MARK:FUNC:POW:SEL ACP;INIT;*WAI");
                 Assert.Equal("FAILED, FAILED", host.Send("CALC:LIM:ACP:ACH:RES?").Single());
-                host.Send("CALC:LIM:ACP ON;CALC:LIM:ACP:ACH -40DB,-40DB;CALC:LIM:ACP:ACH:STAT ON");
-                Assert.Equal("-40,-40", host.Send("CALC:LIM:ACP:ACH?").Single());
+                // Relative limits are dB below the carrier: the upper channel, 30 dB down, fails 40 dB.
+                host.Send("CALC:LIM:ACP ON;CALC:LIM:ACP:ACH 40DB,40DB;CALC:LIM:ACP:ACH:STAT ON");
+                Assert.Equal("40,40", host.Send("CALC:LIM:ACP:ACH?").Single());
                 Assert.Equal("PASSED, FAILED", host.Send("CALC:LIM:ACP:ACH:RES?").Single());
 
-                host.Send("CALC:LIM:ACP:ALT1 -30DB,-30DB;CALC:LIM:ACP:ALT1:STAT ON");
+                host.Send("CALC:LIM:ACP:ALT1 30DB,30DB;CALC:LIM:ACP:ALT1:STAT ON");
                 Assert.Equal("PASSED, PASSED", host.Send("CALC:LIM:ACP:ALT1:RES?").Single());
                 host.Send("CALC:LIM:ACP:ALT1:ABS -65DBM,-65DBM;CALC:LIM:ACP:ALT1:ABS:STAT ON");
                 Assert.Equal("FAILED, PASSED", host.Send("CALC:LIM:ACP:ALT1:RES?").Single());

@@ -106,7 +106,12 @@ namespace FSP.Tests
 
                 host.Send("TRAC:IQ:STAT OFF;:CALC:MARK:FUNC:POW:SEL OBW;:INIT;*WAI");
                 Draw(host);
-                Assert.Equal("SweptMeasViewLayout", view.ActiveLayoutName);
+                Assert.Equal("FSPObwView", view.ActiveLayoutName);
+                var obw = Shown<Agilent.SA.Measurements.FSP.ObwMeasurementView>(view).Single();
+                Assert.Equal(601, obw.GraphControl.ChpSpectrumGraph.Traces[0].Values.Length);
+                double occupied = double.Parse(One(host, "CALC:MARK:FUNC:POW:RES? OBW"), System.Globalization.CultureInfo.InvariantCulture);
+                Assert.True(occupied > 0);
+                Assert.Equal(occupied, Shown<Agilent.SA.Graph.OccupiedBW.ObwResultDisplay>(obw).Single().OccupiedBW, 0);
                 Assert.Equal("0,\"No error\"", One(host, "SYST:ERR?"));
             }
         }
@@ -247,6 +252,11 @@ namespace FSP.Tests
                     Assert.Equal("\"SYST:COMM:CLIP\"", One(host, "HCOP:DEST2?"));
                     Assert.Equal("1", One(host, "HCOP:DEV:COL?"));
                     Assert.Equal("PORT", One(host, "HCOP:PAGE:ORI?"));
+                    host.Send("HCOP:CMAP:DEF;:HCOP:ITEM:ALL");
+                    Assert.Equal("1,1,1", One(host, "HCOP:CMAP2:HSL?"));
+                    Assert.Equal("BLAC", One(host, "HCOP:CMAP3:PDEF?"));
+                    Assert.Equal("1", One(host, "HCOP:ITEM:WIND:TABL:STAT?"));
+                    Assert.Equal("1", One(host, "HCOP:ITEM:WIND:TRAC:STAT?"));
                     Assert.Equal("0,\"No error\"", One(host, "SYST:ERR?"));
                 }
             }

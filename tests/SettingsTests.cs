@@ -33,6 +33,7 @@ namespace FSP.Tests
                 host.Send("CF 1GHz$");
                 host.Send("INP:ATT -5");
                 host.Send("SWE:POIN 100000000");
+                host.Send("AVER:COUN 0");
                 Assert.Equal(NoError, One(host, "SYST:ERR?"));
                 Assert.Equal("70", One(host, "INP:ATT?"));
 
@@ -40,6 +41,25 @@ namespace FSP.Tests
                 host.Send("INP:ATT -5");
                 Assert.StartsWith("-222,", One(host, "SYST:ERR?"));
                 Assert.Equal("0", One(host, "INP:ATT?"));
+            }
+        }
+
+        // Job 6: a clipped integer or action argument, a header suffix past its range and a failing action
+        // each report their own error.
+        [Fact]
+        public void HarmlessMistakesReportTheirOwnErrors()
+        {
+            using (var host = new FspHost())
+            {
+                host.Send("SWE:POIN 50000");
+                Assert.StartsWith("-222,", One(host, "SYST:ERR?"));
+                host.Send("AVER:COUN 0");
+                Assert.StartsWith("-222,", One(host, "SYST:ERR?"));
+                Assert.Equal("1", One(host, "AVER:COUN?"));
+                host.Send("AVER:STAT7 ON");
+                Assert.Equal("-114,\"Header suffix out of range\"", One(host, "SYST:ERR?"));
+                host.Send("HCOP");
+                Assert.Equal("-200,\"Execution error;No screen is shown to save.\"", One(host, "SYST:ERR?"));
             }
         }
 
@@ -109,6 +129,41 @@ namespace FSP.Tests
                 Assert.Equal(AntennaAmplitudeUnit.DBUV, unit.Value);
                 unit.Value = AntennaAmplitudeUnit.Watt;
                 Assert.Equal("W", One(host, "CALC:UNIT:POW?"));
+            }
+        }
+
+        // Jobs 7, 8, 21: a reply spells a value as the code names it, whichever alias set it; the RMS
+        // detector's averaging gives way to the saved type when another detector is chosen.
+        [Fact]
+        public void RepliesSpellValuesAsTheCodeNamesThem()
+        {
+            using (var host = new FspHost())
+            {
+                Assert.Equal("DBM", One(host, "AUNITS?"));
+                host.Send("CALC:LIM:CONT:SPAC LOG");
+                Assert.Equal("LOG", One(host, "CALC:LIM:CONT:SPAC?"));
+
+                var detector = P<IEnumParameterArray>(host, FSPNameStrings.FSPDetector);
+                detector[0].Value = DetectorEnum.RmsAverage;
+                Assert.True(P<IEnumParameter>(host, "Average Type").Value == AverageType.Rms);
+                detector[0].Value = DetectorEnum.PositivePeak;
+                Assert.True(P<IEnumParameter>(host, "Average Type").Value == AverageType.None);
+            }
+        }
+
+        // Job 8: after UNIT:POW the trace, and so the marker level, reads in that unit (-20 dBm tone, 50 ohm).
+        [Fact]
+        public void MarkerLevelReadsInThePowerUnit()
+        {
+            using (var host = new FspHost())
+            {
+                foreach (string line in new[] { "INIT:CONT OFF", "CF 1GHz", "SP 10MHz", "BAND 100kHz", "UNIT:POW DBUV", "INIT", "CALC:MARK1:MAX" }) host.Send(line);
+                Assert.Equal(87.0, Num(host, "CALC:MARK1:Y?"), 0.1);
+                host.Send("UNIT:POW W;:INIT");
+                Assert.Equal(1e-5, Num(host, "CALC:MARK1:Y?"), 1e-7);
+                host.Send("CALC:MARK1:FUNC:NOIS ON");   // per hertz of the RBW
+                Assert.Equal(1e-10, Num(host, "CALC:MARK1:FUNC:NOIS:RES?"), 1e-12);
+                Assert.Equal(NoError, One(host, "SYST:ERR?"));
             }
         }
 
@@ -189,6 +244,9 @@ namespace FSP.Tests
                 Assert.Equal("0.3,0.8,1", One(host, "DISP:CMAP2:HSL?"));
                 Assert.Equal("GRE", One(host, "DISP:CMAP3:PDEF?"));
                 Assert.Equal("5", One(host, "DISP:PST:XSC?"));
+                host.Send("DISP:CMAP:DEF");
+                Assert.Equal("1,1,1", One(host, "DISP:CMAP2:HSL?"));
+                Assert.Equal("BLAC", One(host, "DISP:CMAP3:PDEF?"));
 
                 host.Send("CALC:DLIN -30;:CALC:DLIN:STAT ON;:CALC:FLIN 1GHz;:CALC:TLIN2 1ms;:CALC:THR -60;:CALC:THR:STAT ON");
                 Assert.Equal("-30", One(host, "CALC:DLIN?"));
@@ -250,6 +308,25 @@ namespace FSP.Tests
                 Assert.False(host.App.FSPMeasInstance.m_listPSense.DoLittleEndian);
                 order.Value = ByteOrderType.LittleEndian;
                 Assert.True(host.App.FSPMeasInstance.m_listPSense.DoLittleEndian);
+            }
+        }
+
+        // Jobs 9, 11, 30: the platform's byte order and holdoff commands reach the mode's rules; a numeric
+        // setting steps UP or DOWN by its step provider (the ACP reference power by one Y division).
+        [Fact]
+        public void PlatformSettingsAndStepsTakeCommands()
+        {
+            using (var host = new FspHost())
+            {
+                host.Send("FORM:BORD NORM");
+                Assert.Equal("NORM", One(host, "FORM:BORD?"));
+                Assert.False(host.App.FSPMeasInstance.m_listPSense.DoLittleEndian);
+                host.Send("TRIG:HOLD 1ms");
+                Assert.Equal("0.001", One(host, "TRIG:HOLD?"));
+                Assert.Equal(1e-3, P<IDoubleParameter>(host, "Trigger Delay").Value);
+                host.Send("DISP:TRAC:Y:PDIV 5;:ACP:CARR:POW DOWN");
+                Assert.Equal("-5", One(host, "ACP:CARR:POW?"));
+                Assert.Equal(NoError, One(host, "SYST:ERR?"));
             }
         }
 

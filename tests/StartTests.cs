@@ -61,5 +61,24 @@ namespace FSP.Tests
                 Assert.Equal("0,\"No error\"", One(host, "SYST:ERR?"));
             }
         }
+
+        // *RST brings the measurement's settings back to their defaults (the start's preset gives the IQ IF
+        // bandwidth its default); the mode setup (model, IDN mode) stays.
+        [Fact]
+        public void PresetRestoresMeasurementSettingsAndKeepsTheModeSetup()
+        {
+            using (var host = new FspHost())
+            {
+                Assert.Equal("3000000", One(host, "TRAC:IQ:IFBW:ACT?"));
+                host.App.ModeSF.CurrentRSRLCMode.Value = FSPRLCType.FSU;
+                host.App.ModeSF.CurrentIDNMode.Value = IDNResponseModeEnum.Compatibility;
+                host.Send("SWE:POIN 1001;:INP:ATT 30;:DISP:TRAC:Y:RLEV -10;:AVER:COUN 5;:CALC:STAT:CCDF ON;:CALC:MARK:MAX:AUTO ON");
+                host.Send("*RST");
+                Assert.Equal(new[] { "625", "10", "-20", "1", "0", "0" },
+                    new[] { "SWE:POIN?", "INP:ATT?", "DISP:TRAC:Y:RLEV?", "AVER:COUN?", "CALC:STAT:CCDF?", "CALC:MARK:MAX:AUTO?" }.Select(q => One(host, q)));
+                Assert.Equal("Rohde&Schwarz,FSU-00,000000/000,00.00", One(host, "*IDN?"));
+                Assert.Equal("0,\"No error\"", One(host, "SYST:ERR?"));
+            }
+        }
     }
 }

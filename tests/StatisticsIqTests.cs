@@ -78,6 +78,18 @@ namespace FSP.Tests
             }
         }
 
+        // Job 23: TRAC:IQ:SET takes the sample rate of the doubling series at or above the request, 15.625 kHz the lowest.
+        [Fact]
+        public void IqSetTakesTheLowestSampleRate()
+        {
+            using (Signal())
+            using (var host = new FspHost())
+            {
+                host.Send("TRAC:IQ:SET NORM,10MHz,15.625kHz,IMM,POS,0,8");
+                Assert.Equal("15625", One(host, "TRAC:IQ:SRAT?"));
+            }
+        }
+
         // Job 24: the zero-span trace runs only in window B or the split window, which need the split-window key.
         // Without it window A stays on and a sweep leaves the zero-span holder empty; behind the check the
         // sweep MAC's setup and sweep (called directly) fill it: the tone through the RBW at each time point.
@@ -148,6 +160,7 @@ namespace FSP.Tests
                 double[] iq = List(host, "TRAC:IQ:DATA:SPEC? IQ");
                 Assert.Equal(16, iq.Length);
                 Assert.Equal(-20, Dbm(iq[6], iq[7]), 0.05);
+                Assert.Equal(iq, List(host, "TRAC:IQ:DATA:SPEC? IF"));
                 double[] env = List(host, "TRAC:IQ:DATA:SPEC? IQDbm");
                 Assert.Equal(8, env.Length);
                 Assert.All(env, p => Assert.Equal(-20, p, 0.05));

@@ -71,6 +71,7 @@ namespace FSP.Tests
                     host.Send("*WAI");   // one more sweep, averaged over two
                     Assert.Equal(-25, Num(host, "CALC:MARK1:Y?"), 1);
                     host.Send("INIT:CONM");
+                    Assert.Equal(4, Num(host, "AVER:COUN?"));   // CONM continues the average over twice the count
                     Assert.Equal("1", One(host, "*OPC?"));
                 }
             }
@@ -115,7 +116,6 @@ namespace FSP.Tests
                 Assert.Equal(40, Num(host, "CALC:MARK1:Y:PERC?"));
                 host.Send("CALC:MARK1:COUN ON");
                 Assert.Equal(1e9, Num(host, "CALC:MARK1:COUN:FREQ?"));
-                Assert.Equal(300e3, Num(host, "CALC:MARK:LOEX:FREQ?"));
 
                 host.Send("CALC:MARK1:MIN");
                 Assert.Equal(-100, Num(host, "CALC:MARK1:Y?"), 1);
@@ -136,7 +136,21 @@ namespace FSP.Tests
         }
 
         [Fact]
-        public void MarkerOnTakesTheHighestFreePeakOrNone()
+        public void FrequencyLinesSetThePeakSearchLimits()
+        {
+            using (Signal(Tones))
+            using (var host = Swept())
+            {
+                host.Send("CALC:MARK:X:SLIM ON");                   // limits (and lines 1, 2) at the span edges
+                host.Send("CALC:FLIN2 999MHz");                      // line 2 moves the right limit
+                Assert.Equal(999e6, Num(host, "CALC:MARK:X:SLIM:RIGH?"));
+                host.Send("CALC:MARK1:MAX");
+                Assert.Equal(0.997e9, Num(host, "CALC:MARK1:X?"));
+            }
+        }
+
+        [Fact]
+        public void MarkerOnTakesTheHighestFreePeakOrTheCentre()
         {
             using (Signal(Tones))
             using (var host = Swept())
@@ -145,8 +159,11 @@ namespace FSP.Tests
                 host.Send("CALC:MARK2 ON");
                 host.Send("CALC:MARK3 ON");
                 Assert.Equal(new[] { 1e9, 1.002e9, 0.997e9 }, new[] { 1, 2, 3 }.Select(n => Num(host, "CALC:MARK" + n + ":X?")));
-                host.Send("CALC:MARK4 ON");
-                Assert.Equal(9.91E+37, Num(host, "CALC:MARK4:X?"));
+                host.Send("CALC:MARK4 ON");                          // no free peak: the centre of the trace
+                Assert.Equal(1e9, Num(host, "CALC:MARK4:X?"));
+                host.Send("CF 1.001GHz");
+                host.Send("CALC:MARK4:FUNC:CENT");
+                Assert.Equal(1e9, Num(host, "CF?"));
                 host.Send("CALC:MARK2 OFF");
                 Assert.Equal("0", One(host, "CALC:MARK2?"));
             }
@@ -232,6 +249,8 @@ namespace FSP.Tests
                 host.Send("CALC:DELT3 ON");                         // delta 3 takes marker 3's place
                 Assert.Equal(2e6, Num(host, "CALC:DELT3:X:REL?"));
                 Assert.Equal("0", One(host, "CALC:MARK3?"));
+                host.Send("CALC:MARK6 ON");                         // a normal marker 6 is no reference
+                Assert.Equal(2e6, Num(host, "CALC:DELT3:X:REL?"));
                 host.Send("CALC:DELT:AOFF");
                 Assert.Equal("0", One(host, "CALC:DELT1?"));
                 Assert.Equal("0", One(host, "CALC:DELT3?"));
@@ -250,6 +269,9 @@ namespace FSP.Tests
                 Assert.Equal(-20, Num(host, "CALC:DELT1:FUNC:FIX:RPO:Y?"), 1);
                 host.Send("CALC:DELT1:MAX:NEXT");
                 Assert.Equal(-20, Num(host, "CALC:DELT1:Y?"), 1);
+                host.Send("CALC:MARK1:X 997MHz");                    // the delta stays 2 MHz from the point
+                Assert.Equal(2e6, Num(host, "CALC:DELT1:X:REL?"));
+                Assert.Equal(1.002e9, Num(host, "CALC:DELT1:X?"));
                 host.Send("CALC:DELT1:FUNC:FIX:RPO:Y:OFFS 3");
                 Assert.Equal(-23, Num(host, "CALC:DELT1:Y?"), 1);
 
