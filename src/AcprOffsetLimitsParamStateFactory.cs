@@ -1936,7 +1936,7 @@ namespace Agilent.SA.Measurements.FSP
         /// Joins a two-slot list with its per-band arrays both ways. A list written (slot 0 BS,
         /// slot 1 MS) sets the per-offset elements its entries stand for, which the measurement
         /// reads; every change of such an element runs setList again, so the list answers the
-        /// current values. A list emptied by a preset is taken anew from the elements.
+        /// current values.
         /// </summary>
         private void JoinList(IParameterArray list, IParameterArray arrayBS, IParameterArray arrayMS, Action setList)
         {
@@ -1948,11 +1948,6 @@ namespace Agilent.SA.Measurements.FSP
                 entry.ValueChanged += delegate
                 {
                     ListValue value = (ListValue)((IDataObject)entry).Value;
-                    if (value == null)
-                    {
-                        setList();
-                        return;
-                    }
                     for (int i = 0; i < value.Length && i < c_NumberOfOffsets; i++)
                     {
                         ((IDataObject)array[i]).Value = value[i];

@@ -329,7 +329,8 @@ namespace Keysight.SA.Data
             OnValueSet(changed);
         }
         protected override object BoxedValue { get => Value; set => Value = ValueConvert.To<T>(value); }
-        public override void Preset() => Value = DefaultValue;
+        // A setting with no default (a list the mode fills itself) keeps its value.
+        public override void Preset() { if (DefaultValue != null) Value = DefaultValue; }
     }
 
     public class NumericParameter<T> : Parameter<T>, INumericParameter<T> where T : struct, IComparable<T>
