@@ -238,15 +238,15 @@ namespace Agilent.SA.Measurements.FSP
 
         /// <summary>
         /// The visible range always spans ten divisions. refposition is the number of divisions
-        /// from the reference value to the top edge. With a reference of -10 dBm and 10 dB/div, Top
-        /// gives -60 to 40, Bottom gives -10 to 90, and any other position gives -110 to -10.
+        /// from the reference value to the top edge. With a reference of -10 dBm and 10 dB/div,
+        /// Center gives -60 to 40, Bottom gives -10 to 90, and Top gives -110 to -10.
         /// </summary>
         private void CalculateSpectrumYRange()
         {
             int refposition = 0;
             switch ((YRefPosition)(m_yRefPosition.Value))
             {
-                case YRefPosition.Top: refposition = 5; break;
+                case YRefPosition.Center: refposition = 5; break;
                 case YRefPosition.Bottom: refposition = 10; break;
                 default: refposition = 0; break;
             }

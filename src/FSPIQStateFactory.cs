@@ -314,7 +314,7 @@ namespace Agilent.SA.Measurements.FSP
             m_actualAcqPoints = new IntParameter
             {
                 Key = FSPNameStrings.ActualAcquisitionPoints,
-                DefaultValue = 0,
+                DefaultValue = 15000,
                 Value = 15000,
                 SaveRecallType = SaveRecallTypes.InstrumentState
             };

@@ -30,15 +30,15 @@ namespace Agilent.SA.Measurements.FSP
             var ltfy = DataDictionary.SafeGet<IListParameterArray>("AmpcorY");
 
             // Index maps the list entry to its slot in the Ampcor arrays. That slot is switched
-            // off and its X/Y lists emptied only if it is on; otherwise only the name leaves the
-            // list.
+            // off if it is on, its X/Y lists are emptied and it is free again for a new name.
             if (ltfampcorstate[ListTransducerNames[CurrentTransducer].Index].Value == true)
             {
                 ltfampcorstate[ListTransducerNames[CurrentTransducer].Index].Value = false;
                 flat.Value = false;
-                ltfx[ListTransducerNames[CurrentTransducer].Index].Value = new ListValue(new double[] { });
-                ltfy[ListTransducerNames[CurrentTransducer].Index].Value = new ListValue(new double[] { });
             }
+            ltfx[ListTransducerNames[CurrentTransducer].Index].Value = new ListValue(new double[] { });
+            ltfy[ListTransducerNames[CurrentTransducer].Index].Value = new ListValue(new double[] { });
+            TransducerUsedState[ListTransducerNames[CurrentTransducer].Index] = false;
 
             // The entry is removed only after its Index has been used above. Resetting to -1 means
             // a repeated call stops at the guard instead of removing another entry.

@@ -627,6 +627,8 @@ namespace Agilent.SA.Measurements.FSP
         {
             m_numberOfCarriers = (IIntParameterArray)_externalObj;
             m_macpTxCHannelCount = (IIntParameter)info[FSPNameStrings.FSPMacpTxCHannelCount];
+            // A count equal to the one the array holds (1 under ACP) still reaches the Tx count.
+            ConnectDataTouchedEvent();
         }
 
         public override void ElementFirstChanged(int indexThatChanged)

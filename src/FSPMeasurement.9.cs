@@ -508,7 +508,7 @@ using System.Collections.Generic;
        }
        else 
        {
-         return sum * Math.Pow(10, off/20.0);
+         return sum * Math.Pow(10, off/((Unit4PowerEnum)((IDataObject)unitType).Value == Unit4PowerEnum.WATT ? 10.0 : 20.0));
        }
       }
 

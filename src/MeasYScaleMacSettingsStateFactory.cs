@@ -126,11 +126,11 @@ namespace Agilent.SA.Measurements.FSP
             m_internalPreampOnOff.Value = m_internalPreampOnOff.DefaultValue;
 
             m_yRefPosition = new EnumParameter<YRefPosition>(true, null);
-            m_yRefPosition.DefaultValue = YRefPosition.Bottom;
+            m_yRefPosition.DefaultValue = YRefPosition.Top;
             m_yRefPosition.Key = "YRefPosition";
             m_yRefPosition.SaveRecallType = Keysight.SA.Data.SaveRecallType.TypeU;
-            // The reference line starts at the bottom of the display, matching its default.
-            m_yRefPosition.Value = YRefPosition.Bottom;
+            // The reference line starts at the top of the display, matching its default.
+            m_yRefPosition.Value = YRefPosition.Top;
 
         }
 

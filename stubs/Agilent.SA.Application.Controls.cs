@@ -183,6 +183,9 @@ namespace Agilent.SA.Application.Controls
             Dock = DockStyle.Fill;
             Controls.Add(_resultsView);
             _drawTimer.Tick += (s, e) => DrawResults();
+            // The platform shows or hides the transducer table editor as its state changes.
+            var ampcorTableEditorState = DataDictionary?.SafeGetIfExists<Keysight.SA.Data.IBooleanParameter>("AmpcorTableEditorState");
+            if (ampcorTableEditorState != null) ampcorTableEditorState.ValueChanged += (s, e) => DoAmpcorState(ampcorTableEditorState.Value);
             ChangeView();
         }
 

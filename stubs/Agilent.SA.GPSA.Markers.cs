@@ -1,11 +1,11 @@
 // Stand-in for the analyzer platform: the base measurement's markers and peak search (namespace Agilent.SA.GPSA).
 // Twelve marker slots: a marker is on when its mode is not Off (State follows the mode and the mode the State);
 // MarkerXBase/MarkerYBase hold the absolute position and level, MarkerXPos/MarkerYPos what is shown (a delta
-// marker's X relative to the marker MarkerRef names, its level relative to the fixed reference point when one is
-// on, else to that marker).
+// marker's X relative to the marker MarkerRef names, its level in dB relative to the fixed reference point when
+// one is on, else to that marker).
 // A marker's Y follows its trace at its X after every sweep and every move; a fixed reference point keeps its
-// position and level. Peak search works on the marker's trace with threshold, excursion, LO exclusion and the
-// peak-search limits.
+// position and level. Peak search works on the marker's trace with threshold and excursion (in dB whatever the
+// trace's unit), LO exclusion and the peak-search limits.
 using System;
 using System.Collections.Generic;
 using Agilent.SA.InstInterfaces;
@@ -83,7 +83,7 @@ namespace Agilent.SA.GPSA
             if (State[i].Value != on) State[i].Value = on;
             // a marker that becomes the fixed reference point keeps the position and level it has now
             if (Mode(i) == MarkerMode.DeltaToFixed) Fix(i);
-            if (_linking == 0) { Place(i); Update(); }
+            if (_linking == 0) { Place(i, false); Update(); }
         }
 
         // A fixed reference point takes the position and level of its base X now and keeps them.
@@ -119,15 +119,16 @@ namespace Agilent.SA.GPSA
         private void OnXBase(int i)
         {
             if (_linking != 0) return;
-            Place(i);
+            Place(i, true);
             Update();
         }
 
-        // A marker that is on with no X (NaN) falls to the centre of its trace when no peak is free for it:
-        // none that its peak search finds (highest, then each next lower) and no marker that is on holds.
-        private void Place(int i)
+        // A marker that is on with no X (NaN) falls to the centre of its trace: when it comes on, and when its
+        // X is cleared (the mode does so before it searches the peaks) while no peak is free for it: none that
+        // its peak search finds (highest, then each next lower) and no marker that is on holds.
+        private void Place(int i, bool search)
         {
-            if (!double.IsNaN(MarkerXBase[i].Value) || !IsOn(i) || FreePeak(i)) return;
+            if (!double.IsNaN(MarkerXBase[i].Value) || !IsOn(i) || (search && FreePeak(i))) return;
             TraceResult t = _engine?.TraceOfMarker(i);
             if (t != null && t.X.Length > 0) Internal(() => MarkerXBase[i].Value = (t.X[0] + t.X[t.X.Length - 1]) / 2);
         }
@@ -198,7 +199,7 @@ namespace Agilent.SA.GPSA
                 {
                     int r = Reference(i), l = LevelReference(i);
                     x = r < 0 ? double.NaN : x - MarkerXBase[r].Value;
-                    y = l < 0 ? double.NaN : y - YBase(l);
+                    y = l < 0 ? double.NaN : GPSAMeasurement.TraceDbm(y) - GPSAMeasurement.TraceDbm(YBase(l));   // in dB
                 }
                 MarkerXPos[i].Value = x;
                 MarkerYPos[i].Value = y;
@@ -302,7 +303,7 @@ namespace Agilent.SA.GPSA
             double x = X(i);
             if (_engine.Flag("PeakSearchLimitState") && (x < _engine.Number("PeakSearchLimitLeft", double.MinValue) || x > _engine.Number("PeakSearchLimitRight", double.MaxValue))) return false;
             if (EnableLoExclude && _engine.Number("Span", 0) > 0 && x < LOFreq) return false;
-            if (withThreshold && _engine.Flag("PeakThresholdOn") && sign * (y[i] - Threshold) < 0) return false;
+            if (withThreshold && _engine.Flag("PeakThresholdOn") && sign * (GPSAMeasurement.TraceDbm(y[i]) - Threshold) < 0) return false;
             return true;
         }
 
@@ -325,10 +326,10 @@ namespace Agilent.SA.GPSA
             return best;
         }
 
-        // Local maxima (sign 1) or minima (sign -1) that qualify.
+        // Local maxima (sign 1) or minima (sign -1) that qualify; the excursion in dB.
         private List<int> Extremes(int sign)
         {
-            double[] y = TargetTrace.Y;
+            double[] y = Array.ConvertAll(TargetTrace.Y, GPSAMeasurement.TraceDbm);
             int n = y.Length;
             var list = new List<int>();
             bool excursionOn = _engine.Flag("PeakExcursionOn");

@@ -78,6 +78,8 @@ namespace Agilent.SA.Graph
         }
 
         protected virtual bool LogY => SclYCoordinate == DE.YCoordType.Logarithmic;
+        // A value as the Y axis plots it (traces and markers).
+        protected virtual double PlotY(double y) => y;
         protected virtual string XLabel(double x) => ScreenText.Number(x, "0.###", "");
         protected virtual string YLabel(double y) => LogY ? ScreenText.Number(Math.Pow(10, y), "G4", "") : ScreenText.Number(y, "0.##", "");
 
@@ -127,7 +129,7 @@ namespace Agilent.SA.Graph
                 var pts = new List<PointF>(n);
                 for (int i = 0; i < n; i++)
                 {
-                    double y = trace.Values[i];
+                    double y = PlotY(trace.Values[i]);
                     if (LogY) y = y > 0 ? Math.Log10(y) : y0 - 1;
                     if (double.IsNaN(y)) continue;
                     y = Math.Max(y0 - 1e3, Math.Min(y1 + 1e3, y));
@@ -146,7 +148,7 @@ namespace Agilent.SA.Graph
                 for (int i = 0; i < Marks.Count; i++)
                 {
                     if (double.IsNaN(Marks[i].Item2) || double.IsNaN(Marks[i].Item3)) continue;
-                    float x = px(Marks[i].Item2), y = py(Marks[i].Item3);
+                    float x = px(Marks[i].Item2), y = py(PlotY(Marks[i].Item3));
                     g.FillPolygon(brush, new[] { new PointF(x, y), new PointF(x - 5, y - 9), new PointF(x + 5, y - 9) });
                     g.DrawString(Marks[i].Item1, font, brush, x + 5, y - 18);
                 }

@@ -1,6 +1,7 @@
 // Stand-in for the analyzer platform: the measurement-algorithm libraries of ACP (Aclr), channel power and
-// occupied bandwidth (kind 2, working replacements). Each integrates the trace it is given (dBm per point over
-// a start-stop range); the ACP engine, when asked to acquire, sweeps the simulated signal itself.
+// occupied bandwidth (kind 2, working replacements). Each integrates the trace it is given (one point per bin
+// over a start-stop range, in the traces' Y unit, read back in dBm); the ACP engine, when asked to acquire,
+// sweeps the simulated signal itself (in dBm).
 using System;
 using System.Collections;
 
@@ -26,6 +27,12 @@ namespace Agilent.SA.MAC
         }
 
         public static double Db(double mw) { return mw > 0 ? 10 * Math.Log10(mw) : -999.0; }
+
+        // A trace in the traces' Y unit, in dBm.
+        public static double[] Dbm(double[] trace)
+        {
+            return trace == null ? null : Array.ConvertAll(trace, Agilent.SA.Measurements.GPSAMeasurement.TraceDbm);
+        }
 
         public static double Number(object value, double fallback)
         {
@@ -57,7 +64,7 @@ namespace Agilent.SA.MAC
             if (ExecutePostProcessOnly && RawData != null)
             {
                 _trace = new double[RawData.Count];
-                for (int i = 0; i < _trace.Length; i++) _trace[i] = RawData[i];
+                for (int i = 0; i < _trace.Length; i++) _trace[i] = Agilent.SA.Measurements.GPSAMeasurement.TraceDbm(RawData[i]);
                 DataAmount = NumberOfValidPoints = _trace.Length;
                 SpectrumTrace = _trace;
             }
@@ -110,7 +117,7 @@ namespace Agilent.SA.MAC
         // ratio. The density is that power spread over PsdBW (dBm/Hz).
         public void Execute()
         {
-            double mw = TracePower.BandMilliwattHz(TraceData, TraceStartFrequency, TraceStopFrequency,
+            double mw = TracePower.BandMilliwattHz(TracePower.Dbm(TraceData), TraceStartFrequency, TraceStopFrequency,
                 IbwCenterFrequency - IntegrationBW / 2, IbwCenterFrequency + IntegrationBW / 2) / ((NoiseBW > 0 ? NoiseBW : 1) * ResolutionBW);
             ChannelPower = TracePower.Db(mw);
             PowerSpectralDensity = PsdBW > 0 ? ChannelPower - 10 * Math.Log10(PsdBW) : -999.0;
@@ -126,7 +133,7 @@ namespace Agilent.SA.MAC
         // stays within Xdb of the peak. NoiseBW is the RBW noise bandwidth in Hz.
         public void CalcObw()
         {
-            double[] trace = Average(TraceData ?? new double[0]);
+            double[] trace = Average(TracePower.Dbm(TraceData ?? new double[0]));
             int n = trace.Length;
             double start = TraceStartFrequency, stop = TraceStopFrequency;
             if (n < 2 || stop <= start)

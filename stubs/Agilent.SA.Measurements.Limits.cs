@@ -12,8 +12,10 @@ namespace Agilent.SA.Measurements
 {
     // A limit line n (1..6) is its control (X) list and its upper or lower (Y) list, as stored, plus
     // the centre frequency when relative to the centre (frequency domain only) and the reference
-    // level when relative to it (raised to the threshold when the threshold is on). XOffset and
-    // YOffset are steps: UpdateOffset moves the points by each offset written since the last call.
+    // level when relative to it (raised to the threshold when the threshold is on), plus the line's
+    // offset totals. XOffset and YOffset are steps: UpdateOffset adds each offset written since the
+    // last call to the line's totals; the points stay as entered. The Y points are in dBm (dB when
+    // relative), so the check reads the trace back from the Y axis unit into dBm.
     // The line is evaluated from these parameters whenever it is used, so nothing is cached and
     // UpdateLimitByThreshold has nothing to recompute.
     public partial class LimitUiFunctionality
@@ -21,6 +23,7 @@ namespace Agilent.SA.Measurements
         private const int Count = 6;
         private GPSAMeasurement _meas;
         private readonly bool[] _xStep = new bool[Count], _yStep = new bool[Count];
+        private readonly double[] _xTotal = new double[Count], _yTotal = new double[Count];
 
         private void Attach(GPSAMeasurement m)
         {
@@ -28,6 +31,7 @@ namespace Agilent.SA.Measurements
             RelativeToRL.ValueChanged += (s, e) => KeepLineInPlace(((ArrayElementEventArgs)e).Index);
             XOffset.DataTouched += (s, e) => _xStep[((ArrayElementEventArgs)e).Index] = true;
             YOffset.DataTouched += (s, e) => _yStep[((ArrayElementEventArgs)e).Index] = true;
+            _dict.Presetting += (s, e) => { Array.Clear(_xTotal, 0, Count); Array.Clear(_yTotal, 0, Count); };
         }
 
         // Switching a line to or from relative-to-reference-level converts its points so that the
@@ -39,13 +43,13 @@ namespace Agilent.SA.Measurements
 
         public static void UpdateOffset(IDataDictionary dict, int limitNum)
         {
-            dict.SafeGet<LimitUiFunctionality>("LimitFunctionality").MoveBySteps(limitNum - 1);
+            dict.SafeGet<LimitUiFunctionality>("LimitFunctionality").AddSteps(limitNum - 1);
         }
 
-        private void MoveBySteps(int i)
+        private void AddSteps(int i)
         {
-            if (_xStep[i]) Move(ControlLimit[i], XOffset[i].Value);
-            if (_yStep[i]) Move(YList(i), YOffset[i].Value);
+            if (_xStep[i]) _xTotal[i] += XOffset[i].Value;
+            if (_yStep[i]) _yTotal[i] += YOffset[i].Value;
             _xStep[i] = _yStep[i] = false;
         }
 
@@ -76,7 +80,9 @@ namespace Agilent.SA.Measurements
             foreach (IListParameterArray a in Points) a[to].Value = Copy(a[from].Value);
             SetText(Comment, to, Text(Comment, from));
             SetText(Description, to, Text(Description, from));
-            _xStep[to] = _yStep[to] = false; // the copied points already carry the copied offsets
+            _xTotal[to] = _xTotal[from];
+            _yTotal[to] = _yTotal[from];
+            _xStep[to] = _yStep[to] = false; // the copied totals already hold the copied offsets
         }
 
         public void DeleteLimit(int limitNum)
@@ -86,6 +92,7 @@ namespace Agilent.SA.Measurements
             foreach (IListParameterArray a in Points) a[i].Value = new ListValue(new double[0]);
             SetText(Comment, i, "");
             SetText(Description, i, "");
+            _xTotal[i] = _yTotal[i] = 0;
         }
 
         // True when the limit is on and its trace crosses it: above an upper line or below a lower
@@ -101,8 +108,8 @@ namespace Agilent.SA.Measurements
             if (n == 0) return false;
 
             bool time = XUnits.Value == EnumFreqTime.Time;
-            double xShift = RelativeToCF[i].Value && !time ? Setting("Center Frequency") : 0;
-            double yShift = RelativeToRL[i].Value ? _meas.AmplitudeFunctionality.RefLevelUI.Value : 0;
+            double xShift = _xTotal[i] + (RelativeToCF[i].Value && !time ? Setting("Center Frequency") : 0);
+            double yShift = _yTotal[i] + (RelativeToRL[i].Value ? _meas.AmplitudeFunctionality.RefLevelUI.Value : 0);
             bool floor = RelativeToRL[i].Value && LimitThresholdState[i].Value;
             var points = Enumerable.Range(0, n)
                 .Select(k => new { X = lx[k] + xShift, Y = floor ? Math.Max(ly[k] + yShift, LimitThreshold[i].Value) : ly[k] + yShift })
@@ -123,12 +130,12 @@ namespace Agilent.SA.Measurements
             return false;
         }
 
-        // The trace the engine holds for user trace t (1-based); X from the trace or, when it has
+        // The trace the engine holds for user trace t (1-based), in dBm; X from the trace or, when it has
         // none, spread over the sweep: centre +- span/2, or 0 .. sweep time in the time domain.
         private void Trace(int t, bool time, out double[] x, out double[] y)
         {
             TraceResult r = _meas.GpsaEngine.UserTraces[Math.Max(1, Math.Min(Count, t)) - 1].Result;
-            y = r.Y ?? new double[0];
+            y = Array.ConvertAll(r.Y ?? new double[0], GPSAMeasurement.TraceDbm);
             x = r.X;
             if (x != null && x.Length == y.Length) return;
             double start = time ? 0 : Setting("Center Frequency") - Setting("Span") / 2;

@@ -137,13 +137,37 @@ namespace Agilent.SA.Measurements
         {
             var unit = _dataDictionary?["Y Axis Unit"] as IAmplitudeUnitParameter;
             double z = (_dataDictionary?["Impedance"] as IDoubleParameter)?.Value ?? 50;
+            TraceUnit = unit == null ? AntennaAmplitudeUnit.DBM : unit.Value;
+            s_traceImpedance = z;
             double[] y = new double[dbm.Length];
             for (int i = 0; i < y.Length; i++)
             {
                 double f = s.ZeroSpan ? s.Start : (s.Points > 1 ? s.Start + (s.Stop - s.Start) * i / (s.Points - 1) : (s.Start + s.Stop) / 2);
-                y[i] = InUnit(dbm[i] + Correction(f), unit == null ? AntennaAmplitudeUnit.DBM : unit.Value, z);
+                y[i] = InUnit(dbm[i] + Correction(f), TraceUnit, z);
             }
             return y;
+        }
+
+        // The unit and impedance the traces were last given in: what reads a trace in dB (the power engines,
+        // the peak search, the graph) takes it back to dBm with TraceDbm.
+        internal static AntennaAmplitudeUnit TraceUnit { get; private set; } = AntennaAmplitudeUnit.DBM;
+        private static double s_traceImpedance = 50;
+
+        // A trace value in dBm: the inverse of InUnit.
+        internal static double TraceDbm(double y)
+        {
+            double z = s_traceImpedance;
+            switch (TraceUnit)
+            {
+                case AntennaAmplitudeUnit.DBMV: return y - 30 - 10 * Math.Log10(z);
+                case AntennaAmplitudeUnit.DBUV: return y - 90 - 10 * Math.Log10(z);
+                case AntennaAmplitudeUnit.DBUA: return y - 90 + 10 * Math.Log10(z);
+                case AntennaAmplitudeUnit.DBPW: return y - 90;
+                case AntennaAmplitudeUnit.Watt: return 10 * Math.Log10(y) + 30;
+                case AntennaAmplitudeUnit.Volt: return 10 * Math.Log10(y * y / z) + 30;
+                case AntennaAmplitudeUnit.Ampere: return 10 * Math.Log10(y * y * z) + 30;
+                default: return y;
+            }
         }
 
         // A level in dBm in the given unit, across the input impedance z (ohm).

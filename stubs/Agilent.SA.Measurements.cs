@@ -326,7 +326,8 @@ namespace Agilent.SA.Measurements
         protected virtual void CreateParameterGroups()
         {
             RegisterPlatformSettings();
-            Reg("Center Frequency", () => D(new FrequencyParameter(), -80e6, 50e9, 1.5e9));
+            // UP and DOWN step the centre by the centre-frequency step the mode sets.
+            Reg("Center Frequency", () => D(new FrequencyParameter { StepProvider = StepFactory.Param(_dataDictionary, "Center Frequency Step", 1) }, -80e6, 50e9, 1.5e9));
             Reg("Center Frequency UI", () => D(new FrequencyParameter(), -80e6, 50e9, 1.5e9));
             Reg("Center Frequency Step", () => D(new FrequencyParameter(), 1, 50e9, 300e6));
             Reg("ZeroSpanBoolean", () => new BooleanParameter());

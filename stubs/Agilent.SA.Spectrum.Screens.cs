@@ -1,7 +1,10 @@
 // Stand-in for the analyzer platform: the spectrum graph's axes and annotations (bandwidths, sweep time,
-// trace labels, markers, centre and span).
+// trace labels, markers, centre and span). The Y axis is in dBm: traces in another unit are plotted in dBm, the
+// marker readout gives the level in the traces' unit.
 using System.Collections.Generic;
 using System.Linq;
+using Agilent.SA.Measurements;
+using Keysight.SA.Data;
 using ScreenText = Agilent.SA.Graph.ScreenText;
 
 namespace Agilent.SA.Spectrum
@@ -15,6 +18,22 @@ namespace Agilent.SA.Spectrum
         }
         protected override string XLabel(double x) => ScreenText.Scaled(x, "Hz");
         protected override string YLabel(double y) => ScreenText.Number(y, "0.##", "dBm");
+        protected override double PlotY(double y) => GPSAMeasurement.TraceDbm(y);
+
+        private static string Level(double y)
+        {
+            switch (GPSAMeasurement.TraceUnit)
+            {
+                case AntennaAmplitudeUnit.Watt: return ScreenText.Scaled(y, "W");
+                case AntennaAmplitudeUnit.Volt: return ScreenText.Scaled(y, "V");
+                case AntennaAmplitudeUnit.Ampere: return ScreenText.Scaled(y, "A");
+                case AntennaAmplitudeUnit.DBMV: return ScreenText.Number(y, "0.00", "dBmV");
+                case AntennaAmplitudeUnit.DBUV: return ScreenText.Number(y, "0.00", "dBuV");
+                case AntennaAmplitudeUnit.DBUA: return ScreenText.Number(y, "0.00", "dBuA");
+                case AntennaAmplitudeUnit.DBPW: return ScreenText.Number(y, "0.00", "dBpW");
+                default: return ScreenText.Number(y, "0.00", "dBm");
+            }
+        }
         protected override IEnumerable<string> TopAnnotation()
         {
             foreach (string s in base.TopAnnotation()) yield return s;
@@ -26,7 +45,7 @@ namespace Agilent.SA.Spectrum
                 .Select(i => (i + 1) + " " + Traces[i].Label.Name));
             if (labels.Length > 0) yield return labels;
             foreach (var m in Marks)
-                yield return "Mkr" + m.Item1 + " " + ScreenText.Scaled(m.Item2, "Hz") + "  " + ScreenText.Number(m.Item3, "0.00", "dBm");
+                yield return "Mkr" + m.Item1 + " " + ScreenText.Scaled(m.Item2, "Hz") + "  " + Level(m.Item3);
         }
         protected override IEnumerable<string> BottomAnnotation()
         {

@@ -26,8 +26,12 @@ namespace Agilent.SA.Types
     // Swept or FFT acquisition.
     public enum AcquisitionTech { Standard, Fft, SWP = Standard, Analog = Standard, FFT = Fft, MerSweep = Fft }
 
-    // Resolution bandwidth filter shape.
-    public enum FilterType { Gaussian = 0, Flattop = 1, NativeFFT = 2, FlatTop = Flattop, Flatten = Flattop }
+    // Resolution bandwidth filter shape; its SCPI names are those of the IF filter and RBW types (GAUSsian, FLATtop, FFT).
+    public enum FilterType
+    {
+        [Keysight.Ccl.Api.UI.ScpiName("GAUSsian")] Gaussian = 0, [Keysight.Ccl.Api.UI.ScpiName("FLATtop")] Flattop = 1,
+        [Keysight.Ccl.Api.UI.ScpiName("FFT")] NativeFFT = 2, FlatTop = Flattop, Flatten = Flattop
+    }
 
     public enum RbwShape { GAUSSIAN = FilterType.Gaussian }
 
@@ -63,7 +67,7 @@ namespace Agilent.SA.Types
     public enum ScaleType { [Keysight.Ccl.Api.UI.ScpiName("LOGarithmic")] Log, [Keysight.Ccl.Api.UI.ScpiName("LINear")] Linear }
 
     // ACP offset frequency reference; Center (the default) measures carrier centre to offset centre.
-    public enum OffsetFreqDefineType { OffsetOnly, LstartOffset, CenterOffset, CstartOffset, Center = OffsetOnly }
+    public enum OffsetFreqDefineType { Center, LstartOffset, CenterOffset, CstartOffset, OffsetOnly = Center }
 
     // ACP method whose carriers are integrated from the swept spectrum: the RBW method
     // (value 3 of the "AcpMeasurementMethod" parameter, Agilent.SA.MAC.AclrEnum.MeasurementMethod.RBW).

@@ -95,8 +95,9 @@ namespace Keysight.Ccl.Api.UI.Scpi
             if (h.StartsWith(":")) { start = _tree.Root; h = h.Substring(1); }
             string[] keywords = h.Split(':');
             var path = new List<KeyValuePair<ScpiNode, int>>();
-            bool found = Walk(start, keywords, 0, path, query);
-            if (!found && start != _tree.Root) { path.Clear(); found = Walk(_tree.Root, keywords, 0, path, query); }
+            var written = new List<bool>();
+            bool found = Walk(start, keywords, 0, path, written, query);
+            if (!found && start != _tree.Root) { path.Clear(); written.Clear(); found = Walk(_tree.Root, keywords, 0, path, written, query); }
             if (!found && IsSystemError(keywords) && query) return Errors.Next();
             if (!found) throw new ScpiError(-113, "Undefined header");
 
@@ -108,29 +109,30 @@ namespace Keysight.Ccl.Api.UI.Scpi
                 suffix.Value = step.Value;
             }
             ScpiNode leaf = path[path.Count - 1].Key;
-            context = leaf.Parent ?? _tree.Root;
+            // The next header is relative to the parent of the last keyword written (not of an optional one left out).
+            context = path[written.LastIndexOf(true)].Key.Parent ?? _tree.Root;
 
             if (query)
             {
                 ScpiQuery q = leaf.Query;
                 if (q.Binding != null) return Reply(q.Binding, leaf, path);
-                Fill(q.Parameters, args);
+                Fill(q.Parameters, args, out _);
                 q.Action?.Execute();
                 if (q.Responses.Length == 0) return q.Action?.BackingData == null ? null : Format(q.Action.BackingData.Value);
                 return string.Join(",", q.Responses.Select(r => r is ArbitraryAsciiResponse ? r.DataElement?.Value?.ToString() : Format(r.DataElement?.Value ?? (r as IDataObject)?.Value)));
             }
             ScpiCommand c = leaf.Command;
             if (c.Binding != null) { Write(c.Binding, leaf, path, args); return null; }
-            List<double> given = Fill(c.Parameters, args);
-            ClipReported(given, () => c.Action?.Invoke());
+            bool clippedArgument;
+            List<double> given = Fill(c.Parameters, args, out clippedArgument);
+            ClipReported(given, () => c.Action?.Invoke(), clippedArgument);
             return null;
         }
 
-        // Runs an action given numbers; a setting that clips one of them is reported as for a bound
-        // parameter (the mode's data-out-of-range switch mutes the report).
-        private void ClipReported(List<double> given, Action action)
+        // Runs an action given numbers; an argument already clipped, or a setting that clips one of them,
+        // is reported once as for a bound parameter (the mode's data-out-of-range switch mutes the report).
+        private void ClipReported(List<double> given, Action action, bool clipped = false)
         {
-            bool clipped = false;
             ParameterBase.Clipped = v => clipped |= given.Contains(v);
             try { action(); }
             finally { ParameterBase.Clipped = null; }
@@ -143,32 +145,35 @@ namespace Keysight.Ccl.Api.UI.Scpi
         private static bool Is(string keyword, string longForm) =>
             string.Equals(keyword, longForm, StringComparison.OrdinalIgnoreCase) || string.Equals(keyword, ScpiUtil.ShortForm(longForm), StringComparison.OrdinalIgnoreCase);
 
-        // Depth-first match of the keywords; optional nodes may be skipped in the header.
-        private static bool Walk(ScpiNode node, string[] k, int i, List<KeyValuePair<ScpiNode, int>> path, bool query)
+        // Depth-first match of the keywords; optional nodes may be skipped in the header. written tells,
+        // for each node of the path, whether a keyword of the header named it.
+        private static bool Walk(ScpiNode node, string[] k, int i, List<KeyValuePair<ScpiNode, int>> path, List<bool> written, bool query)
         {
             if (i == k.Length)
             {
                 if (query ? node.Query != null : node.Command != null) return true;
                 foreach (ScpiNode child in node.Children)
-                    if (child.IsOptional && Try(child, 1, k, i, path, query)) return true;
+                    if (child.IsOptional && Try(child, 1, false, k, i, path, written, query)) return true;
                 return false;
             }
             foreach (ScpiNode child in node.FindChildren(k[i]))
             {
                 int suffix;
                 child.Matches(k[i], out suffix);
-                if (Try(child, suffix, k, i + 1, path, query)) return true;
+                if (Try(child, suffix, true, k, i + 1, path, written, query)) return true;
             }
             foreach (ScpiNode child in node.Children)
-                if (child.IsOptional && Try(child, 1, k, i, path, query)) return true;
+                if (child.IsOptional && Try(child, 1, false, k, i, path, written, query)) return true;
             return false;
         }
 
-        private static bool Try(ScpiNode child, int suffix, string[] k, int i, List<KeyValuePair<ScpiNode, int>> path, bool query)
+        private static bool Try(ScpiNode child, int suffix, bool named, string[] k, int i, List<KeyValuePair<ScpiNode, int>> path, List<bool> written, bool query)
         {
             path.Add(new KeyValuePair<ScpiNode, int>(child, suffix));
-            if (Walk(child, k, i, path, query)) return true;
+            written.Add(named);
+            if (Walk(child, k, i, path, written, query)) return true;
             path.RemoveAt(path.Count - 1);
+            written.RemoveAt(written.Count - 1);
             return false;
         }
 
@@ -229,10 +234,12 @@ namespace Keysight.Ccl.Api.UI.Scpi
         private static bool IsNumber(object v) => v is double || v is int || v is long || v is short;
         private static double ToDouble(object v) => Convert.ToDouble(v, CultureInfo.InvariantCulture);
 
-        // Parses the arguments into the parameters' elements; returns the single numbers given.
-        private static List<double> Fill(ScpiParameter[] ps, List<string> args)
+        // Parses the arguments into the parameters' elements; returns the single numbers given. A number
+        // outside the limits its element declares is clipped to them (clipped tells).
+        private static List<double> Fill(ScpiParameter[] ps, List<string> args, out bool clipped)
         {
             var numbers = new List<double>();
+            clipped = false;
             int i = 0;
             foreach (ScpiParameter p in ps)
             {
@@ -248,6 +255,12 @@ namespace Keysight.Ccl.Api.UI.Scpi
                 }
                 if (i >= args.Count) continue;
                 object value = Parse(args[i++], e.ValueType, null);
+                if (e is DoubleDataElement d && IsNumber(value))
+                {
+                    double v = ToDouble(value);
+                    double limited = Math.Min(Math.Max(v, d.DomainLowLimit?.Limit ?? v), d.DomainHighLimit?.Limit ?? v);
+                    if (limited != v) { clipped = true; value = limited; }
+                }
                 if (IsNumber(value)) numbers.Add(ToDouble(value));
                 e.Value = value;
             }
@@ -300,7 +313,7 @@ namespace Keysight.Ccl.Api.UI.Scpi
             // UP and DOWN step the setting as its arrow keys do.
             if ((u == "UP" || u == "DOWN") && target?.StepProvider is INumericStepProvider step)
                 return step.GetNextValue(ToDouble(target.Value), u == "UP" ? 1 : -1);
-            double scale = 1;
+            int power = 0;
             foreach (string unit in Units)
             {
                 if (!u.EndsWith(unit) || u.Length == unit.Length) continue;
@@ -309,20 +322,28 @@ namespace Keysight.Ccl.Api.UI.Scpi
                 u = u.Substring(0, u.Length - unit.Length);
                 switch (unit)
                 {
-                    case "GHZ": scale = 1e9; break;
-                    case "MHZ": scale = 1e6; break;
-                    case "KHZ": case "KS": scale = 1e3; break;
-                    case "MS": case "MV": case "MW": scale = 1e-3; break;
-                    case "US": case "UV": case "UW": scale = 1e-6; break;
-                    case "NS": scale = 1e-9; break;
-                    case "PS": scale = 1e-12; break;
+                    case "GHZ": power = 9; break;
+                    case "MHZ": power = 6; break;
+                    case "KHZ": case "KS": power = 3; break;
+                    case "MS": case "MV": case "MW": power = -3; break;
+                    case "US": case "UV": case "UW": power = -6; break;
+                    case "NS": power = -9; break;
+                    case "PS": power = -12; break;
                 }
                 break;
+            }
+            // The multiplier shifts the exponent in the text, so the number read is the one written.
+            if (power != 0)
+            {
+                int e = u.IndexOf('E'), exponent = 0;
+                if (e >= 0 && !int.TryParse(u.Substring(e + 1), NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out exponent))
+                    throw new ScpiError(-104, "Data type error");
+                u = (e >= 0 ? u.Substring(0, e) : u) + "E" + (exponent + power).ToString(CultureInfo.InvariantCulture);
             }
             double v;
             if (!double.TryParse(u, NumberStyles.Float, CultureInfo.InvariantCulture, out v))
                 throw new ScpiError(-104, "Data type error");
-            return v * scale;
+            return v;
         }
 
         private static double Bound(IParameter target, string property, double fallback)

@@ -20,7 +20,7 @@ namespace Keysight.SA.Data
     // ---- enums ----
     public enum EnumLogLin { LOG, Log = LOG, LIN }
     public enum TimeFrequencyUnit { Default, Hertz, Hz = Hertz }
-    public enum AntennaAmplitudeUnit { DBM, Dbm = DBM, dBm = DBM, DBMV, DBUV, DBUA, DBPW, Volt, Watt, Ampere }
+    public enum AntennaAmplitudeUnit { DBM, Dbm = DBM, dBm = DBM, DBMV, DBUV, DBUA, DBPW, [ScpiName("V")] Volt, [ScpiName("W")] Watt, [ScpiName("A")] Ampere }
     public enum OnOffValue { OFF, ON }
     [Flags]
     public enum SaveRecallType

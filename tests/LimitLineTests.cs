@@ -99,11 +99,11 @@ namespace FSP.Tests
                 Assert.Equal("10", One(host, "CALC:LIM2:UPP:OFFS?"));
                 Assert.Equal("10", One(host, "CALC:LIM2:UPP:SHIF?"));
                 Assert.Equal("0", One(host, "CALC:LIM2:FAIL?"));
-                host.Send("CALC:LIM2:UPP:OFFS 13"); // moves the line by the 3 dB step, 13 dB in all
-                Assert.Equal("8,8", One(host, "CALC:LIM2:UPP?"));
+                host.Send("CALC:LIM2:UPP:OFFS 13"); // adds the 3 dB step, 13 dB in all; the points stay as entered
+                Assert.Equal("-5,-5", One(host, "CALC:LIM2:UPP?"));
                 Assert.Equal("0", One(host, "CALC:LIM2:FAIL?"));
                 host.Send("CALC:LIM2:UPP:MODE ABS");
-                Assert.Equal("8,8", One(host, "CALC:LIM2:UPP?"));
+                Assert.Equal("-5,-5", One(host, "CALC:LIM2:UPP?"));
             }
         }
 
@@ -129,9 +129,45 @@ namespace FSP.Tests
                 Assert.Equal("1", One(host, "CALC:LIM2:FAIL?"));
                 host.Send("CALC:LIM2:CONT:OFFS 20MHz");
                 Assert.Equal("0", One(host, "CALC:LIM2:FAIL?"));
-                host.Send("CALC:LIM2:CONT:OFFS 2MHz"); // moves the line by the -18 MHz step, 2 MHz in all
-                Assert.Equal("-3000000,7000000", One(host, "CALC:LIM2:CONT?"));
+                host.Send("CALC:LIM2:CONT:OFFS 2MHz"); // adds the -18 MHz step, 2 MHz in all; the points stay as entered
+                Assert.Equal("-5000000,5000000", One(host, "CALC:LIM2:CONT?"));
                 Assert.Equal("1", One(host, "CALC:LIM2:FAIL?"));
+            }
+        }
+
+        // The offset is the line's total: points entered under it keep it and read back as entered.
+        [Fact]
+        public void PointsEnteredUnderAnOffsetKeepIt()
+        {
+            using (var host = Swept())
+            {
+                host.Send("INIT");
+                Line(host, 1, "995MHz,1005MHz", "0,0");
+                host.Send("CALC:LIM1:UPP:MODE REL");
+                host.Send("CALC:LIM1:UPP:OFFS 10");
+                host.Send("CALC:LIM1:UPP -8,-8"); // -18 dBm with the offset
+                Assert.Equal("0", One(host, "CALC:LIM1:FAIL?"));
+                host.Send("CALC:LIM1:UPP:OFFS 0");
+                Assert.Equal("-8,-8", One(host, "CALC:LIM1:UPP?"));
+                Assert.Equal("1", One(host, "CALC:LIM1:FAIL?"));
+            }
+        }
+
+        // The line's points are in dBm whatever the Y unit of the trace.
+        [Fact]
+        public void LimitCheckReadsTheTraceInDbmInEveryUnit()
+        {
+            using (var host = Swept())
+            {
+                Line(host, 1, "995MHz,1005MHz", "-10,-10");
+                Line(host, 2, "995MHz,1005MHz", "-30,-30");
+                foreach (string unit in new[] { "DBUV", "W" })
+                {
+                    host.Send("UNIT:POW " + unit);
+                    host.Send("INIT");
+                    Assert.Equal("0", One(host, "CALC:LIM1:FAIL?"));
+                    Assert.Equal("1", One(host, "CALC:LIM2:FAIL?"));
+                }
             }
         }
 

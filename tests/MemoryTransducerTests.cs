@@ -119,7 +119,7 @@ namespace FSP.Tests
             }
         }
 
-        // A name given after a delete takes the freed list position, not its slot number.
+        // A name given after a delete takes the freed list position.
         [Fact]
         public void TransducerNamedAfterADeleteWorks()
         {
@@ -128,6 +128,23 @@ namespace FSP.Tests
                 host.Send("CORR:TRAN:SEL 'T1';:CORR:TRAN:DEL;:CORR:TRAN:SEL 'T2';:CORR:TRAN:DATA 1e6,2");
                 Assert.Equal("\"T2\"", One(host, "CORR:TRAN:SEL?"));
                 Assert.Equal("1000000,2", One(host, "CORR:TRAN:DATA?"));
+                Assert.Equal("0,\"No error\"", One(host, "SYST:ERR?"));
+            }
+        }
+
+        // A deleted transducer frees its slot: after six names made and deleted a new name finds room
+        // without evicting a listed one, and shows no table of the deleted ones.
+        [Fact]
+        public void DeletedTransducerFreesItsSlot()
+        {
+            using (var host = new FspHost())
+            {
+                host.Send("CORR:TRAN:SEL 'Keep'");
+                foreach (string name in new[] { "T1", "T2", "T3", "T4", "T5", "T6" }) host.Send("CORR:TRAN:SEL '" + name + "';:CORR:TRAN:DATA 1e6,2;:CORR:TRAN:DEL");
+                host.Send("CORR:TRAN:SEL 'New'");
+                Assert.Equal("\"New\"", One(host, "CORR:TRAN:SEL?"));
+                Assert.Equal("9.91E+37", One(host, "CORR:TRAN:DATA?"));
+                Assert.StartsWith("all, 2, name, Keep, index, 0, name, New, index, 1,", One(host, "CORR:TRAN:DSET?"));
                 Assert.Equal("0,\"No error\"", One(host, "SYST:ERR?"));
             }
         }

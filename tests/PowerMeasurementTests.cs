@@ -94,6 +94,8 @@ namespace FSP.Tests
                 // The adjacent channel on its upper side only: the lower one is not measured.
                 host.Send("SENS:ACP:OFFS:LIST:SIDE POS,BOTH,BOTH,BOTH,BOTH,BOTH;INIT;*WAI");
                 Near(new[] { -20, -999, -50, -60, -90.0 }, Numbers(host, "CALC:MARK:FUNC:POW:RES? MCAC"), 1);
+                host.Send("CALC:MARK:FUNC:POW:SEL ACP;SENS:ACP:CARR:COUN 3;SENS:ACP:CARR:COUN 1");
+                Assert.Equal("1", host.Send("POW:ACH:TXCH:COUN?").Single());
                 Assert.Equal("0,\"No error\"", host.Send("SYST:ERR?").Single());
             });
         }
@@ -108,6 +110,22 @@ namespace FSP.Tests
                 // Per Hz: 1 MHz channel, 60 dB less.
                 host.Send("CALC:MARK:FUNC:POW:RES:PHZ ON");
                 Near(new[] { -80.0 }, Numbers(host, "CALC:MARK:FUNC:POW:RES? CPOW"), 1);
+            });
+        }
+
+        // A trace in watts is read back in dBm: ACP, channel power and OBW as in dBm.
+        [Fact]
+        public void PowerResultsInWattsAreTheResultsInDbm()
+        {
+            WithSignal(AcpSignal, host =>
+            {
+                foreach (string meas in new[] { "ACP", "CPOW", "OBW" })
+                {
+                    host.Send(AcpSetup + ";UNIT:POW DBM;POW:ACH:MODE ABS;CALC:MARK:FUNC:POW:SEL " + meas + ";INIT;*WAI");
+                    double[] dbm = Numbers(host, "CALC:MARK:FUNC:POW:RES? " + meas);
+                    host.Send("UNIT:POW W;INIT;*WAI");
+                    Near(dbm, Numbers(host, "CALC:MARK:FUNC:POW:RES? " + meas), 0.01);
+                }
             });
         }
 
@@ -165,11 +183,18 @@ namespace FSP.Tests
 
                 host.Send("CALC:LIM:ACP:ALT1 30DB,30DB;CALC:LIM:ACP:ALT1:STAT ON");
                 Assert.Equal("PASSED, PASSED", host.Send("CALC:LIM:ACP:ALT1:RES?").Single());
+                // The lower alternate channel, 40 dB down, fails 45 dB.
+                host.Send("CALC:LIM:ACP:ALT1 45DB,45DB");
+                Assert.Equal("FAILED, PASSED", host.Send("CALC:LIM:ACP:ALT1:RES?").Single());
                 host.Send("CALC:LIM:ACP:ALT1:ABS -65DBM,-65DBM;CALC:LIM:ACP:ALT1:ABS:STAT ON");
                 Assert.Equal("FAILED, PASSED", host.Send("CALC:LIM:ACP:ALT1:RES?").Single());
                 // The second alternate channel is not measured with two pairs.
                 Assert.Equal("FAILED, FAILED", host.Send("CALC:LIM:ACP:ALT2:RES?").Single());
                 Assert.Equal("0,\"No error\"", host.Send("SYST:ERR?").Single());
+                // A limit outside 0 to 100 dB is clipped to it and reported.
+                host.Send("CALC:LIM:ACP:ACH 150DB,-30DB");
+                Assert.StartsWith("-222,", host.Send("SYST:ERR?").Single());
+                Assert.Equal("100,100", host.Send("CALC:LIM:ACP:ACH?").Single());
             });
         }
 

@@ -108,11 +108,30 @@ namespace FSP.Tests
                 Draw(host);
                 Assert.Equal("FSPObwView", view.ActiveLayoutName);
                 var obw = Shown<Agilent.SA.Measurements.FSP.ObwMeasurementView>(view).Single();
-                Assert.Equal(601, obw.GraphControl.ChpSpectrumGraph.Traces[0].Values.Length);
+                ChpSpectrumGraph graph = obw.GraphControl.ChpSpectrumGraph;
+                Assert.Equal(601, graph.Traces[0].Values.Length);
+                Assert.Equal(-20, graph.SclYMax, 0);
                 double occupied = double.Parse(One(host, "CALC:MARK:FUNC:POW:RES? OBW"), System.Globalization.CultureInfo.InvariantCulture);
                 Assert.True(occupied > 0);
                 Assert.Equal(occupied, Shown<Agilent.SA.Graph.OccupiedBW.ObwResultDisplay>(obw).Single().OccupiedBW, 0);
                 Assert.Equal("0,\"No error\"", One(host, "SYST:ERR?"));
+            }
+        }
+
+        // Job 27: the transducer table command shows the table editor beside the swept graph.
+        [Fact]
+        public void TransducerTableShowsTheTableEditor()
+        {
+            using (FspHost host = Open())
+            {
+                var view = host.Display.CurrentMeasView;
+                host.Send("SENS:CORR:TRAN:TABL ON");
+                Draw(host);
+                Assert.Equal("AmpcorTableEditorViewLayout", view.ActiveLayoutName);
+                Assert.Single(Shown<Control>(view).Where(c => c.Name == "AmpcorTableEditor"));
+                host.Send("SENS:CORR:TRAN:TABL OFF");
+                Draw(host);
+                Assert.Equal("SweptMeasViewLayout", view.ActiveLayoutName);
             }
         }
 
@@ -190,6 +209,9 @@ namespace FSP.Tests
                 before = (int)invalidChar.Value;
                 Press(host, "Invalid");
                 Assert.NotEqual(before, (int)invalidChar.Value);
+
+                host.Send("*RST");
+                Assert.False(data.SafeGet<IBooleanParameter>("FftLimitWidthAuto").Value);
             }
         }
 

@@ -74,6 +74,8 @@ namespace FSP.Tests
                 Assert.Equal("1001", One(host, "SWE:POIN?"));
                 Assert.Equal(2e6, P<IDoubleParameter>(host, "Center Frequency Step").Value);
                 Assert.Equal("20", One(host, "FREQ:CENT:STEP:LINK:FACT?"));
+                host.Send("CF 1GHz;CF UP");
+                Assert.Equal(1.002e9, Num(host, "CF?"));
                 Assert.Equal("5", One(host, "AVER:COUN?"));
                 Assert.Equal(5, P<IIntParameter>(host, "Average Number").Value);
                 Assert.Equal(NoError, One(host, "SYST:ERR?"));
@@ -148,6 +150,45 @@ namespace FSP.Tests
                 Assert.True(P<IEnumParameter>(host, "Average Type").Value == AverageType.Rms);
                 detector[0].Value = DetectorEnum.PositivePeak;
                 Assert.True(P<IEnumParameter>(host, "Average Type").Value == AverageType.None);
+            }
+        }
+
+        // Jobs 8, 17: replies and choices are spelled as the instrument's language names them.
+        [Fact]
+        public void RepliesAndChoicesUseTheScpiNames()
+        {
+            using (var host = new FspHost())
+            {
+                host.Send("AUNITS V");
+                Assert.Equal("V", One(host, "AUNITS?"));
+                Assert.Equal("Center", One(host, "SENS:ACP:OFFS2:TYPE?"));
+                host.Send("ACP:OFFS:LIST:BAND:SHAP FLAT,GAUS");
+                Assert.StartsWith("FLAT,GAUS", One(host, "ACP:OFFS:LIST:BAND:SHAP?"));
+                Assert.Equal(NoError, One(host, "SYST:ERR?"));
+            }
+        }
+
+        // Job 7: a number with a unit multiplier reads exactly.
+        [Fact]
+        public void UnitMultipliersReadExactly()
+        {
+            using (var host = new FspHost())
+            {
+                host.Send("CF 1.003GHz");
+                Assert.Equal("1003000000", One(host, "CF?"));
+            }
+        }
+
+        // Jobs 8, 22: in a compound line the next header is relative to the last keyword written, not to
+        // an optional one left out.
+        [Fact]
+        public void CompoundHeadersFollowTheLastKeywordWritten()
+        {
+            using (var host = new FspHost())
+            {
+                Assert.Equal(new[] { "100", "ABS" }, host.Send("DISP:TRAC:Y?;Y:MODE?"));
+                Assert.Equal(new[] { "0", "0" }, host.Send("CALC:STAT:APD?;CCDF?"));
+                Assert.Equal(NoError, One(host, "SYST:ERR?"));
             }
         }
 
@@ -292,10 +333,13 @@ namespace FSP.Tests
             {
                 host.Send("NOSUCH");
                 Assert.StartsWith("-113,", One(host, "STAT:QUE?"));
+                host.Send("NOSUCH;AVER:STAT7 ON");
+                Assert.Equal("-113,\"Undefined header\",-114,\"Header suffix out of range\"", One(host, "SYST:ERR:LIST?"));
+                Assert.Equal(NoError, One(host, "SYST:ERR?"));
                 host.Send("NOSUCH;NOSUCH");
                 host.Send("SYST:ERR:CLE:ALL");
                 Assert.Equal(NoError, One(host, "SYST:ERR?"));
-                Assert.Equal("\"\"", One(host, "SYST:ERR:LIST?"));
+                Assert.Equal(NoError, One(host, "SYST:ERR:LIST?"));
 
                 var align = P<IEnumParameter>(host, "Auto Align Type");
                 host.Send("CAL:STAT OFF");

@@ -51,6 +51,19 @@ namespace FSP.Tests
             }
         }
 
+        // Job 22: after the preset the acquisition holds its starting 15000 points, so one cycle of them is
+        // asked for, and a sample count given before CCDF or APD is on reads back as given.
+        [Fact]
+        public void StatisticsAfterThePresetStartFrom15000Points()
+        {
+            using (var host = new FspHost())
+            {
+                Assert.Equal("1", One(host, "CALC:STAT:ACQ:CYCL?"));
+                host.Send("CALC:STAT:NSAM 200000");
+                Assert.Equal("200000", One(host, "CALC:STAT:NSAM?"));
+            }
+        }
+
         // Job 23: the I and Q samples of a -20 dBm tone 1 MHz below the centre, at the sample rate
         // TRAC:IQ:SAMP:RATE sets (8 MHz: a phase step of -45 degrees per sample).
         [Fact]
@@ -86,6 +99,10 @@ namespace FSP.Tests
             using (var host = new FspHost())
             {
                 host.Send("TRAC:IQ:SET NORM,10MHz,15.625kHz,IMM,POS,0,8");
+                Assert.Equal("15625", One(host, "TRAC:IQ:SRAT?"));
+                // A rate under the command's lowest is clipped to it and reported.
+                host.Send("TRAC:IQ:SET NORM,10MHz,1kHz,IMM,POS,0,8");
+                Assert.StartsWith("-222,", One(host, "SYST:ERR?"));
                 Assert.Equal("15625", One(host, "TRAC:IQ:SRAT?"));
             }
         }

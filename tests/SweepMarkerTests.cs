@@ -132,6 +132,16 @@ namespace FSP.Tests
                 host.Send("CALC:MARK1:MAX");
                 host.Send("CALC:MARK1:MAX:NEXT");    // the other tones stand less than 70 dB above the floor
                 Assert.Equal(1e9, Num(host, "CALC:MARK1:X?"));
+
+                host.Send("CALC:MARK:PEXC 6");       // in watts excursion and threshold stay in dB
+                host.Send("UNIT:POW W");
+                host.Send("INIT");
+                host.Send("CALC:MARK1:MAX:NEXT");
+                Assert.Equal(1.002e9, Num(host, "CALC:MARK1:X?"));
+                host.Send("CALC:THR -45");
+                host.Send("CALC:THR:STAT ON");
+                host.Send("CALC:MARK1:MAX:NEXT");    // the -50 dBm tone lies below the threshold
+                Assert.Equal(1.002e9, Num(host, "CALC:MARK1:X?"));
             }
         }
 
@@ -166,6 +176,12 @@ namespace FSP.Tests
                 Assert.Equal(1e9, Num(host, "CF?"));
                 host.Send("CALC:MARK2 OFF");
                 Assert.Equal("0", One(host, "CALC:MARK2?"));
+                host.Send("CALC:MARK5:MIN:NEXT");                    // whatever switches it on: the centre
+                Assert.Equal(1e9, Num(host, "CALC:MARK5:X?"));
+                host.Send("CF 1.001GHz");
+                host.Send("CALC:MARK6:FUNC:NOIS OFF");
+                host.Send("CALC:MARK6:FUNC:CENT");
+                Assert.Equal(1e9, Num(host, "CF?"));
             }
         }
 
@@ -182,6 +198,10 @@ namespace FSP.Tests
                 host.Send("CALC:MARK:FUNC:FPE:SORT Y");
                 Assert.Equal(new[] { 1e9, 1.002e9, 0.997e9 }, List(host, "CALC:MARK:FUNC:FPE:X?"));
                 Assert.Equal(new[] { -20.0, -40, -50 }, List(host, "CALC:MARK:FUNC:FPE:Y?").Select(y => Math.Round(y)));
+                host.Send("UNIT:POW W");                             // in watts the excursion stays in dB
+                host.Send("INIT");
+                host.Send("CALC:MARK:FUNC:FPE 5");
+                Assert.Equal(3, Num(host, "CALC:MARK:FUNC:FPE:COUN?"));
             }
         }
 
@@ -199,6 +219,9 @@ namespace FSP.Tests
                 // In linear units the mean is scaled by the offset (0 dB: unchanged), not increased by one.
                 host.Send("UNIT:POW W");
                 Assert.Equal(-20, Num(host, "CALC:MARK:FUNC:SUMM:RMS:RES?"), 3);
+                host.Send("DISP:TRAC:Y:RLEV:OFFS 10");
+                host.Send("INIT");                                   // 10 uW: a power takes the offset ten times
+                Assert.Equal(1e-4, Num(host, "CALC:MARK:FUNC:SUMM:RMS:RES?"), 8);
                 host.Send("SP 10MHz");
                 Assert.Equal(9.91E+37, Num(host, "CALC:MARK:FUNC:SUMM:RMS:RES?"));   // only in zero span
             }
@@ -234,6 +257,9 @@ namespace FSP.Tests
                 Assert.Equal("1", One(host, "CALC:MARK1?"));
                 host.Send("CALC:DELT1:MAX:NEXT");
                 Assert.Equal(2e6, Num(host, "CALC:DELT1:X:REL?"));
+                Assert.Equal(-20, Num(host, "CALC:DELT1:Y?"), 1);
+                host.Send("UNIT:POW W");
+                host.Send("INIT");                                  // in watts the ratio in dB
                 Assert.Equal(-20, Num(host, "CALC:DELT1:Y?"), 1);
                 host.Send("CALC:DELT1:MAX:NEXT");
                 Assert.Equal(-3e6, Num(host, "CALC:DELT1:X:REL?"));

@@ -625,7 +625,7 @@ namespace Agilent.SA.FSP
             AddModeScpi_HCOPy();
             AddModeScpi_INPut();
             AddModeScpi_SENSe();
-            AddModeScpi_SYSTem();
+            AddModeScpi_SYSTem(theTree);
             AddModeScpi_TRACe();
             AddModeScpi_TRIGger();
             #endregion
@@ -983,9 +983,27 @@ namespace Agilent.SA.FSP
             _scpiExtender.SetScpiQuery(powerTrace, "[:SENSe]:POWer:TRACe");
         }
 
-        public void AddModeScpi_SYSTem()
+        public delegate string SystErrListQueryUIActionDelegate();
+
+        // Reads every queued error, oldest first, each as SYSTem:ERRor? gives it, so the queue is then empty.
+        public string SystErrListQueryUIAction()
         {
-            _scpiExtender.SetScpiQuery(m_FSPMeasurement.SystemSF.SystemErrorList, ":SYSTem:ERRor:LIST");
+            ScpiErrorQueue errorQueue = CurrentScpiTree.StatusSystem.ScpiErrorQueue;
+            List<string> errors = new List<string>();
+            do
+            {
+                errors.Add(errorQueue.Next());
+            }
+            while (errorQueue.Count > 0);
+            m_FSPMeasurement.SystemSF.SystemErrorList.Value = string.Join(",", errors);
+            return m_FSPMeasurement.SystemSF.SystemErrorList.Value;
+        }
+
+        public void AddModeScpi_SYSTem(ScpiTree theTree)
+        {
+            StringDataElement errListElement = new StringDataElement("");
+            QueryUIAction errListQueryUIAction = new QueryUIAction(new SystErrListQueryUIActionDelegate(SystErrListQueryUIAction), errListElement, (IScpiSetting[])null);
+            ScpiUtil.FindOrCreateChildNode(theTree, ":SYSTem:ERRor:LIST").Query = new ScpiQuery(null, errListQueryUIAction, new ScpiParameter[] { new ArbitraryAsciiResponse(errListElement) });
         }
 
         public void AddModeScpi_TRACe()

@@ -7,6 +7,7 @@ using Agilent.SA.AppCommon;
 using Keysight.SA.Data;
 using System.Collections;
 using Agilent.SA.Types;
+using Agilent.SA.Measurements.FSP;
 
 namespace Agilent.SA.Measurements
 {
@@ -31,6 +32,7 @@ namespace Agilent.SA.Measurements
 
         private IBooleanParameter m_fftAuto;
         private IFrequencyParameter m_fftWidth;
+        private IEnumParameter m_fftWidthSel;
 
         private Hashtable m_platform;
 
@@ -55,6 +57,7 @@ namespace Agilent.SA.Measurements
         {
             m_fftAuto = _dataDictionary.SafeGet<IBooleanParameter>("FftLimitWidthAuto");
             m_fftWidth = _dataDictionary.SafeGet<IFrequencyParameter>("FftLimitWidth");
+            m_fftWidthSel = _dataDictionary.SafeGet<IEnumParameter>("FftLimitWidthSel");
 
             m_platform = _dataDictionary.SafeGet<Hashtable>("PlatformDatabase");
             // Must run before AddKeys, because AddPage2 reads IntermedLabel, MaxLabel and
@@ -190,6 +193,7 @@ namespace Agilent.SA.Measurements
                 (e, s) =>
                 {
                     m_fftAuto.Value = true;
+                    m_fftWidthSel.Value = MAXFFTWidth.Auto;
                     Previous();
                 };
 
@@ -204,6 +208,7 @@ namespace Agilent.SA.Measurements
                      // AutoWidthChanged, so the last refresh sees the new width with auto off.
                      m_fftWidth.Value = 4010;
                      m_fftAuto.Value = false;
+                     m_fftWidthSel.Value = MAXFFTWidth.Max4kHz;
                      Previous();
                  };
 
@@ -216,6 +221,7 @@ namespace Agilent.SA.Measurements
                 {
                     m_fftWidth.Value = 28810;
                     m_fftAuto.Value = false;
+                    m_fftWidthSel.Value = MAXFFTWidth.Max30kHz;
                     Previous();
                 };
 
@@ -228,6 +234,7 @@ namespace Agilent.SA.Measurements
                 {
                     m_fftWidth.Value = 167400;
                     m_fftAuto.Value = false;
+                    m_fftWidthSel.Value = MAXFFTWidth.Max200kHz;
                     Previous();
                 };
 
@@ -241,6 +248,7 @@ namespace Agilent.SA.Measurements
                 {
                     m_fftWidth.Value = 411900;
                     m_fftAuto.Value = false;
+                    m_fftWidthSel.Value = MAXFFTWidth.Max500kHz;
                     Previous();
                 };
 
@@ -253,6 +261,7 @@ namespace Agilent.SA.Measurements
                 {
                     m_fftWidth.Value = 7.99e6;
                     m_fftAuto.Value = false;
+                    m_fftWidthSel.Value = MAXFFTWidth.Max7d99MHz;
                     Previous();
                 };
 
@@ -286,6 +295,7 @@ namespace Agilent.SA.Measurements
                 {
                     m_fftWidth.Value = 10e6;
                     m_fftAuto.Value = false;
+                    m_fftWidthSel.Value = MAXFFTWidth.Max10MHz;
                     Previous();
                 };
 
@@ -305,6 +315,7 @@ namespace Agilent.SA.Measurements
                 {
                     m_fftWidth.Value = 25e6;
                     m_fftAuto.Value = false;
+                    m_fftWidthSel.Value = MAXFFTWidth.Max25MHz;
                     Previous();
                 };
             
@@ -317,6 +328,7 @@ namespace Agilent.SA.Measurements
                 {
                     m_fftWidth.Value = 40e6;
                     m_fftAuto.Value = false;
+                    m_fftWidthSel.Value = MAXFFTWidth.Max40MHz;
                     Previous();
                 };
 
@@ -330,6 +342,7 @@ namespace Agilent.SA.Measurements
                     // InitStaticElements call.
                     m_fftWidth.Value = s_intermedBw;
                     m_fftAuto.Value = false;
+                    m_fftWidthSel.Value = MAXFFTWidth.Max35MHz;
                     Previous();
                 };
 
@@ -341,6 +354,7 @@ namespace Agilent.SA.Measurements
                 {
                     m_fftWidth.Value = maxIf;
                     m_fftAuto.Value = false;
+                    m_fftWidthSel.Value = MAXFFTWidth.MaxXMHz;
                     Previous();
                 };
 
