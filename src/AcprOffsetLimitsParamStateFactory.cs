@@ -1935,8 +1935,8 @@ namespace Agilent.SA.Measurements.FSP
         /// <summary>
         /// Joins a two-slot list with its per-band arrays both ways. A list written (slot 0 BS,
         /// slot 1 MS) sets the per-offset elements its entries stand for, which the measurement
-        /// reads; every change of such an element runs setList again, so the list answers the
-        /// current values.
+        /// reads; every change of such an element, and a list written with other than six
+        /// entries, runs setList again, so the list answers the six current values.
         /// </summary>
         private void JoinList(IParameterArray list, IParameterArray arrayBS, IParameterArray arrayMS, Action setList)
         {
@@ -1952,6 +1952,7 @@ namespace Agilent.SA.Measurements.FSP
                     {
                         ((IDataObject)array[i]).Value = value[i];
                     }
+                    if (value.Length != c_NumberOfOffsets) setList();
                 };
                 for (int i = 0; i < c_NumberOfOffsets; i++)
                 {

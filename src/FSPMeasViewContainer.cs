@@ -238,7 +238,7 @@ namespace Agilent.SA.Measurements.FSP
 			{
 				// In these measurements the editor is never shown. Its state is forced off and the
 				// layout is left unchanged, without a UI-thread hop.
-				if (m_curMeas.Value == (int)CurMeasEnum.APD || m_curMeas.Value == (int)CurMeasEnum.CCDF || m_curMeas.Value == (int)CurMeasEnum.WAVeform)
+				if (m_curMeas.Value == (int)CurMeasEnum.APD || m_curMeas.Value == (int)CurMeasEnum.CCDF || m_curMeas.Value == (int)CurMeasEnum.WAVeform || m_curMeas.Value == (int)CurMeasEnum.OBW)
 				{
 					IBooleanParameter ampcorTableEditorState = DataDictionary.SafeGet<IBooleanParameter>("AmpcorTableEditorState");
 					if (ampcorTableEditorState.Value)

@@ -368,15 +368,14 @@ namespace Agilent.SA.Measurements.FSP
                     // Reset the old, but save the unit and scale
                     IListParameterArray OneListParameter = DataDictionary.SafeGet<IListParameterArray>("AmpcorX");
                     IListParameterArray TwoListParameter = DataDictionary.SafeGet<IListParameterArray>("AmpcorY");
-                    // The evicted slot's X/Y data are emptied only if its correction was on.
-                    // Otherwise the old points stay in the slot and now belong to the new name.
+                    // The evicted slot's correction is switched off if it is on, and its X/Y data are emptied.
                     if (OneParameter[temp.Index].Value == true)
                     {
                         OneParameter[temp.Index].Value = false;
                         ApplyParameter.Value = false;
-                        OneListParameter[temp.Index].Value = new ListValue(new double[0]);
-                        TwoListParameter[temp.Index].Value = new ListValue(new double[0]);
                     }
+                    OneListParameter[temp.Index].Value = new ListValue(new double[0]);
+                    TwoListParameter[temp.Index].Value = new ListValue(new double[0]);
                     //end of resetting old transducer
 
                     //add the new one

@@ -57,6 +57,10 @@ namespace Agilent.SA.Measurements.FSP
 				return;
 
             _limitFuncs.CopyLimit(limitNumFrom, limitNumTo); 
+            LimitSF.LimitYOffset[limitNumTo - 1].Value = LimitSF.LimitYOffset[limitNumFrom - 1].Value;
+            LimitSF.LimitYShiftRef[limitNumTo - 1].Value = LimitSF.LimitYShiftRef[limitNumFrom - 1].Value;
+            LimitSF.LimitControlOffset[limitNumTo - 1].Value = LimitSF.LimitControlOffset[limitNumFrom - 1].Value;
+            LimitSF.LimitControlShiftRef[limitNumTo - 1].Value = LimitSF.LimitControlShiftRef[limitNumFrom - 1].Value;
         }
 
         /// <summary>
@@ -70,6 +74,10 @@ namespace Agilent.SA.Measurements.FSP
             DependencyResolver.Remove("LimitYMarginArrayDepInfo");
 
             _limitFuncs.DeleteLimit(limitNum);
+            LimitSF.LimitYOffset[limitNum - 1].Value = 0.0;
+            LimitSF.LimitYShiftRef[limitNum - 1].Value = 0.0;
+            LimitSF.LimitControlOffset[limitNum - 1].Value = 0.0;
+            LimitSF.LimitControlShiftRef[limitNum - 1].Value = 0.0;
 
             DependencyResolver.Add(new LimitCommentArrayDepInfo(DataDictionary, this));
             DependencyResolver.Add(new LimitNameArrayDepInfo(DataDictionary, this));
@@ -88,6 +96,10 @@ namespace Agilent.SA.Measurements.FSP
 
             for (int i = 1; i < 7; ++i)
                 _limitFuncs.DeleteLimit(i);
+            LimitSF.LimitYOffset.Preset();
+            LimitSF.LimitYShiftRef.Preset();
+            LimitSF.LimitControlOffset.Preset();
+            LimitSF.LimitControlShiftRef.Preset();
 
             DependencyResolver.Add(new LimitCommentArrayDepInfo(DataDictionary, this));
             DependencyResolver.Add(new LimitNameArrayDepInfo(DataDictionary, this));

@@ -269,12 +269,20 @@ namespace Agilent.SA.Application.Controls
             graph.Vbw = meas.BandUI.Vbw?.Value ?? 0;
             graph.SweepTime = meas.SweepTimePtsUI.SweepTime?.Value ?? 0;
             var marks = new List<Tuple<string, double, double>>();
+            var deltaLevels = new Dictionary<string, double>();
             var markY = DataDictionary?.SafeGetIfExists<Keysight.SA.Data.IDoubleParameterArray>("MarkerYBase");
             var markers = meas.MarkerUI;
             for (int i = 0; markers != null && i < markers.MarkerModes.Size; i++)
                 if ((int)markers.MarkerModes[i].Value != (int)Agilent.SA.GPSA.MarkerMode.Off)
-                    marks.Add(Tuple.Create((i + 1).ToString(), markers.MarkerXBase[i].Value, markY != null ? markY[i].Value : markers.MarkerYPos[i].Value));
+                {
+                    // the mode keeps delta marker n in slot n + 5; its shown level is in dB relative to its reference
+                    bool delta = (int)markers.MarkerModes[i].Value == (int)Agilent.SA.GPSA.MarkerMode.Delta;
+                    string name = delta ? "D" + (i - 5) : (i + 1).ToString();
+                    marks.Add(Tuple.Create(name, markers.MarkerXBase[i].Value, markY != null ? markY[i].Value : markers.MarkerYPos[i].Value));
+                    if (delta) deltaLevels[name] = markers.MarkerYPos[i].Value;
+                }
             graph.Marks = marks;
+            graph.DeltaLevels = deltaLevels;
             var lines = DataDictionary?.SafeGetIfExists<Keysight.SA.Data.IFrequencyParameterArray>(Agilent.SA.GPSA.DisplayLinesNameStrings.FrequencyLineArray);
             var lineOn = DataDictionary?.SafeGetIfExists<Keysight.SA.Data.IBooleanParameterArray>(Agilent.SA.GPSA.DisplayLinesNameStrings.FrequencyLineStateArray);
             graph.XLines = lines == null || lineOn == null ? new List<double>()

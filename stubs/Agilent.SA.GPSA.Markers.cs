@@ -4,8 +4,9 @@
 // marker's X relative to the marker MarkerRef names, its level in dB relative to the fixed reference point when
 // one is on, else to that marker).
 // A marker's Y follows its trace at its X after every sweep and every move; a fixed reference point keeps its
-// position and level. Peak search works on the marker's trace with threshold and excursion (in dB whatever the
-// trace's unit), LO exclusion and the peak-search limits.
+// position and level (in the unit it was taken in). Every write of a marker's X places it. Peak search works
+// on the marker's trace with threshold and excursion (in dB whatever the trace's unit), LO exclusion and the
+// peak-search limits.
 using System;
 using System.Collections.Generic;
 using Agilent.SA.InstInterfaces;
@@ -40,7 +41,7 @@ namespace Agilent.SA.GPSA
                 State[i].ValueChanged += (s, e) => OnState(m);
                 MarkerXBase[i].ValueChanged += (s, e) => OnXBase(m);
                 MarkerXPos[i].ValueChanged += (s, e) => OnXPos(m);
-                if (_markerX != null) _markerX[i].ValueChanged += (s, e) => OnMarkerX(m);
+                if (_markerX != null) _markerX[i].DataTouched += (s, e) => OnMarkerX(m);   // every write places
                 if (_countState != null) _countState[i].ValueChanged += (s, e) => { if (_linking == 0) Update(); };
             }
         }
@@ -86,9 +87,15 @@ namespace Agilent.SA.GPSA
             if (_linking == 0) { Place(i, false); Update(); }
         }
 
-        // A fixed reference point takes the position and level of its base X now and keeps them.
+        // A fixed reference point takes the position and level of its base X now and keeps them, the level in
+        // the unit and impedance the trace has now.
+        private readonly AntennaAmplitudeUnit[] _fixedUnit = new AntennaAmplitudeUnit[Count];
+        private readonly double[] _fixedImpedance = new double[Count];
+
         internal void Fix(int i)
         {
+            _fixedUnit[i] = GPSAMeasurement.TraceUnit;
+            _fixedImpedance[i] = GPSAMeasurement.TraceImpedance;
             Internal(() =>
             {
                 double x = MarkerXBase[i].Value, y = Level(i, x);
@@ -199,7 +206,7 @@ namespace Agilent.SA.GPSA
                 {
                     int r = Reference(i), l = LevelReference(i);
                     x = r < 0 ? double.NaN : x - MarkerXBase[r].Value;
-                    y = l < 0 ? double.NaN : GPSAMeasurement.TraceDbm(y) - GPSAMeasurement.TraceDbm(YBase(l));   // in dB
+                    y = l < 0 ? double.NaN : GPSAMeasurement.TraceDbm(y) - Dbm(l);   // in dB
                 }
                 MarkerXPos[i].Value = x;
                 MarkerYPos[i].Value = y;
@@ -212,6 +219,13 @@ namespace Agilent.SA.GPSA
         {
             if (Mode(i) == MarkerMode.DeltaToFixed) return MarkerYPos[i].Value;
             return _yBase != null ? _yBase[i].Value : MarkerYPos[i].Value;
+        }
+
+        // A marker's level in dBm: a fixed reference point's in the unit it was taken in.
+        private double Dbm(int i)
+        {
+            if (Mode(i) == MarkerMode.DeltaToFixed) return GPSAMeasurement.Dbm(YBase(i), _fixedUnit[i], _fixedImpedance[i]);
+            return GPSAMeasurement.TraceDbm(YBase(i));
         }
 
         // Trace value at the point nearest x; a noise or phase-noise marker gives the level per hertz of the RBW.
@@ -228,7 +242,7 @@ namespace Agilent.SA.GPSA
             {
                 double rbw = Math.Max((_dict?["Resolution Band Width"] as IDoubleParameter)?.Value ?? 1, 1e-3);
                 // in the trace's unit: a power is divided by the RBW, a voltage or a current by its root
-                AntennaAmplitudeUnit unit = (_dict?["Y Axis Unit"] as IAmplitudeUnitParameter)?.Value ?? AntennaAmplitudeUnit.DBM;
+                AntennaAmplitudeUnit unit = GPSAMeasurement.TraceUnit;
                 if (unit == AntennaAmplitudeUnit.Watt) y /= rbw;
                 else if (unit == AntennaAmplitudeUnit.Volt || unit == AntennaAmplitudeUnit.Ampere) y /= Math.Sqrt(rbw);
                 else y -= 10 * Math.Log10(rbw);
@@ -397,6 +411,7 @@ namespace Agilent.SA.GPSA
         {
             _meas = meas;
             meas.MarkerUI?.Attach(this);
+            meas.FollowUnit();
         }
 
         internal double Number(string key, double otherwise)

@@ -122,16 +122,23 @@ namespace Agilent.SA.Graph
         public string Title { get; set; } = "";
         public DE.RefreshType LastRefresh { get; private set; }
 
-        // Stores the kind and repaints (posted to the UI thread when called from another one).
+        // Stores the kind and repaints.
         public void Refresh(DE.RefreshType type)
         {
             LastRefresh = type;
+            Repaint();
+        }
+
+        // Repaints (posted to the UI thread when called from another one).
+        protected void Repaint()
+        {
             if (IsHandleCreated && InvokeRequired) BeginInvoke((MethodInvoker)(() => Invalidate()));
             else Invalidate();
         }
 
-        public void SetUpXRange(double min, double max) { SclXDataMin = min; SclXDataMax = max; }
-        public void SetUpYRange(double min, double max) { SclYMin = min; SclYMax = max; }
+        // A new range repaints at once.
+        public void SetUpXRange(double min, double max) { SclXDataMin = min; SclXDataMax = max; Repaint(); }
+        public void SetUpYRange(double min, double max) { SclYMin = min; SclYMax = max; Repaint(); }
 
         public bool AnnIsLinesTopAuto { get; set; }
         public bool AnnotationOn { get; set; }
@@ -299,7 +306,7 @@ namespace Agilent.SA.Graph
         public GraphText YRef { get; } = new GraphText();
         public BarGraph DrawBarGraph { get; } = new BarGraph();
 
-        public void SetStartStopFreq(double[] range) { StartStopFreq = range; }
+        public void SetStartStopFreq(double[] range) { StartStopFreq = range; Repaint(); }
     }
 
     public partial class ChpGraphControl : ResultControl

@@ -14,8 +14,10 @@ namespace Agilent.SA.Measurements
     // the centre frequency when relative to the centre (frequency domain only) and the reference
     // level when relative to it (raised to the threshold when the threshold is on), plus the line's
     // offset totals. XOffset and YOffset are steps: UpdateOffset adds each offset written since the
-    // last call to the line's totals; the points stay as entered. The Y points are in dBm (dB when
-    // relative), so the check reads the trace back from the Y axis unit into dBm.
+    // last call to the line's total where the line is relative (the points stay as entered) and
+    // moves the points by it where not; a total goes back to 0 when its relative setting changes.
+    // The Y points are in dBm (dB when relative), so the check reads the trace back from the Y axis
+    // unit into dBm.
     // The line is evaluated from these parameters whenever it is used, so nothing is cached and
     // UpdateLimitByThreshold has nothing to recompute.
     public partial class LimitUiFunctionality
@@ -29,6 +31,8 @@ namespace Agilent.SA.Measurements
         {
             _meas = m;
             RelativeToRL.ValueChanged += (s, e) => KeepLineInPlace(((ArrayElementEventArgs)e).Index);
+            RelativeToRL.ValueChanged += (s, e) => _yTotal[((ArrayElementEventArgs)e).Index] = 0;
+            RelativeToCF.ValueChanged += (s, e) => _xTotal[((ArrayElementEventArgs)e).Index] = 0;
             XOffset.DataTouched += (s, e) => _xStep[((ArrayElementEventArgs)e).Index] = true;
             YOffset.DataTouched += (s, e) => _yStep[((ArrayElementEventArgs)e).Index] = true;
             _dict.Presetting += (s, e) => { Array.Clear(_xTotal, 0, Count); Array.Clear(_yTotal, 0, Count); };
@@ -48,8 +52,10 @@ namespace Agilent.SA.Measurements
 
         private void AddSteps(int i)
         {
-            if (_xStep[i]) _xTotal[i] += XOffset[i].Value;
-            if (_yStep[i]) _yTotal[i] += YOffset[i].Value;
+            if (_xStep[i] && RelativeToCF[i].Value) _xTotal[i] += XOffset[i].Value;
+            else if (_xStep[i]) Move(ControlLimit[i], XOffset[i].Value);
+            if (_yStep[i] && RelativeToRL[i].Value) _yTotal[i] += YOffset[i].Value;
+            else if (_yStep[i]) Move(YList(i), YOffset[i].Value);
             _xStep[i] = _yStep[i] = false;
         }
 

@@ -1,7 +1,8 @@
 // Stand-in for the analyzer platform: the base measurement's swept cycle and its hardware (namespace
 // Agilent.SA.Measurements). Setup reads centre, span, points, RBW, sweep time and each trace's detector;
 // acquisition takes the trace from the simulated input signal (SimulatedSignal), adds the correction tables that
-// are on and gives it in the Y axis unit; processing applies the trace
+// are on and gives it in the Y axis unit (a change of that unit or the impedance gives the held traces in the
+// new one at once); processing applies the trace
 // type (clear/write, average, max hold, min hold) over the average count, publishes the user traces and moves
 // the markers' levels. The cycle is synchronous: INIT runs one measurement (the average count of sweeps when
 // averaging is on) from a cleared count; a wait (*WAI, *OPC?) runs the sweeps still due, and in continuous mode
@@ -138,7 +139,7 @@ namespace Agilent.SA.Measurements
             var unit = _dataDictionary?["Y Axis Unit"] as IAmplitudeUnitParameter;
             double z = (_dataDictionary?["Impedance"] as IDoubleParameter)?.Value ?? 50;
             TraceUnit = unit == null ? AntennaAmplitudeUnit.DBM : unit.Value;
-            s_traceImpedance = z;
+            TraceImpedance = z;
             double[] y = new double[dbm.Length];
             for (int i = 0; i < y.Length; i++)
             {
@@ -151,13 +152,44 @@ namespace Agilent.SA.Measurements
         // The unit and impedance the traces were last given in: what reads a trace in dB (the power engines,
         // the peak search, the graph) takes it back to dBm with TraceDbm.
         internal static AntennaAmplitudeUnit TraceUnit { get; private set; } = AntennaAmplitudeUnit.DBM;
-        private static double s_traceImpedance = 50;
+        internal static double TraceImpedance { get; private set; } = 50;
+
+        // A change of the Y axis unit or the impedance gives the held traces in the new one at once, so that
+        // TraceUnit holds for every trace; the markers read them again.
+        internal void FollowUnit()
+        {
+            foreach (string key in new[] { "Y Axis Unit", "Impedance" })
+                if (_dataDictionary?[key] is IDataObject p) p.ValueChanged += (s, e) => ToUnit();
+        }
+
+        private void ToUnit()
+        {
+            var unit = _dataDictionary?["Y Axis Unit"] as IAmplitudeUnitParameter;
+            AntennaAmplitudeUnit u = unit == null ? AntennaAmplitudeUnit.DBM : unit.Value;
+            double z = (_dataDictionary?["Impedance"] as IDoubleParameter)?.Value ?? 50;
+            lock (GpsaEngine)
+            {
+                for (int t = 0; t < 6; t++)
+                {
+                    TraceResult r = GpsaEngine.UserTraces[t].Result;
+                    if (r.Y.Length == 0) continue;
+                    double[] y = Array.ConvertAll(r.Y, v => InUnit(TraceDbm(v), u, z));
+                    GpsaEngine.UserTraces[t].Result = new TraceResult { X = r.X, Y = y };
+                    if (UserTraceUI.UserTraceResults != null) UserTraceUI.UserTraceResults[t].Value = new ListValue(y);
+                }
+                TraceUnit = u;
+                TraceImpedance = z;
+            }
+            MarkerUI?.Update();
+        }
 
         // A trace value in dBm: the inverse of InUnit.
-        internal static double TraceDbm(double y)
+        internal static double TraceDbm(double y) { return Dbm(y, TraceUnit, TraceImpedance); }
+
+        // A level in the given unit across z (ohm), in dBm.
+        internal static double Dbm(double y, AntennaAmplitudeUnit unit, double z)
         {
-            double z = s_traceImpedance;
-            switch (TraceUnit)
+            switch (unit)
             {
                 case AntennaAmplitudeUnit.DBMV: return y - 30 - 10 * Math.Log10(z);
                 case AntennaAmplitudeUnit.DBUV: return y - 90 - 10 * Math.Log10(z);

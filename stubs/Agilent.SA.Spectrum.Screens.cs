@@ -1,6 +1,6 @@
 // Stand-in for the analyzer platform: the spectrum graph's axes and annotations (bandwidths, sweep time,
 // trace labels, markers, centre and span). The Y axis is in dBm: traces in another unit are plotted in dBm, the
-// marker readout gives the level in the traces' unit.
+// marker readout gives the level in the traces' unit, a delta marker's (D<n>) in dB relative to its reference.
 using System.Collections.Generic;
 using System.Linq;
 using Agilent.SA.Measurements;
@@ -19,6 +19,9 @@ namespace Agilent.SA.Spectrum
         protected override string XLabel(double x) => ScreenText.Scaled(x, "Hz");
         protected override string YLabel(double y) => ScreenText.Number(y, "0.##", "dBm");
         protected override double PlotY(double y) => GPSAMeasurement.TraceDbm(y);
+
+        // The delta markers' levels relative to their references (dB), by their names in Marks ("D2" for delta 2).
+        internal Dictionary<string, double> DeltaLevels { get; set; } = new Dictionary<string, double>();
 
         private static string Level(double y)
         {
@@ -45,7 +48,9 @@ namespace Agilent.SA.Spectrum
                 .Select(i => (i + 1) + " " + Traces[i].Label.Name));
             if (labels.Length > 0) yield return labels;
             foreach (var m in Marks)
-                yield return "Mkr" + m.Item1 + " " + ScreenText.Scaled(m.Item2, "Hz") + "  " + Level(m.Item3);
+                yield return DeltaLevels.ContainsKey(m.Item1)
+                    ? m.Item1 + " " + ScreenText.Scaled(m.Item2, "Hz") + "  " + ScreenText.Number(DeltaLevels[m.Item1], "0.00", "dB")
+                    : "Mkr" + m.Item1 + " " + ScreenText.Scaled(m.Item2, "Hz") + "  " + Level(m.Item3);
         }
         protected override IEnumerable<string> BottomAnnotation()
         {

@@ -109,8 +109,11 @@ namespace Keysight.Ccl.Api.UI.Scpi
                 suffix.Value = step.Value;
             }
             ScpiNode leaf = path[path.Count - 1].Key;
-            // The next header is relative to the parent of the last keyword written (not of an optional one left out).
-            context = path[written.LastIndexOf(true)].Key.Parent ?? _tree.Root;
+            // The next header is relative to the parent of the last keyword written, as written: the keyword
+            // written before it (optional ones left out do not count).
+            int last = written.LastIndexOf(true);
+            int before = last > 0 ? written.LastIndexOf(true, last - 1) : -1;
+            context = before >= 0 ? path[before].Key : _tree.Root;
 
             if (query)
             {
@@ -130,12 +133,15 @@ namespace Keysight.Ccl.Api.UI.Scpi
         }
 
         // Runs an action given numbers; an argument already clipped, or a setting that clips one of them,
-        // is reported once as for a bound parameter (the mode's data-out-of-range switch mutes the report).
+        // is reported once as for a bound parameter (the mode's data-out-of-range switch mutes the report);
+        // the action's own report of an argument already clipped is muted.
         private void ClipReported(List<double> given, Action action, bool clipped = false)
         {
+            bool mute = clipped && Errors.IsEnabled(ScpiStatusNumber.DataOutOfRange);
+            if (mute) Errors.SADisableEvent(ScpiStatusNumber.DataOutOfRange);
             ParameterBase.Clipped = v => clipped |= given.Contains(v);
             try { action(); }
-            finally { ParameterBase.Clipped = null; }
+            finally { ParameterBase.Clipped = null; if (mute) Errors.SAEnableEvent(ScpiStatusNumber.DataOutOfRange); }
             if (clipped) Errors.Post(ScpiStatusNumber.DataOutOfRange, "Data out of range");
         }
 
@@ -221,7 +227,9 @@ namespace Keysight.Ccl.Api.UI.Scpi
             var p = t as IParameter;
             if (p == null) throw new ScpiError(-200, "Execution error");
             if (args.Count == 0) throw new ScpiError(-109, "Missing parameter");
-            object value = typeof(ListValue).IsAssignableFrom(p.ValueType) ? ParseList(p, args) : Parse(args[0], p.ValueType, p);
+            bool list = typeof(ListValue).IsAssignableFrom(p.ValueType);
+            if (!list && args.Count > 1) throw new ScpiError(-108, "Parameter not allowed");
+            object value = list ? ParseList(p, args) : Parse(args[0], p.ValueType, p);
             p.Value = value;
             // A number outside the parameter's limits is clipped by it and reported; a value that a
             // rule changes afterwards is not.

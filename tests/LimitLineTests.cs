@@ -102,8 +102,61 @@ namespace FSP.Tests
                 host.Send("CALC:LIM2:UPP:OFFS 13"); // adds the 3 dB step, 13 dB in all; the points stay as entered
                 Assert.Equal("-5,-5", One(host, "CALC:LIM2:UPP?"));
                 Assert.Equal("0", One(host, "CALC:LIM2:FAIL?"));
+                host.Send("CALC:LIM2:COPY 3");
+                Assert.Equal("0", One(host, "CALC:LIM3:FAIL?")); // the copy keeps the 13 dB
                 host.Send("CALC:LIM2:UPP:MODE ABS");
                 Assert.Equal("-5,-5", One(host, "CALC:LIM2:UPP?"));
+                host.Send("*RST");
+                Assert.Equal("0", One(host, "CALC:LIM3:UPP:OFFS?"));
+            }
+        }
+
+        // On a line that is not relative SHIFt moves the points; an offset lasts only while the line
+        // stays relative.
+        [Fact]
+        public void ShiftMovesAnAbsoluteLineAndAnOffsetEndsWithTheRelativeMode()
+        {
+            using (var host = Swept())
+            {
+                host.Send("BAND 10kHz");
+                host.Send("INIT");
+                host.Send("CALC:LIM1:UPP:MODE REL");
+                host.Send("CALC:LIM1:UPP:OFFS 10");
+                host.Send("CALC:LIM1:UPP:MODE ABS");
+                Line(host, 1, "995MHz,1005MHz", "-23,-23");
+                Assert.Equal("1", One(host, "CALC:LIM1:FAIL?")); // under the -20 dBm tone, without the 10 dB
+                host.Send("CALC:LIM1:UPP:SHIF 13");
+                Assert.Equal("-10,-10", One(host, "CALC:LIM1:UPP?"));
+
+                Line(host, 2, "995MHz,1005MHz", "-30,-30");
+                host.Send("CALC:LIM2:CONT:SHIF -200kHz");
+                host.Send("CALC:LIM2:CONT:SHIF 0");
+                host.Send("CALC:LIM2:CONT -100kHz,100kHz");
+                host.Send("CALC:LIM2:CONT:MODE REL");
+                Assert.Equal("1", One(host, "CALC:LIM2:FAIL?"));
+                host.Send("CALC:LIM2:CONT:OFFS 200kHz");
+                Assert.Equal("0", One(host, "CALC:LIM2:FAIL?"));
+                host.Send("CALC:LIM2:CONT:OFFS 30kHz");
+                Assert.Equal("1", One(host, "CALC:LIM2:FAIL?"));
+            }
+        }
+
+        // A copy takes the line's offset records with it; a delete clears them.
+        [Fact]
+        public void CopyTakesTheOffsetAndDeleteClearsIt()
+        {
+            using (var host = Swept())
+            {
+                host.Send("INIT");
+                host.Send("CALC:LIM1:UPP:MODE REL");
+                Line(host, 1, "995MHz,1005MHz", "-5,-5");
+                host.Send("CALC:LIM1:UPP:OFFS 10"); // -15 dBm
+                host.Send("CALC:LIM1:COPY 2");
+                Assert.Equal("10", One(host, "CALC:LIM2:UPP:OFFS?"));
+                host.Send("CALC:LIM2:UPP:OFFS 0"); // -25 dBm
+                Assert.Equal("1", One(host, "CALC:LIM2:FAIL?"));
+                host.Send("CALC:LIM1:DEL");
+                Assert.Equal("0", One(host, "CALC:LIM1:UPP:OFFS?"));
             }
         }
 
@@ -132,6 +185,8 @@ namespace FSP.Tests
                 host.Send("CALC:LIM2:CONT:OFFS 2MHz"); // adds the -18 MHz step, 2 MHz in all; the points stay as entered
                 Assert.Equal("-5000000,5000000", One(host, "CALC:LIM2:CONT?"));
                 Assert.Equal("1", One(host, "CALC:LIM2:FAIL?"));
+                host.Send("CALC:LIM2:DEL");
+                Assert.Equal("0", One(host, "CALC:LIM2:CONT:OFFS?"));
             }
         }
 

@@ -173,13 +173,14 @@ namespace FSP.Tests
                 Assert.Equal("\"T1\"", One(host, "CORR:TRAN:SEL?"));
                 Assert.True(state[0].Value);
 
-                // Six slots: a seventh name takes the slot of the oldest name and clears its points, as it was on.
+                // Six slots: a seventh name takes the slot of the oldest name and clears its points, though it was off.
+                host.Send("CORR:TRAN OFF");
                 foreach (string name in new[] { "T3", "T4", "T5", "T6" }) host.Send("CORR:TRAN:SEL '" + name + "'");
                 host.Send("CORR:TRAN:SEL 'T1';:CORR:TRAN:SEL 'T7'");
                 Assert.StartsWith("all, 6, name, T2, index, 1,", One(host, "CORR:TRAN:DSET?"));
                 Assert.Contains("name, T7, index, 0, cur, listindex, 5, name, T7, index, 0,", One(host, "CORR:TRAN:DSET?"));
-                Assert.Empty(Points(host, "AmpcorX", 0));
-                Assert.True(state[0].Value);
+                Assert.Equal("9.91E+37", One(host, "CORR:TRAN:DATA?"));
+                Assert.False(state[0].Value);
 
                 // More than 2000 points are cut to 2000.
                 host.Send("CORR:TRAN:DATA " + string.Join(",", Enumerable.Range(0, 4002).Select(i => (i / 2 * 1000 + i % 2).ToString())));

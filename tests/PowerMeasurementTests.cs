@@ -89,6 +89,9 @@ namespace FSP.Tests
         {
             WithSignal(AcpSignal, host =>
             {
+                // A short list that changes no element still answers all six offsets.
+                host.Send("SENS:ACP:OFFS:LIST:STAT 0,0");
+                Assert.Equal("0,0,0,0,0,0", host.Send("SENS:ACP:OFFS:LIST:STAT?").Single());
                 host.Send(AcpSetup + ";POW:ACH:MODE ABS;CALC:MARK:FUNC:POW:SEL MCAC;SENS:MCP:CARR:COUN 1");
                 Assert.Equal("1,1,0,0,0,0", host.Send("SENS:ACP:OFFS:LIST:STAT?").Single());
                 // The adjacent channel on its upper side only: the lower one is not measured.
@@ -96,6 +99,9 @@ namespace FSP.Tests
                 Near(new[] { -20, -999, -50, -60, -90.0 }, Numbers(host, "CALC:MARK:FUNC:POW:RES? MCAC"), 1);
                 host.Send("CALC:MARK:FUNC:POW:SEL ACP;SENS:ACP:CARR:COUN 3;SENS:ACP:CARR:COUN 1");
                 Assert.Equal("1", host.Send("POW:ACH:TXCH:COUN?").Single());
+                host.Send("SENS:ACP:OFFS:LIST:BAND:SHAP FLAT,GAUS,GAUS,GAUS,GAUS,GAUS");
+                host.Send("SENS:ACP:OFFS:LIST:BAND:SHAP FLAT,GAUS");
+                Assert.Equal("FLAT,GAUS,GAUS,GAUS,GAUS,GAUS", host.Send("SENS:ACP:OFFS:LIST:BAND:SHAP?").Single());
                 Assert.Equal("0,\"No error\"", host.Send("SYST:ERR?").Single());
             });
         }

@@ -78,6 +78,10 @@ namespace FSP.Tests
             Application.DoEvents();
         }
 
+        // The lines the graph draws above its plot (the marker readouts among them).
+        private static List<string> TopLines(SpectralGraph graph) => ((IEnumerable<string>)typeof(SpectralGraph)
+            .GetMethod("TopAnnotation", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(graph, null)).ToList();
+
         [Fact]
         public void ResultViewFollowsTheMeasurement()
         {
@@ -87,10 +91,17 @@ namespace FSP.Tests
                 host.Send("CF 1GHz;SP 10MHz;INIT;*WAI");
                 Draw(host);
                 Assert.Equal("SweptMeasViewLayout", view.ActiveLayoutName);
-                Trace trace = Shown<SpectralGraph>(view).Single().Traces[0];
+                SpectralGraph swept = Shown<SpectralGraph>(view).Single();
+                Trace trace = swept.Traces[0];
                 Assert.Equal(601, trace.Values.Length);
                 Assert.Equal(1e9, trace.XStart + trace.XStep * Array.IndexOf(trace.Values, trace.Values.Max()), 0);
                 Assert.Equal(-20, trace.Values.Max(), 0);
+                // Job 15: delta 2 reads as D2 with its level relative to its reference, in dB.
+                host.Send("CALC:MARK1:MAX;:CALC:DELT2 ON;:CALC:DELT2:X 1MHz");
+                Draw(host);
+                double delta = double.Parse(One(host, "CALC:DELT2:Y?"), System.Globalization.CultureInfo.InvariantCulture);
+                string readout = delta.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + " dB";
+                Assert.Contains(TopLines(swept), s => s.StartsWith("D2 ") && s.EndsWith("  " + readout));
 
                 host.Send("CALC:STAT:CCDF ON;:INIT;*WAI");
                 Draw(host);
@@ -104,7 +115,7 @@ namespace FSP.Tests
                 Assert.True(Shown<IQWaveformOrgGraph>(view).Single().Traces[0].Values.Length > 1);
                 Assert.Equal(-20, Shown<IQWaveformTextGraph>(view).Single().MeanPower, 0);
 
-                host.Send("TRAC:IQ:STAT OFF;:CALC:MARK:FUNC:POW:SEL OBW;:INIT;*WAI");
+                host.Send("TRAC:IQ:STAT OFF;:CALC:MARK:FUNC:POW:SEL OBW;:INIT:CONT OFF;:INIT;*WAI");
                 Draw(host);
                 Assert.Equal("FSPObwView", view.ActiveLayoutName);
                 var obw = Shown<Agilent.SA.Measurements.FSP.ObwMeasurementView>(view).Single();
@@ -114,6 +125,16 @@ namespace FSP.Tests
                 double occupied = double.Parse(One(host, "CALC:MARK:FUNC:POW:RES? OBW"), System.Globalization.CultureInfo.InvariantCulture);
                 Assert.True(occupied > 0);
                 Assert.Equal(occupied, Shown<Agilent.SA.Graph.OccupiedBW.ObwResultDisplay>(obw).Single().OccupiedBW, 0);
+                // A new reference level is drawn at once, with no sweep.
+                double drawnTop = double.NaN;
+                graph.Paint += (s, e) => drawnTop = graph.SclYMax;
+                host.Send("DISP:TRAC:Y:RLEV -5dBm");
+                for (int i = 0; i < 3; i++) Application.DoEvents();
+                Assert.Equal(-5, drawnTop, 0);
+                // Selecting a window keeps the OBW view.
+                host.Send("DISP:WIND2:SEL");
+                Draw(host);
+                Assert.Equal("FSPObwView", view.ActiveLayoutName);
                 Assert.Equal("0,\"No error\"", One(host, "SYST:ERR?"));
             }
         }
@@ -132,6 +153,13 @@ namespace FSP.Tests
                 host.Send("SENS:CORR:TRAN:TABL OFF");
                 Draw(host);
                 Assert.Equal("SweptMeasViewLayout", view.ActiveLayoutName);
+                // OBW has no editor pane: the command leaves its view.
+                host.Send("CALC:MARK:FUNC:POW:SEL OBW;:SENS:CORR:TRAN:TABL ON");
+                Draw(host);
+                Assert.Equal("FSPObwView", view.ActiveLayoutName);
+                host.Send("SENS:CORR:TRAN:TABL OFF");
+                Draw(host);
+                Assert.Equal("FSPObwView", view.ActiveLayoutName);
             }
         }
 
@@ -212,6 +240,7 @@ namespace FSP.Tests
 
                 host.Send("*RST");
                 Assert.False(data.SafeGet<IBooleanParameter>("FftLimitWidthAuto").Value);
+                Assert.Equal(28810, data.SafeGet<IFrequencyParameter>("FftLimitWidth").Value);
             }
         }
 

@@ -23,6 +23,24 @@ namespace FSP.Tests
             }
         }
 
+        // Jobs 6, 7 and 20: a value clipped by its command and by the mode is reported once; a second
+        // value to a one-value setting is not allowed; after an implied keyword in the middle, the next
+        // header is relative to the keywords written.
+        [Fact]
+        public void ParserReportsEachMistakeOnceAndFollowsTheWrittenPath()
+        {
+            using (var host = new FspHost())
+            {
+                host.Send("INP:ATT 5000");
+                Assert.Equal(new[] { "-222,\"Data out of range\"", "0,\"No error\"" }, host.Send("SYST:ERR?;SYST:ERR?"));
+                string center = One(host, "CF?");
+                host.Send("CF 1,5GHz");
+                Assert.Equal(new[] { "-108,\"Parameter not allowed\"", center }, host.Send("SYST:ERR?;:CF?"));
+                Assert.Equal("0", One(host, "CALC:LIM:ACP:ACH:STAT ON;ABS:STAT?"));
+                Assert.Equal("0,\"No error\"", One(host, "SYST:ERR?"));
+            }
+        }
+
         [Fact]
         public void IdnFollowsModelAndIdnMode()
         {

@@ -111,6 +111,8 @@ namespace FSP.Tests
                 Assert.Equal(1.002e9, Num(host, "CALC:MARK1:X?"));
                 host.Send("CALC:MARK1:MAX:LEFT");
                 Assert.Equal(1e9, Num(host, "CALC:MARK1:X?"));
+                foreach (string line in new[] { "CALC:MARK1:X 1GHz", "CALC:MARK1:MAX:NEXT", "CALC:MARK1:X 1GHz" }) host.Send(line);
+                Assert.Equal(1e9, Num(host, "CALC:MARK1:X?"));     // the same X again places the marker
 
                 host.Send("CALC:MARK1:Y:PERC 40");
                 Assert.Equal(40, Num(host, "CALC:MARK1:Y:PERC?"));
@@ -134,6 +136,7 @@ namespace FSP.Tests
                 Assert.Equal(1e9, Num(host, "CALC:MARK1:X?"));
 
                 host.Send("CALC:MARK:PEXC 6");       // in watts excursion and threshold stay in dB
+                host.Send("CF 1GHz");                // all three tones inside the span again
                 host.Send("UNIT:POW W");
                 host.Send("INIT");
                 host.Send("CALC:MARK1:MAX:NEXT");
@@ -216,9 +219,10 @@ namespace FSP.Tests
                 host.Send("CALC:MARK:FUNC:SUMM ON");
                 host.Send("CALC:MARK:FUNC:SUMM:RMS ON");
                 Assert.Equal(-20, Num(host, "CALC:MARK:FUNC:SUMM:RMS:RES?"), 3);
-                // In linear units the mean is scaled by the offset (0 dB: unchanged), not increased by one.
+                // The held trace reads in watts at once; in linear units the mean is scaled by the offset
+                // (0 dB: unchanged), not increased by one.
                 host.Send("UNIT:POW W");
-                Assert.Equal(-20, Num(host, "CALC:MARK:FUNC:SUMM:RMS:RES?"), 3);
+                Assert.Equal(1e-5, Num(host, "CALC:MARK:FUNC:SUMM:RMS:RES?"), 8);
                 host.Send("DISP:TRAC:Y:RLEV:OFFS 10");
                 host.Send("INIT");                                   // 10 uW: a power takes the offset ten times
                 Assert.Equal(1e-4, Num(host, "CALC:MARK:FUNC:SUMM:RMS:RES?"), 8);
@@ -300,6 +304,10 @@ namespace FSP.Tests
                 Assert.Equal(1.002e9, Num(host, "CALC:DELT1:X?"));
                 host.Send("CALC:DELT1:FUNC:FIX:RPO:Y:OFFS 3");
                 Assert.Equal(-23, Num(host, "CALC:DELT1:Y?"), 1);
+                host.Send("UNIT:POW W");
+                host.Send("INIT");                                   // the point keeps the level it was taken at
+                Assert.Equal(-23, Num(host, "CALC:DELT1:Y?"), 1);
+                host.Send("UNIT:POW DBM");
 
                 using (Signal("tone 1e9 -30\ntone 1.002e9 -40\nnoise -150"))
                 {

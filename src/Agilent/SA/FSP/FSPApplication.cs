@@ -559,12 +559,12 @@ namespace Agilent.SA.FSP
         #region ADD SCPI commands
         protected override void AddScpi(ScpiTree theTree)
         {
+            _scpiTree = theTree;
             AddScpiBeforeMeas(theTree);
 
             base.AddScpi(theTree);
             SAScpiFactory appSF = new SAScpiFactory();
             appSF.GroupName = ApplicationName;
-            _scpiTree = theTree;
             appSF.ScpiTree = _scpiTree;
             // The table is emptied after base.AddScpi, so the entries made by AddScpiBeforeMeas
             // are not handed to AddScpiExtender below.
@@ -625,7 +625,7 @@ namespace Agilent.SA.FSP
             AddModeScpi_HCOPy();
             AddModeScpi_INPut();
             AddModeScpi_SENSe();
-            AddModeScpi_SYSTem(theTree);
+            AddModeScpi_SYSTem();
             AddModeScpi_TRACe();
             AddModeScpi_TRIGger();
             #endregion
@@ -999,11 +999,11 @@ namespace Agilent.SA.FSP
             return m_FSPMeasurement.SystemSF.SystemErrorList.Value;
         }
 
-        public void AddModeScpi_SYSTem(ScpiTree theTree)
+        public void AddModeScpi_SYSTem()
         {
             StringDataElement errListElement = new StringDataElement("");
             QueryUIAction errListQueryUIAction = new QueryUIAction(new SystErrListQueryUIActionDelegate(SystErrListQueryUIAction), errListElement, (IScpiSetting[])null);
-            ScpiUtil.FindOrCreateChildNode(theTree, ":SYSTem:ERRor:LIST").Query = new ScpiQuery(null, errListQueryUIAction, new ScpiParameter[] { new ArbitraryAsciiResponse(errListElement) });
+            ScpiUtil.FindOrCreateChildNode(CurrentScpiTree, ":SYSTem:ERRor:LIST").Query = new ScpiQuery(null, errListQueryUIAction, new ScpiParameter[] { new ArbitraryAsciiResponse(errListElement) });
         }
 
         public void AddModeScpi_TRACe()
