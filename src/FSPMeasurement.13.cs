@@ -408,6 +408,7 @@ namespace Agilent.SA.Measurements.FSP
                     }
                 }
                 CurrentTransducer = iindex;
+                TranCommentUIAction("");
                 if (TransducerState == true)
                 {
                     OneParameter[ListTransducerNames[iindex].Index].Value = true;

@@ -426,6 +426,7 @@ namespace Agilent.SA.Measurements.FSP
             this.m_markerModeArray = this.m_fspMeas.MarkerUI.MarkerModes;
             this.m_markerStateArray = this.m_fspMeas.MarkerUI.State;
             this.m_markerXBaseArray = this.m_fspMeas.MarkerUI.MarkerXBase;
+            this.ConnectDataTouchedEvent();
         }
 
         /// <summary>

@@ -97,7 +97,7 @@ namespace Keysight.Ccl.Api.UI.Scpi
             var path = new List<KeyValuePair<ScpiNode, int>>();
             var written = new List<bool>();
             bool found = Walk(start, keywords, 0, path, written, query);
-            if (!found && start != _tree.Root) { path.Clear(); written.Clear(); found = Walk(_tree.Root, keywords, 0, path, written, query); }
+            if (!found && start != _tree.Root) { start = _tree.Root; path.Clear(); written.Clear(); found = Walk(start, keywords, 0, path, written, query); }
             if (!found && IsSystemError(keywords) && query) return Errors.Next();
             if (!found) throw new ScpiError(-113, "Undefined header");
 
@@ -110,10 +110,10 @@ namespace Keysight.Ccl.Api.UI.Scpi
             }
             ScpiNode leaf = path[path.Count - 1].Key;
             // The next header is relative to the parent of the last keyword written, as written: the keyword
-            // written before it (optional ones left out do not count).
+            // written before it (optional ones left out do not count); with one keyword written, where it was found.
             int last = written.LastIndexOf(true);
             int before = last > 0 ? written.LastIndexOf(true, last - 1) : -1;
-            context = before >= 0 ? path[before].Key : _tree.Root;
+            context = before >= 0 ? path[before].Key : start;
 
             if (query)
             {

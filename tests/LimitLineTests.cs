@@ -130,12 +130,15 @@ namespace FSP.Tests
 
                 Line(host, 2, "995MHz,1005MHz", "-30,-30");
                 host.Send("CALC:LIM2:CONT:SHIF -200kHz");
+                Assert.Equal("994800000,1004800000", One(host, "CALC:LIM2:CONT?"));
                 host.Send("CALC:LIM2:CONT:SHIF 0");
                 host.Send("CALC:LIM2:CONT -100kHz,100kHz");
                 host.Send("CALC:LIM2:CONT:MODE REL");
                 Assert.Equal("1", One(host, "CALC:LIM2:FAIL?"));
                 host.Send("CALC:LIM2:CONT:OFFS 200kHz");
                 Assert.Equal("0", One(host, "CALC:LIM2:FAIL?"));
+                host.Send("CALC:LIM2:CONT:MODE ABS;MODE REL");
+                Assert.Equal("1", One(host, "CALC:LIM2:FAIL?"));     // the 200 kHz ended with the relative mode
                 host.Send("CALC:LIM2:CONT:OFFS 30kHz");
                 Assert.Equal("1", One(host, "CALC:LIM2:FAIL?"));
             }
@@ -257,7 +260,9 @@ namespace FSP.Tests
             {
                 Line(host, 1, "995MHz,1005MHz", "-30,-30");
                 Line(host, 3, "995MHz,1005MHz", "-40,-40");
+                host.Send("CALC:LIM1:UPP:OFFS 10");
                 host.Send("CALC:LIM1:DEL:ALL");
+                Assert.Equal("0", One(host, "CALC:LIM1:UPP:OFFS?"));
                 Assert.Equal("0", One(host, "CALC:LIM1:UPP:STAT?"));
                 Assert.Equal("0", One(host, "CALC:LIM3:UPP:STAT?"));
                 Assert.Equal("", One(host, "CALC:LIM3:UPP?"));

@@ -119,14 +119,15 @@ namespace FSP.Tests
             }
         }
 
-        // A name given after a delete takes the freed list position.
+        // A name given after a delete takes the freed list position, with an empty comment.
         [Fact]
         public void TransducerNamedAfterADeleteWorks()
         {
             using (var host = new FspHost())
             {
-                host.Send("CORR:TRAN:SEL 'T1';:CORR:TRAN:DEL;:CORR:TRAN:SEL 'T2';:CORR:TRAN:DATA 1e6,2");
+                host.Send("CORR:TRAN:SEL 'T1';:CORR:TRAN:COMM 'first';:CORR:TRAN:DEL;:CORR:TRAN:SEL 'T2';:CORR:TRAN:DATA 1e6,2");
                 Assert.Equal("\"T2\"", One(host, "CORR:TRAN:SEL?"));
+                Assert.Equal("\"\"", One(host, "CORR:TRAN:COMM?"));
                 Assert.Equal("1000000,2", One(host, "CORR:TRAN:DATA?"));
                 Assert.Equal("0,\"No error\"", One(host, "SYST:ERR?"));
             }

@@ -180,7 +180,7 @@ namespace FSP.Tests
         }
 
         // Jobs 8, 22: in a compound line the next header is relative to the last keyword written, not to
-        // an optional one left out.
+        // an optional one left out; after a header of one keyword, to where that one was found.
         [Fact]
         public void CompoundHeadersFollowTheLastKeywordWritten()
         {
@@ -188,6 +188,7 @@ namespace FSP.Tests
             {
                 Assert.Equal(new[] { "100", "ABS" }, host.Send("DISP:TRAC:Y?;Y:MODE?"));
                 Assert.Equal(new[] { "0", "0" }, host.Send("CALC:STAT:APD?;CCDF?"));
+                Assert.Equal(new[] { "-10", "5" }, host.Send("DISP:TRAC:Y:RLEV -10;RLEV?;PDIV 5;PDIV?"));
                 Assert.Equal(NoError, One(host, "SYST:ERR?"));
             }
         }
@@ -202,6 +203,9 @@ namespace FSP.Tests
                 Assert.Equal(87.0, Num(host, "CALC:MARK1:Y?"), 0.1);
                 host.Send("UNIT:POW W;:INIT");
                 Assert.Equal(1e-5, Num(host, "CALC:MARK1:Y?"), 1e-7);
+                host.Send("UNIT:POW DBM");              // the held trace follows without a sweep
+                Assert.Equal(-20, Num(host, "CALC:MARK1:Y?"), 0.5);
+                host.Send("UNIT:POW W");
                 host.Send("CALC:MARK1:FUNC:NOIS ON");   // per hertz of the RBW
                 Assert.Equal(1e-10, Num(host, "CALC:MARK1:FUNC:NOIS:RES?"), 1e-12);
                 Assert.Equal(NoError, One(host, "SYST:ERR?"));

@@ -274,6 +274,9 @@ namespace FSP.Tests
                 Assert.Equal("2", One(host, "CALC:DELT1:TRAC?"));
                 host.Send("CALC:DELT1:SETX 1MHz");                  // SETX places the delta from marker 1
                 Assert.Equal(1e6, Num(host, "CALC:DELT1:X:REL?"));
+                host.Send("CALC:DELT1:MIN");
+                host.Send("CALC:DELT1:X 1MHz");                     // the same X again places it again
+                Assert.Equal(1e6, Num(host, "CALC:DELT1:X:REL?"));
 
                 host.Send("CALC:MARK3 ON");                         // marker 3 on the -40 dBm tone
                 host.Send("CALC:DELT3 ON");                         // delta 3 takes marker 3's place
