@@ -61,7 +61,7 @@ namespace Agilent.SA.Measurements.FSP
             // The increment is one tenth of the leading decade. For 0.02, "0.020000000000" puts
             // the first nonzero digit two places after the point, giving an exponent of -2, then
             // -3, so each tick moves 1 ms.
-            string s = currentVal.ToString("F12");
+            string s = currentVal.ToString("F12", System.Globalization.CultureInfo.InvariantCulture);
             int indexOfNonZero = s.IndexOfAny(nonzero);
             int point = s.IndexOf(".");
             int exponent = (indexOfNonZero < point) ? ((point - indexOfNonZero) - 1) : (point - indexOfNonZero);

@@ -339,6 +339,10 @@ namespace FSP.Tests
                 var sweepTime = Get<ITimeParameter>(host, "Sweep Time");
                 Assert.Equal(0.021, Turn(sweepTime, 1));
                 Assert.Equal(0.03, Turn(sweepTime, 1, knob: false));
+                var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                try { Assert.Equal(0.031, Turn(sweepTime, 1)); }      // a decimal comma steps by the same decade
+                finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
 
                 // The offset filter alpha: a tenth an arrow press, stopping at 1.
                 var alpha = Get<IDoubleParameter>(host, "AcpOffsetFilterAlpha");
