@@ -342,7 +342,7 @@ namespace Agilent.SA.Measurements.FSP
         public void DeltaMarkerParamUI_DeltaMarkerX_DataTouched(object sender, EventArgs args)
         {
             ITimeFreqParameter theParam = (ITimeFreqParameter)sender;
-            if (theParam.PreviousValue != theParam.Value) return;
+            if (theParam.PreviousValue == theParam.Value) return;
             int i = -1;
             i = m_deltaMarkerX.FindIndex(theParam);
 
