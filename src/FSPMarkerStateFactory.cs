@@ -172,7 +172,9 @@ namespace Agilent.SA.Measurements.FSP
                     (selectMarker).Value = mkrNum;
                 }
                 // Make sure the marker is in normal mode (otherwise it won't do a minpeak)
-                if (type.Equals(PeakSearchType.MinPeak))
+                if (type.Equals(PeakSearchType.MinPeak) || type.Equals(PeakSearchType.MinimumSearch) ||
+                    type.Equals(PeakSearchType.NextMinPeak) || type.Equals(PeakSearchType.NextMinRight) ||
+                    type.Equals(PeakSearchType.NextMinLeft))
                 {
                     // Reads this marker's mode and sets it to Normal only when it differs.
                     IEnumParameterArray modeArray = (IEnumParameterArray)m_data.SafeGet<Keysight.SA.Data.IEnumParameterArray>("MarkerMode");
