@@ -197,6 +197,7 @@ namespace Agilent.SA.Measurements.FSP
 		public double[] PerformIQMeasurement()
 		{
 			((ApplicationBase)(FSPApplication)ParentApplication).InitRestart(null);
+			WaitMeasureDone();
 
 			double[] iqData = new double[0];
 			// The engine object is locked so that the capture arrays do not change while they are
