@@ -271,10 +271,11 @@ namespace Agilent.SA.Measurements.FSP
 			// added this event because Att Bypass change will cause LevelingFail by re-acquiring bad noise data.
 			// to fix it in one place, added this change event.
 			m_elecAttBypass.ValueChanged += EHReAcqNoiseCorrection;
-			// This lookup has no null check, unlike the one in CreateDataObjectsACP, so "Phase
-			// Noise Opt" must be present here.
+			// Like the one in CreateDataObjectsACP, this lookup allows "Phase Noise Opt" to be
+			// absent, and then no subscription is made.
 			IIntParameter phaseNoiseOpt = DataDictionary["Phase Noise Opt"] as IIntParameter;
-			phaseNoiseOpt.ValueChanged += EHReAcqNoiseCorrection;
+			if (phaseNoiseOpt != null)
+				phaseNoiseOpt.ValueChanged += EHReAcqNoiseCorrection;
 
 			// Diagnostic Data Reacquisition
             m_DiagDataAcqParamGroup.UpdateDiagAcqData += new EventHandler(this.ReAcqNoiseCorrectionAndRestart);
