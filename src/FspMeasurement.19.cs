@@ -624,9 +624,9 @@ namespace Agilent.SA.Measurements.FSP
             lock (DataObject.SyncRoot)
             {
                 // NOTE: Avoid changing the atten if we are pre-adjusting it and the pre-adjust result is not enforced (such as ATT out of spec).
-                if ((m_preAdjustAtten.Value.Equals(PreAdjustAttenMethod.Off) == false) || m_enforceAutoAtten.Value)
+                if (m_preAdjustAtten.Value.Equals(PreAdjustAttenMethod.Off) || m_enforceAutoAtten.Value)
                 {
-                    // The computed attenuations are stored only when pre-adjust is on or auto
+                    // The computed attenuations are stored only when pre-adjust is off or auto
                     // attenuation is enforced. Otherwise they are dropped.
                     m_autoCalcElecAtten.Value = attenAndMaxPower.EAttenValue;
                     m_autoCalcMechAtten.Value = attenAndMaxPower.MAttenValue;
