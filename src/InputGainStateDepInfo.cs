@@ -374,8 +374,8 @@ namespace Agilent.SA.Measurements.FSP
   }
 
   /// <summary>
-  /// Turning CCDF on selects CCDF and clears APD. Turning it off always falls back to SA without
-  /// the IQ handler.
+  /// Turning CCDF on selects CCDF and clears APD. Turning it off falls back to SA without the IQ
+  /// handler unless APD is on.
   /// </summary>
   public class CCDFMeasOnOffDepInfo : DataObjDepInfo
   {
@@ -408,7 +408,7 @@ namespace Agilent.SA.Measurements.FSP
       }
       else
       {
-        if (!m_ccdfMeasOnOff.Value)
+        if (!m_apdMeasOnOff.Value)
         {
           m_curMeas.Value = CurMeasEnum.SA;
           m_useIQhandler.Value = false;
