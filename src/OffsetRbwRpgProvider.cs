@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using Agilent.SA.Types;
 using Agilent.SA.InstInterfaces;
@@ -65,11 +66,14 @@ namespace Agilent.SA.Measurements.FSP
             }
 
             int index = 0;
-            // currentValue must exactly equal one of the entries of the chosen table, because the
-            // search uses exact double comparison.
-            for (; currentValue != rbwTable[index]; index++)
+            // The search picks the entry of the chosen table nearest to currentValue; an exact
+            // match gives that entry.
+            for (int i = 1; i < rbwTable.Length; i++)
             {
-
+                if (Math.Abs(rbwTable[i] - currentValue) < Math.Abs(rbwTable[index] - currentValue))
+                {
+                    index = i;
+                }
             }
 
             // The result is clamped to the table ends with no wraparound, e.g. index 2 moved by -5

@@ -379,6 +379,7 @@ namespace FSP.Tests
                 Get<IEnumParameterArray>(host, "AcpOffsetFilterTypeArrayBS")[0].Value = FilterType.Flattop;
                 Get<IFrequencyParameterArray>(host, "AcpOffsetResolutionBandwidthArrayHW_BS")[0].Value = 0.5;
                 Assert.Equal(3, Turn(rbw, -1, knob: false));
+                Assert.Equal(10e3, Turn(rbw, 1));                     // 3 Hz is no table entry: the knob steps from the nearest
 
                 var vbw = Get<IFrequencyParameterArray>(host, "AcpOffsetVideoBandwidthArray_BS")[0];
                 vbw.Value = 60e6;
