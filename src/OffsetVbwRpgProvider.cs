@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using Agilent.SA.Types;
 using Agilent.SA.InstInterfaces;
@@ -30,11 +31,14 @@ namespace Agilent.SA.Measurements.FSP
             double[] rpgTable = (double[])platDb["VbwSetRpgTenPercent"];
 
             int index = 0;
-            // currentValue must exactly equal a table entry. The new index is then clamped to the
+            // currentValue is matched to the nearest table entry. The new index is then clamped to the
             // first and last entries.
-            for (; currentValue != rpgTable[index]; index++)
+            for (int i = 1; i < rpgTable.Length; i++)
             {
-
+                if (Math.Abs(rpgTable[i] - currentValue) < Math.Abs(rpgTable[index] - currentValue))
+                {
+                    index = i;
+                }
             }
 
             int newIndex = index + stepCount;
