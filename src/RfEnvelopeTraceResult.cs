@@ -273,6 +273,7 @@ namespace Agilent.SA.Measurements.FSP
 			m_RfEnvelopeTraceGraph.IFBWText = ((Keysight.SA.Data.IParameter<double>)m_IFBw).Value;
 			m_RfEnvelopeTraceGraph.IFFilterTypeText = m_IFFilterType.Value.ToString();
 			m_RfEnvelopeTraceGraph.NumOfSamplesText = m_NumOfSamples.FormattedValue;
+			UpdateSampleInterval(Convert.ToDouble(((Keysight.SA.Data.IParameter<double>)m_SampleInterval).Value));
 
 			// The handlers otherwise run only on a value change, so they are called once here to
 			// apply the current scale settings.
