@@ -6,7 +6,7 @@ using Xunit;
 
 namespace FSP.Tests
 {
-    // Job 21: limit lines. The simulated input is the default -20 dBm tone at 1 GHz; the preset
+    // Limit lines. The simulated input is the default -20 dBm tone at 1 GHz; the preset
     // reference level is -20 dBm.
     public class LimitLineTests
     {

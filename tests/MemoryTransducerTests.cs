@@ -16,8 +16,8 @@ using Xunit;
 
 namespace FSP.Tests
 {
-    // Jobs 26 (mass memory, behind the disk-access licence), 27 (transducer), 29 (command log)
-    // and 30 (the ACP knob and arrow providers).
+    // Mass memory (behind the disk-access licence), the transducer, the command log and the ACP knob
+    // and arrow providers.
     public class MemoryTransducerTests
     {
         private static string One(FspHost host, string line) => host.Send(line).Single();

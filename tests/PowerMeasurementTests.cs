@@ -10,7 +10,7 @@ using Xunit;
 
 namespace FSP.Tests
 {
-    // Jobs 17-20: ACP and multi-carrier ACP, channel power, occupied bandwidth and the ACP limits,
+    // ACP and multi-carrier ACP, channel power, occupied bandwidth and the ACP limits,
     // measured on a signal the test makes.
     public class PowerMeasurementTests
     {

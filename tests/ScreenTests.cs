@@ -16,7 +16,7 @@ using Xunit;
 
 namespace FSP.Tests
 {
-    // Jobs 3, 5, 25 and 28: the mode's screens through the start's window: result views by measurement,
+    // The mode's screens through the start's window: result views by measurement,
     // the Mode Setup panels and the model switch they make, and the hardcopy of the screen.
     public class ScreenTests
     {
@@ -96,7 +96,7 @@ namespace FSP.Tests
                 Assert.Equal(601, trace.Values.Length);
                 Assert.Equal(1e9, trace.XStart + trace.XStep * Array.IndexOf(trace.Values, trace.Values.Max()), 0);
                 Assert.Equal(-20, trace.Values.Max(), 0);
-                // Job 15: delta 2 reads as D2 with its level relative to its reference, in dB.
+                // Delta 2 reads as D2 with its level relative to its reference, in dB.
                 host.Send("CALC:MARK1:MAX;:CALC:DELT2 ON;:CALC:DELT2:X 1MHz");
                 Draw(host);
                 double delta = double.Parse(One(host, "CALC:DELT2:Y?"), System.Globalization.CultureInfo.InvariantCulture);
@@ -139,7 +139,7 @@ namespace FSP.Tests
             }
         }
 
-        // Job 27: the transducer table command shows the table editor beside the swept graph.
+        // The transducer table command shows the table editor beside the swept graph.
         [Fact]
         public void TransducerTableShowsTheTableEditor()
         {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace FSP.Tests
 {
-    // Jobs 6 to 11: the mode's settings commands and the rules behind them.
+    // The mode's settings commands and the rules behind them.
     public class SettingsTests
     {
         private static string One(FspHost host, string line) => host.Send(line).Single();
@@ -16,7 +16,7 @@ namespace FSP.Tests
         private static T P<T>(FspHost host, string key) => (T)host.App.DataDictionary[key];
         private const string NoError = "0,\"No error\"";
 
-        // Job 6: the detection switches decide whether -101 and -222 are reported.
+        // The detection switches decide whether -101 and -222 are reported.
         [Fact]
         public void ErrorReportingSwitchesFollowDetectionSettings()
         {
@@ -44,7 +44,7 @@ namespace FSP.Tests
             }
         }
 
-        // Job 6: a clipped integer or action argument, a header suffix past its range and a failing action
+        // A clipped integer or action argument, a header suffix past its range and a failing action
         // each report their own error.
         [Fact]
         public void HarmlessMistakesReportTheirOwnErrors()
@@ -63,7 +63,7 @@ namespace FSP.Tests
             }
         }
 
-        // Job 7: the mode's bandwidth, sweep, step and averaging commands.
+        // The mode's bandwidth, sweep, step and averaging commands.
         [Fact]
         public void ModeSenseCommandsSetTheirSettings()
         {
@@ -82,7 +82,7 @@ namespace FSP.Tests
             }
         }
 
-        // Job 7: the legacy short forms read and write the same settings as the long ones.
+        // The legacy short forms read and write the same settings as the long ones.
         [Fact]
         public void LegacyShortFormsSetTheSweptSettings()
         {
@@ -134,7 +134,7 @@ namespace FSP.Tests
             }
         }
 
-        // Jobs 7, 8, 21: a reply spells a value as the code names it, whichever alias set it; the RMS
+        // A reply spells a value as the code names it, whichever alias set it; the RMS
         // detector's averaging gives way to the saved type when another detector is chosen.
         [Fact]
         public void RepliesSpellValuesAsTheCodeNamesThem()
@@ -153,7 +153,7 @@ namespace FSP.Tests
             }
         }
 
-        // Jobs 8, 17: replies and choices are spelled as the instrument's language names them.
+        // Replies and choices are spelled as the instrument's language names them.
         [Fact]
         public void RepliesAndChoicesUseTheScpiNames()
         {
@@ -168,7 +168,7 @@ namespace FSP.Tests
             }
         }
 
-        // Job 7: a number with a unit multiplier reads exactly.
+        // A number with a unit multiplier reads exactly.
         [Fact]
         public void UnitMultipliersReadExactly()
         {
@@ -179,7 +179,7 @@ namespace FSP.Tests
             }
         }
 
-        // Jobs 8, 22: in a compound line the next header is relative to the last keyword written, not to
+        // In a compound line the next header is relative to the last keyword written, not to
         // an optional one left out; after a header of one keyword, to where that one was found.
         [Fact]
         public void CompoundHeadersFollowTheLastKeywordWritten()
@@ -193,7 +193,7 @@ namespace FSP.Tests
             }
         }
 
-        // Job 8: after UNIT:POW the trace, and so the marker level, reads in that unit (-20 dBm tone, 50 ohm).
+        // After UNIT:POW the trace, and so the marker level, reads in that unit (-20 dBm tone, 50 ohm).
         [Fact]
         public void MarkerLevelReadsInThePowerUnit()
         {
@@ -212,7 +212,7 @@ namespace FSP.Tests
             }
         }
 
-        // Job 8: input and amplitude commands.
+        // Input and amplitude commands.
         [Fact]
         public void InputAndAmplitudeCommandsSetTheirSettings()
         {
@@ -237,7 +237,7 @@ namespace FSP.Tests
             }
         }
 
-        // Job 9: trigger source, video level in percent, IF/RF power levels, holdoff, gate source.
+        // Trigger source, video level in percent, IF/RF power levels, holdoff, gate source.
         [Fact]
         public void TriggerAndGateSettingsReachThePlatform()
         {
@@ -270,7 +270,7 @@ namespace FSP.Tests
             }
         }
 
-        // Job 10: display settings.
+        // Display settings.
         [Fact]
         public void DisplayCommandsSetTheirSettings()
         {
@@ -329,7 +329,7 @@ namespace FSP.Tests
             }
         }
 
-        // Job 11: error list, status queue, clear all, calibration state, byte order.
+        // Error list, status queue, clear all, calibration state, byte order.
         [Fact]
         public void SystemAndStatusCommandsWork()
         {
@@ -359,7 +359,7 @@ namespace FSP.Tests
             }
         }
 
-        // Jobs 9, 11, 30: the platform's byte order and holdoff commands reach the mode's rules; a numeric
+        // The platform's byte order and holdoff commands reach the mode's rules; a numeric
         // setting steps UP or DOWN by its step provider (the ACP reference power by one Y division).
         [Fact]
         public void PlatformSettingsAndStepsTakeCommands()

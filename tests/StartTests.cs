@@ -6,7 +6,7 @@ using Xunit;
 
 namespace FSP.Tests
 {
-    // Jobs 1, 2 and 4: the mode starts in the stand-in host, answers *IDN? as its IDN mode says, and presets.
+    // The mode starts in the stand-in host, answers *IDN? as its IDN mode says, and presets.
     public class StartTests
     {
         private static string One(FspHost host, string line) => host.Send(line).Single();
@@ -23,7 +23,7 @@ namespace FSP.Tests
             }
         }
 
-        // Jobs 6, 7 and 20: a value clipped by its command and by the mode is reported once; a second
+        // A value clipped by its command and by the mode is reported once; a second
         // value to a one-value setting is not allowed; after an implied keyword in the middle, the next
         // header is relative to the keywords written.
         [Fact]

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace FSP.Tests
 {
-    // Jobs 22-24: statistics (CCDF/APD), IQ capture and RF envelope, zero-span trace. At 2 GHz only the noise of
+    // Statistics (CCDF/APD), IQ capture and RF envelope, zero-span trace. At 2 GHz only the noise of
     // the test signal is in the capture band.
     public class StatisticsIqTests
     {
@@ -23,7 +23,7 @@ namespace FSP.Tests
             One(host, line).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray();
         private static double Dbm(double i, double q) => 10 * Math.Log10((i * i + q * q) / 50 * 1000);
 
-        // Job 22: the statistics of Gaussian noise in 10 MHz: mean -150 dBm/Hz + 70 dB, and the CCDF points of an
+        // The statistics of Gaussian noise in 10 MHz: mean -150 dBm/Hz + 70 dB, and the CCDF points of an
         // exponentially distributed power: x dB with P = exp(-10^(x/10)), so 1 % at 6.63 dB and 10 % at 3.62 dB.
         [Fact]
         public void StatisticsOfNoiseMatchTheory()
@@ -51,7 +51,7 @@ namespace FSP.Tests
             }
         }
 
-        // Job 22: after the preset the acquisition holds its starting 15000 points, so one cycle of them is
+        // After the preset the acquisition holds its starting 15000 points, so one cycle of them is
         // asked for, and a sample count given before CCDF or APD is on reads back as given.
         [Fact]
         public void StatisticsAfterThePresetStartFrom15000Points()
@@ -64,7 +64,7 @@ namespace FSP.Tests
             }
         }
 
-        // Job 23: the I and Q samples of a -20 dBm tone 1 MHz below the centre, at the sample rate
+        // The I and Q samples of a -20 dBm tone 1 MHz below the centre, at the sample rate
         // TRAC:IQ:SAMP:RATE sets (8 MHz: a phase step of -45 degrees per sample).
         [Fact]
         public void IqCaptureGivesTheSamplesAtTheSetRate()
@@ -91,7 +91,7 @@ namespace FSP.Tests
             }
         }
 
-        // Job 23: TRAC:IQ:SET takes the sample rate of the doubling series at or above the request, 15.625 kHz the lowest.
+        // TRAC:IQ:SET takes the sample rate of the doubling series at or above the request, 15.625 kHz the lowest.
         [Fact]
         public void IqSetTakesTheLowestSampleRate()
         {
@@ -107,7 +107,7 @@ namespace FSP.Tests
             }
         }
 
-        // Job 24: the zero-span trace runs only in window B or the split window, which need the split-window key.
+        // The zero-span trace runs only in window B or the split window, which need the split-window key.
         // Without it window A stays on and a sweep leaves the zero-span holder empty; behind the check the
         // sweep MAC's setup and sweep (called directly) fill it: the tone through the RBW at each time point.
         [Fact]

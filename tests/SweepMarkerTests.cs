@@ -8,7 +8,7 @@ using Xunit;
 
 namespace FSP.Tests
 {
-    // Jobs 12-16: the swept cycle on the simulated signal, markers, marker functions, delta markers,
+    // The swept cycle on the simulated signal, markers, marker functions, delta markers,
     // fixed reference and phase noise.
     public class SweepMarkerTests
     {
