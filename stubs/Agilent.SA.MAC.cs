@@ -262,7 +262,7 @@ namespace Agilent.SA.MAC
         }
     }
 
-    // The HSP averaging names FSPMeasurement.20.cs uses for Aclr.AverageMode.
+    // The HSP averaging names FSPMeasurement.MeasurementCycle.cs uses for Aclr.AverageMode.
     public static class AverageModeSelection
     {
         public const Aclr.AverageModeSelection Exponential = Aclr.AverageModeSelection.Infinite;
