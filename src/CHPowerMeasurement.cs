@@ -98,10 +98,10 @@ namespace Agilent.SA.Measurements.FSP
             m_dataTrace = m_traceDataAdapter.GetTraceData(FSPTraceMapping.TraceA);
             m_chpEngine.TraceData = m_dataTrace;
 
-            FilterType rbwShape = (FilterType)((IEnumParameter)m_data.SafeGet<IEnumParameter>("Resolution Bandwidth Shape")).Value;
+            FilterType rbwShape = (FilterType)m_data.SafeGet<IEnumParameter>("Resolution Bandwidth Shape").Value;
             double rbw = m_data.SafeGet<IFrequencyParameter>("Resolution Band Width").Value;
 
-            AcquisitionTech acquisitionTech = (AcquisitionTech)((IEnumParameter)m_data.SafeGet<IEnumParameter>("MeasSweepTypeUI")).Value;
+            AcquisitionTech acquisitionTech = (AcquisitionTech)m_data.SafeGet<IEnumParameter>("MeasSweepTypeUI").Value;
             double noiseBWRatio = GetNoiseBwRatio(rbwShape, rbw, acquisitionTech);
 
             m_chpEngine.ResolutionBW = rbw;

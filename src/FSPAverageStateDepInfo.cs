@@ -32,7 +32,7 @@ namespace Agilent.SA.Measurements.FSP
                 // does not change it.
                 if (m_traceUpdateArray[index].Value)
                 {
-                    if (m_traceTypeArray[index].Value.Equals((object)Agilent.SA.GPSA.TraceType.Average))
+                    if (m_traceTypeArray[index].Value.Equals(Agilent.SA.GPSA.TraceType.Average))
                         m_averageStateArray[index].Value = true;
                     else
                         m_averageStateArray[index].Value = false;

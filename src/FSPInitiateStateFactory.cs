@@ -47,7 +47,7 @@ namespace Agilent.SA.Measurements.FSP
             m_initiateConmeas.CallbackDelegate = new DoInitConMeasDelegate(DoInitConMeas);
             m_initiateConmeas.IsArray = false;
 
-            DataDictionary.Add(FSPNameStrings.InitiateConmeas, (object)m_initiateConmeas);
+            DataDictionary.Add(FSPNameStrings.InitiateConmeas, m_initiateConmeas);
 
             m_initAverageNumber = new IntParameter();
             m_initAverageNumber.Key = FSPNameStrings.InitiateAverageNumber;

@@ -158,8 +158,8 @@ namespace Agilent.SA.Measurements.FSP
         {
             lock (FspMeasInstance.StateLock)
             {
-                IBooleanParameterArray markerArray = (IBooleanParameterArray)m_data.SafeGet<Keysight.SA.Data.IBooleanParameterArray>("MarkerState");
-                IIntParameter selectMarker = (IIntParameter)m_data.SafeGet<Keysight.SA.Data.IIntParameter>("SelectedMarker");
+                IBooleanParameterArray markerArray = m_data.SafeGet<Keysight.SA.Data.IBooleanParameterArray>("MarkerState");
+                IIntParameter selectMarker = m_data.SafeGet<Keysight.SA.Data.IIntParameter>("SelectedMarker");
 
                 // Assigns only when the value differs, so a marker that is already on or selected
                 // is not written again.
@@ -177,7 +177,7 @@ namespace Agilent.SA.Measurements.FSP
                     type.Equals(PeakSearchType.NextMinLeft))
                 {
                     // Reads this marker's mode and sets it to Normal only when it differs.
-                    IEnumParameterArray modeArray = (IEnumParameterArray)m_data.SafeGet<Keysight.SA.Data.IEnumParameterArray>("MarkerMode");
+                    IEnumParameterArray modeArray = m_data.SafeGet<Keysight.SA.Data.IEnumParameterArray>("MarkerMode");
                     MarkerMode mode = (MarkerMode)modeArray[mkrNum - 1].Value;
                     if (mode != MarkerMode.Normal)
                     {

@@ -364,7 +364,7 @@ namespace Agilent.SA.Measurements.FSP
             VTriggerLevelHW.DefaultValue = -70;
             VTriggerLevelHW.Value = -70;
 
-            IRelativeAmplitudeParameter refOffParam = (IRelativeAmplitudeParameter)DataDictionary.SafeGet<IRelativeAmplitudeParameter>("ReferenceLevelOffset");
+            IRelativeAmplitudeParameter refOffParam = DataDictionary.SafeGet<IRelativeAmplitudeParameter>("ReferenceLevelOffset");
             // initialize interface limit as FSP definition : -200 ~ 200
             ((INumericParameter<double>)refOffParam).MaxValue = 200.0;
             ((INumericParameter<double>)refOffParam).MinValue = -200.0;
@@ -393,7 +393,7 @@ namespace Agilent.SA.Measurements.FSP
                 MarkerUI.RefMarker[i].Value = 1;
             }
 
-            IBooleanParameterArray optLimtLineStatePramArray = (IBooleanParameterArray)DataDictionary.SafeGet<IBooleanParameterArray>("LimitMarginState");
+            IBooleanParameterArray optLimtLineStatePramArray = DataDictionary.SafeGet<IBooleanParameterArray>("LimitMarginState");
             for (int i = 0; i < optLimtLineStatePramArray.Size; i++)
             {
                 // Only the current value is set, so a preset returns LimitMarginState to its
@@ -402,7 +402,7 @@ namespace Agilent.SA.Measurements.FSP
             }
 
             // REQUIREMENT: Set marker count resolution 
-            IFrequencyParameterArray MarkerCountResolutionParam = (IFrequencyParameterArray)DataDictionary.SafeGet<IFrequencyParameterArray>("MarkerCountResolution");
+            IFrequencyParameterArray MarkerCountResolutionParam = DataDictionary.SafeGet<IFrequencyParameterArray>("MarkerCountResolution");
             for (int i = 0; i < MarkerCountResolutionParam.Size; i++)
             {
                 MarkerCountResolutionParam[i].DefaultValue = 1000;

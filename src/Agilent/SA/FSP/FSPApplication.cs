@@ -764,10 +764,10 @@ namespace Agilent.SA.FSP
             ITimeParameter acquTimePara = (ITimeParameter)m_FSPMeasurement.DataDictionary[FSPNameStrings.AcquisitionTime];
             _scpiExtender.SetScpiAlias(acquTimePara, ":CALCulate:STATistics:ACQusition:TIME", true, true);
 
-            IDoubleParameter calcStatAcquCycl = (IDoubleParameter)DataDictionary.SafeGet<IDoubleParameter>(CCDFMeasNameStrings.MeasCycles);
+            IDoubleParameter calcStatAcquCycl = DataDictionary.SafeGet<IDoubleParameter>(CCDFMeasNameStrings.MeasCycles);
             _scpiExtender.SetScpiAlias(calcStatAcquCycl, ":CALCulate:STATistics:ACQusition:CYCLes", true, true);
 
-            IIntParameter calcStatNsampInt = (IIntParameter)DataDictionary.SafeGet<IIntParameter>(CCDFMeasNameStrings.TargetCounts);
+            IIntParameter calcStatNsampInt = DataDictionary.SafeGet<IIntParameter>(CCDFMeasNameStrings.TargetCounts);
             _scpiExtender.SetScpiAlias(calcStatNsampInt, ":CALCulate:STATistics:NSAMples", true, true);
         }
 
