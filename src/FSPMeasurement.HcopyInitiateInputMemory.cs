@@ -137,11 +137,11 @@ namespace Agilent.SA.Measurements.FSP {
         private void InitConMeas(OverlappedOperationEvent obj) {
             _inConMeas = true;//set inConMeas as true
             if (AverageState.Value && !_dirtyMarker.Value) {
-                IIntParameter parameter2 = DataDictionary.SafeGet<IIntParameter>(FSPNameStrings.InitiateAverageNumber);
+                IIntParameter initiateAverageNumber = DataDictionary.SafeGet<IIntParameter>(FSPNameStrings.InitiateAverageNumber);
                 IIntParameter orgAvgNum = AverageNumber;
                 // The target becomes twice InitiateAverageNumber, so 10 gives 20. AverageNumber
                 // keeps this doubled value after the call returns.
-                orgAvgNum.Value = parameter2.Value * 2;
+                orgAvgNum.Value = initiateAverageNumber.Value * 2;
                 //In Continous Mode, the trace will be cleard shown only one trace.
                 //Therefore, trace count must be increased twice the original.
                 obj.Set();

@@ -105,23 +105,23 @@ namespace Agilent.SA.Measurements.FSP
         {
             // Both the averaging count and the initiate averaging count get the same value. The
             // query reads only AverageNumber.
-            IIntParameter OneParameter = AverageNumber;
-            IIntParameter AnotherParameter = DataDictionary.SafeGet<IIntParameter>(FSPNameStrings.InitiateAverageNumber);
+            IIntParameter averageNumber = AverageNumber;
+            IIntParameter initiateAverageNumber = DataDictionary.SafeGet<IIntParameter>(FSPNameStrings.InitiateAverageNumber);
 
-            OneParameter.Value = intAvgCount;
-            AnotherParameter.Value = intAvgCount;
+            averageNumber.Value = intAvgCount;
+            initiateAverageNumber.Value = intAvgCount;
         }
 
         public int AvgCountQueryUIAction()
         {
-            IIntParameter OneParameter = AverageNumber;
+            IIntParameter averageNumber = AverageNumber;
 
-            return OneParameter.Value;
+            return averageNumber.Value;
         }
 
         public void AvgStateCommandUIAction(int intSuffix, bool bValue)
         {
-            IBooleanParameterArray OneParameter = DataDictionary.SafeGet<IBooleanParameterArray>(FSPNameStrings.AverageStateArray);
+            IBooleanParameterArray averageStates = DataDictionary.SafeGet<IBooleanParameterArray>(FSPNameStrings.AverageStateArray);
             IEnumParameterArray TypeParameter = DataDictionary.SafeGet("Trace Type") as IEnumParameterArray;
             IBooleanParameterArray UpdateParameter = DataDictionary.SafeGet("Trace Update") as IBooleanParameterArray;
             IBooleanParameterArray DisplayParameter = DataDictionary.SafeGet("Trace Display") as IBooleanParameterArray;
@@ -130,8 +130,8 @@ namespace Agilent.SA.Measurements.FSP
 
             // Turning averaging on or off also switches that trace's type between Average and
             // Clear, and forces update and display on.
-            OneParameter[suffix].Value = bValue;
-            if (OneParameter[suffix].Value)
+            averageStates[suffix].Value = bValue;
+            if (averageStates[suffix].Value)
             {
                 TypeParameter[suffix].Value = TraceType.Average;
             }
@@ -145,9 +145,9 @@ namespace Agilent.SA.Measurements.FSP
             // The global AverageState is true while any trace is of type Average, including traces
             // changed outside this call.
             bool bFlag = false;
-            foreach (IEnumParameter theOneParameter in TypeParameter)
+            foreach (IEnumParameter traceType in TypeParameter)
             {
-                if ((TraceType)theOneParameter.Value == TraceType.Average)
+                if ((TraceType)traceType.Value == TraceType.Average)
                 {
                     bFlag = true;
                     break;
@@ -166,9 +166,9 @@ namespace Agilent.SA.Measurements.FSP
         public bool AvgStateQueryUIAction(int intSuffix)
         {
             int suffix = intSuffix - 1;
-            IBooleanParameterArray OneParameter = DataDictionary.SafeGet<IBooleanParameterArray>(FSPNameStrings.AverageStateArray);
+            IBooleanParameterArray averageStates = DataDictionary.SafeGet<IBooleanParameterArray>(FSPNameStrings.AverageStateArray);
 
-            return OneParameter[suffix].Value;
+            return averageStates[suffix].Value;
         }
 
         public void InitTransducerUsedState()
@@ -234,50 +234,50 @@ namespace Agilent.SA.Measurements.FSP
                 QueueSaveRecallType.Clear();
             }
             //AmpcorSelected
-            IIntParameter tmpIIntParameter = DataDictionary.SafeGet<IIntParameter>("AmpcorSelected");
+            IIntParameter ampcorSelected = DataDictionary.SafeGet<IIntParameter>("AmpcorSelected");
             // Enqueue order here must match the dequeue order in RestoreOldCset.
-            QueueSaveRecallType.Enqueue(tmpIIntParameter.SaveRecallType);
-            tmpIIntParameter.SaveRecallType = 22;
+            QueueSaveRecallType.Enqueue(ampcorSelected.SaveRecallType);
+            ampcorSelected.SaveRecallType = 22;
 
             //AmpcorSelected2
-            IEnumParameter tmpIEnumParameter = DataDictionary.SafeGet<IEnumParameter>("AmpcorSelected2");
-            QueueSaveRecallType.Enqueue(tmpIEnumParameter.SaveRecallType);
-            tmpIEnumParameter.SaveRecallType = 22;
+            IEnumParameter ampcorSelected2 = DataDictionary.SafeGet<IEnumParameter>("AmpcorSelected2");
+            QueueSaveRecallType.Enqueue(ampcorSelected2.SaveRecallType);
+            ampcorSelected2.SaveRecallType = 22;
 
             //AmpcorState
-            IBooleanParameterArray tmpIBooleanParameterArray = DataDictionary.SafeGet<IBooleanParameterArray>("AmpcorState");
-            QueueSaveRecallType.Enqueue(tmpIBooleanParameterArray.SaveRecallType);
-            tmpIBooleanParameterArray.SaveRecallType = 22;
+            IBooleanParameterArray ampcorState = DataDictionary.SafeGet<IBooleanParameterArray>("AmpcorState");
+            QueueSaveRecallType.Enqueue(ampcorState.SaveRecallType);
+            ampcorState.SaveRecallType = 22;
 
             //AmpcorFrequencyInterpolation
-            IEnumParameterArray tmpIEnumParameterArray = DataDictionary.SafeGet<IEnumParameterArray>("AmpcorFrequencyInterpolation");
-            QueueSaveRecallType.Enqueue(tmpIEnumParameterArray.SaveRecallType);
-            tmpIEnumParameterArray.SaveRecallType = 22;
+            IEnumParameterArray ampcorFrequencyInterpolation = DataDictionary.SafeGet<IEnumParameterArray>("AmpcorFrequencyInterpolation");
+            QueueSaveRecallType.Enqueue(ampcorFrequencyInterpolation.SaveRecallType);
+            ampcorFrequencyInterpolation.SaveRecallType = 22;
 
             //AmpcorComment
-            IListParameter tmpIListParameter = DataDictionary.SafeGet<IListParameter>("AmpcorComment");
-            QueueSaveRecallType.Enqueue(tmpIListParameter.SaveRecallType);
-            tmpIListParameter.SaveRecallType = 22;
+            IListParameter ampcorComment = DataDictionary.SafeGet<IListParameter>("AmpcorComment");
+            QueueSaveRecallType.Enqueue(ampcorComment.SaveRecallType);
+            ampcorComment.SaveRecallType = 22;
 
             //AmpcorX
-            IListParameterArray tmpIListParameterArray = DataDictionary.SafeGet<IListParameterArray>("AmpcorX");
-            QueueSaveRecallType.Enqueue(tmpIListParameterArray.SaveRecallType);
-            tmpIListParameterArray.SaveRecallType = 22;
+            IListParameterArray ampcorX = DataDictionary.SafeGet<IListParameterArray>("AmpcorX");
+            QueueSaveRecallType.Enqueue(ampcorX.SaveRecallType);
+            ampcorX.SaveRecallType = 22;
 
             //AmpcorY
-            IListParameterArray tmpIListParameterArray2 = DataDictionary.SafeGet<IListParameterArray>("AmpcorY");
-            QueueSaveRecallType.Enqueue(tmpIListParameterArray2.SaveRecallType);
-            tmpIListParameterArray2.SaveRecallType = 22;
+            IListParameterArray ampcorY = DataDictionary.SafeGet<IListParameterArray>("AmpcorY");
+            QueueSaveRecallType.Enqueue(ampcorY.SaveRecallType);
+            ampcorY.SaveRecallType = 22;
 
             //AmpcorApplyCorrections
-            IBooleanParameter tmpIBooleanParameter = (IBooleanParameter)DataDictionary["AmpcorApplyCorrections"];
-            QueueSaveRecallType.Enqueue(tmpIBooleanParameter.SaveRecallType);
-            tmpIBooleanParameter.SaveRecallType = 22;
+            IBooleanParameter ampcorApplyCorrections = (IBooleanParameter)DataDictionary["AmpcorApplyCorrections"];
+            QueueSaveRecallType.Enqueue(ampcorApplyCorrections.SaveRecallType);
+            ampcorApplyCorrections.SaveRecallType = 22;
 
             //AmpcorTableEditorState
-            IBooleanParameter tmpIBooleanParameter2 = (IBooleanParameter)DataDictionary["AmpcorTableEditorState"];
-            QueueSaveRecallType.Enqueue(tmpIBooleanParameter2.SaveRecallType);
-            tmpIBooleanParameter2.SaveRecallType = 22;
+            IBooleanParameter ampcorTableEditorState = (IBooleanParameter)DataDictionary["AmpcorTableEditorState"];
+            QueueSaveRecallType.Enqueue(ampcorTableEditorState.SaveRecallType);
+            ampcorTableEditorState.SaveRecallType = 22;
         }
 
         public void RestoreOldCset()
@@ -291,45 +291,45 @@ namespace Agilent.SA.Measurements.FSP
             }
 
             //AmpcorSelected
-            IIntParameter tmpIIntParameter = DataDictionary.SafeGet<IIntParameter>("AmpcorSelected");
-            tmpIIntParameter.SaveRecallType = QueueSaveRecallType.Dequeue();
+            IIntParameter ampcorSelected = DataDictionary.SafeGet<IIntParameter>("AmpcorSelected");
+            ampcorSelected.SaveRecallType = QueueSaveRecallType.Dequeue();
 
             //AmpcorSelected2
-            IEnumParameter tmpIEnumParameter = DataDictionary.SafeGet<IEnumParameter>("AmpcorSelected2");
-            tmpIEnumParameter.SaveRecallType = QueueSaveRecallType.Dequeue();
+            IEnumParameter ampcorSelected2 = DataDictionary.SafeGet<IEnumParameter>("AmpcorSelected2");
+            ampcorSelected2.SaveRecallType = QueueSaveRecallType.Dequeue();
 
             //AmpcorState
-            IBooleanParameterArray tmpIBooleanParameterArray = DataDictionary.SafeGet<IBooleanParameterArray>("AmpcorState");
-            tmpIBooleanParameterArray.SaveRecallType = QueueSaveRecallType.Dequeue();
+            IBooleanParameterArray ampcorState = DataDictionary.SafeGet<IBooleanParameterArray>("AmpcorState");
+            ampcorState.SaveRecallType = QueueSaveRecallType.Dequeue();
 
             //AmpcorFrequencyInterpolation
-            IEnumParameterArray tmpIEnumParameterArray = DataDictionary.SafeGet<IEnumParameterArray>("AmpcorFrequencyInterpolation");
-            tmpIEnumParameterArray.SaveRecallType = QueueSaveRecallType.Dequeue();
+            IEnumParameterArray ampcorFrequencyInterpolation = DataDictionary.SafeGet<IEnumParameterArray>("AmpcorFrequencyInterpolation");
+            ampcorFrequencyInterpolation.SaveRecallType = QueueSaveRecallType.Dequeue();
 
             //AmpcorComment
-            IListParameter tmpIListParameter = DataDictionary.SafeGet<IListParameter>("AmpcorComment");
-            tmpIListParameter.SaveRecallType = QueueSaveRecallType.Dequeue();
+            IListParameter ampcorComment = DataDictionary.SafeGet<IListParameter>("AmpcorComment");
+            ampcorComment.SaveRecallType = QueueSaveRecallType.Dequeue();
 
             //AmpcorX
-            IListParameterArray tmpIListParameterArray = DataDictionary.SafeGet<IListParameterArray>("AmpcorX");
-            tmpIListParameterArray.SaveRecallType = QueueSaveRecallType.Dequeue();
+            IListParameterArray ampcorX = DataDictionary.SafeGet<IListParameterArray>("AmpcorX");
+            ampcorX.SaveRecallType = QueueSaveRecallType.Dequeue();
 
             //AmpcorY
-            IListParameterArray tmpIListParameterArray2 = DataDictionary.SafeGet<IListParameterArray>("AmpcorY");
-            tmpIListParameterArray2.SaveRecallType = QueueSaveRecallType.Dequeue();
+            IListParameterArray ampcorY = DataDictionary.SafeGet<IListParameterArray>("AmpcorY");
+            ampcorY.SaveRecallType = QueueSaveRecallType.Dequeue();
 
             //AmpcorApplyCorrections
-            IBooleanParameter tmpIBooleanParameter = (IBooleanParameter)DataDictionary["AmpcorApplyCorrections"];
-            tmpIBooleanParameter.SaveRecallType = QueueSaveRecallType.Dequeue();
+            IBooleanParameter ampcorApplyCorrections = (IBooleanParameter)DataDictionary["AmpcorApplyCorrections"];
+            ampcorApplyCorrections.SaveRecallType = QueueSaveRecallType.Dequeue();
 
             //AmpcorTableEditorState
-            IBooleanParameter tmpIBooleanParameter2 = (IBooleanParameter)DataDictionary["AmpcorTableEditorState"];
-            tmpIBooleanParameter2.SaveRecallType = QueueSaveRecallType.Dequeue();
+            IBooleanParameter ampcorTableEditorState = (IBooleanParameter)DataDictionary["AmpcorTableEditorState"];
+            ampcorTableEditorState.SaveRecallType = QueueSaveRecallType.Dequeue();
         }
 
         public void TranSelUIAction(string str)
         {
-            IBooleanParameterArray OneParameter = DataDictionary.SafeGet<IBooleanParameterArray>("AmpcorState");
+            IBooleanParameterArray ampcorStates = DataDictionary.SafeGet<IBooleanParameterArray>("AmpcorState");
             IBooleanParameter ApplyParameter = (IBooleanParameter)DataDictionary["AmpcorApplyCorrections"];
 
             // Names are matched trimmed and case-insensitively. A known name only becomes current;
@@ -340,18 +340,18 @@ namespace Agilent.SA.Measurements.FSP
                 // All correction states are turned off before the chosen one is set, so at most
                 // one slot is on. The chosen slot is turned on only if the remembered
                 // TransducerState is true.
-                foreach (IBooleanParameter theOneParameter in OneParameter)
+                foreach (IBooleanParameter ampcorState in ampcorStates)
                 {
-                    if (theOneParameter.Value == true)
+                    if (ampcorState.Value == true)
                     {
-                        theOneParameter.Value = false;
+                        ampcorState.Value = false;
                         ApplyParameter.Value = false;
                     }
                 }
                 CurrentTransducer = iindex;
                 if (TransducerState == true)
                 {
-                    OneParameter[ListTransducerNames[iindex].Index].Value = true;
+                    ampcorStates[ListTransducerNames[iindex].Index].Value = true;
                     ApplyParameter.Value = true;
                 }
             }
@@ -369,9 +369,9 @@ namespace Agilent.SA.Measurements.FSP
                     IListParameterArray OneListParameter = DataDictionary.SafeGet<IListParameterArray>("AmpcorX");
                     IListParameterArray TwoListParameter = DataDictionary.SafeGet<IListParameterArray>("AmpcorY");
                     // The evicted slot's correction is switched off if it is on, and its X/Y data are emptied.
-                    if (OneParameter[temp.Index].Value == true)
+                    if (ampcorStates[temp.Index].Value == true)
                     {
-                        OneParameter[temp.Index].Value = false;
+                        ampcorStates[temp.Index].Value = false;
                         ApplyParameter.Value = false;
                     }
                     OneListParameter[temp.Index].Value = new ListValue(new double[0]);
@@ -399,11 +399,11 @@ namespace Agilent.SA.Measurements.FSP
                     iindex = ListTransducerNames.Count - 1;
                 }
 
-                foreach (IBooleanParameter theOneParameter in OneParameter)
+                foreach (IBooleanParameter ampcorState in ampcorStates)
                 {
-                    if (theOneParameter.Value == true)
+                    if (ampcorState.Value == true)
                     {
-                        theOneParameter.Value = false;
+                        ampcorState.Value = false;
                         ApplyParameter.Value = false;
                     }
                 }
@@ -411,7 +411,7 @@ namespace Agilent.SA.Measurements.FSP
                 TranCommentUIAction("");
                 if (TransducerState == true)
                 {
-                    OneParameter[ListTransducerNames[iindex].Index].Value = true;
+                    ampcorStates[ListTransducerNames[iindex].Index].Value = true;
                     ApplyParameter.Value = true;
                 }
             }
@@ -450,10 +450,10 @@ namespace Agilent.SA.Measurements.FSP
             }
 
             str += "csetstate, ";
-            IBooleanParameterArray OneParameter = DataDictionary.SafeGet<IBooleanParameterArray>("AmpcorState");
-            foreach (IBooleanParameter theOneParameter in OneParameter)
+            IBooleanParameterArray ampcorStates = DataDictionary.SafeGet<IBooleanParameterArray>("AmpcorState");
+            foreach (IBooleanParameter ampcorState in ampcorStates)
             {
-                str = str + theOneParameter.Value.ToString() + ", ";
+                str = str + ampcorState.Value.ToString() + ", ";
             }
 
             IBooleanParameter ApplyParameter = (IBooleanParameter)DataDictionary["AmpcorApplyCorrections"];
@@ -649,14 +649,14 @@ namespace Agilent.SA.Measurements.FSP
             // TransducerState is kept so later selections in TranSelUIAction turn the new current
             // slot on or off to match.
             TransducerState = bv;
-            IBooleanParameterArray OneParameter = DataDictionary.SafeGet<IBooleanParameterArray>("AmpcorState");
+            IBooleanParameterArray ampcorStates = DataDictionary.SafeGet<IBooleanParameterArray>("AmpcorState");
             // Every slot is cleared and only the current one is set, so ApplyCorrections can
             // mirror bv directly.
-            foreach (IBooleanParameter theOneParameter in OneParameter)
+            foreach (IBooleanParameter ampcorState in ampcorStates)
             {
-                theOneParameter.Value = false;
+                ampcorState.Value = false;
             }
-            OneParameter[ListTransducerNames[CurrentTransducer].Index].Value = bv;
+            ampcorStates[ListTransducerNames[CurrentTransducer].Index].Value = bv;
 
             IBooleanParameter ApplyParameter = (IBooleanParameter)DataDictionary["AmpcorApplyCorrections"];
             if (bv == true)
@@ -676,8 +676,8 @@ namespace Agilent.SA.Measurements.FSP
             {
                 return false;
             }
-            IBooleanParameterArray OneParameter = DataDictionary.SafeGet<IBooleanParameterArray>("AmpcorState");
-            return OneParameter[ListTransducerNames[CurrentTransducer].Index].Value;
+            IBooleanParameterArray ampcorStates = DataDictionary.SafeGet<IBooleanParameterArray>("AmpcorState");
+            return ampcorStates[ListTransducerNames[CurrentTransducer].Index].Value;
         }
 
 
