@@ -225,7 +225,7 @@ namespace Agilent.SA.Measurements.FSP
             return hSpeed.Value;
         }
 
-        #region 6.6 : R2X multi TX compatibility in FSP - Scpi Extenders
+        #region R2X multi TX compatibility in FSP - Scpi Extenders
         /// <summary>
         /// Adds FSP specific R2X / R2A commands.
         /// </summary>

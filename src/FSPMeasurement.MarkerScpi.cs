@@ -22,7 +22,7 @@ namespace Agilent.SA.Measurements.FSP
         /// CALCulate:MARKer with X, Y and FUNCtion children, because those lookups are dereferenced
         /// without a null check. LOEXclude, SUMMary, RMS, NOISe and POWer are created if absent.
         /// </summary>
-        public void AddMeasScpi_CALCulateMAEKer(ScpiTree theTree)
+        public void AddMeasScpi_CALCulateMARKer(ScpiTree theTree)
         {
 //
 //  MARKer<12>

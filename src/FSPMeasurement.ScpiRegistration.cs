@@ -218,7 +218,7 @@ namespace Agilent.SA.Measurements.FSP {
         private void AddMeasScpi(ScpiTree theTree) {
             AddMeasScpi_CALCulateDELTamarker(theTree);
             AddMeasScpi_CALCulateLIMit(theTree);
-            AddMeasScpi_CALCulateMAEKer(theTree);
+            AddMeasScpi_CALCulateMARKer(theTree);
             AddMeasScpi_CALCulate(theTree);
             AddMeasScpi_CALCulateSTATistics(theTree);
             AddMeasScpi_CALCulateTHReshold(theTree);
