@@ -208,19 +208,17 @@ namespace Agilent.SA.Measurements.FSP
 				}
 			}
 
-            string strResult = strArr[0] + ", " + strArr[1];
-            return strResult;
+            return strArr[0] + ", " + strArr[1];
         }
 
-        public void LimitAcpAltChannelRelStateCommand(int limitNum, int limitAlt, bool dbVal)
+        public void LimitAcpAltChannelRelStateCommand(int limitNum, int limitAlt, bool bValue)
         {
-            LimitSF.LimitAcpAltChannelRelStateArray[limitAlt - 1].Value = dbVal;
+            LimitSF.LimitAcpAltChannelRelStateArray[limitAlt - 1].Value = bValue;
         }
 
         public bool LimitAcpAltChannelRelStateQuery(int limitNum, int limitAlt)
         {
-            bool dbVal = LimitSF.LimitAcpAltChannelRelStateArray[limitAlt - 1].Value;
-            return dbVal;
+            return LimitSF.LimitAcpAltChannelRelStateArray[limitAlt - 1].Value;
         }
 
         public void LimitAcpAltChannelRelCommand(int limitNum, int limitAlt, double dbVal1, double dbVal2)
@@ -235,15 +233,14 @@ namespace Agilent.SA.Measurements.FSP
             return new Keysight.Ccl.Api.UI.ListValue(dArr);
         }
 
-        public void LimitAcpAltChannelAbsStateCommand(int limitNum, int limitAlt, bool dbVal)
+        public void LimitAcpAltChannelAbsStateCommand(int limitNum, int limitAlt, bool bValue)
         {
-            LimitSF.LimitAcpAltChannelAbsStateArray[limitAlt - 1].Value = dbVal;
+            LimitSF.LimitAcpAltChannelAbsStateArray[limitAlt - 1].Value = bValue;
         }
 
         public bool LimitAcpAltChannelAbsStateQuery(int limitNum, int limitAlt)
         {
-            bool dbVal = LimitSF.LimitAcpAltChannelAbsStateArray[limitAlt - 1].Value;
-            return dbVal;
+            return LimitSF.LimitAcpAltChannelAbsStateArray[limitAlt - 1].Value;
         }
 
         public void LimitAcpAltChannelAbsCommand(int limitNum, int limitAlt, double dbVal1, double dbVal2)
@@ -343,8 +340,7 @@ namespace Agilent.SA.Measurements.FSP
                 }
             }
 
-            string strResult = strArr[0] + ", " + strArr[1];
-            return strResult;
+            return strArr[0] + ", " + strArr[1];
         }
 
         /// <summary>

@@ -257,8 +257,7 @@ namespace Agilent.SA.Measurements.FSP
 			{
 				if (FspIqMac.ResampledV != null)
 				{
-					int iSamples = FspIqMac.ResampledV.Length / 2;
-					return iSamples;
+					return FspIqMac.ResampledV.Length / 2;
 				}
 			}
 			return 0;

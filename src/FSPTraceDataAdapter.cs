@@ -113,8 +113,7 @@ namespace Agilent.SA.Measurements.FSP
                 {
                     // The Spectrum is built while both locks are held, so the engine's result
                     // cannot change underneath it.
-                    Spectrum spectrum = new Spectrum(m_engine.UserTraces[(int)trace].Result);
-                    return spectrum;
+                    return new Spectrum(m_engine.UserTraces[(int)trace].Result);
                 }
             }
         }

@@ -66,8 +66,7 @@ namespace Agilent.SA.Measurements.FSP
         public static double GetSTQM(int pts)
         {
             // Fewer than two points are treated as one interval, so the grid step is never zero.
-            double stqm = (Math.Max(1, pts - 1)) / 15.0E6;
-            return stqm;
+            return Math.Max(1, pts - 1) / 15.0E6;
         }
     }
 }
