@@ -512,9 +512,9 @@ namespace Agilent.SA.Measurements.FSP
                 m_numberOfCarriers[cnt].FormatString = "{0:D}";
                 m_numberOfCarriers[cnt].FormattedValue = "1";
                 m_numberOfCarriers[cnt].Key = string.Format("m_numberOfCarriers_{0}", cnt.ToString());
-                // This literal 12 must match c_MaxNumberOfCarriers, which sizes the per-carrier
-                // arrays. A larger count would make the SetCarrier methods read past their ends.
-                m_numberOfCarriers[cnt].MaxValue = 12;
+                // c_MaxNumberOfCarriers also sizes the per-carrier arrays, so the SetCarrier methods
+                // never read past their ends.
+                m_numberOfCarriers[cnt].MaxValue = c_MaxNumberOfCarriers;
                 m_numberOfCarriers[cnt].MinValue = 1;
                 m_numberOfCarriers[cnt].StepProvider = new LinearSequenceProvider(1);
                 m_numberOfCarriers[cnt].RpgProvider = new LinearSequenceProvider(1);
