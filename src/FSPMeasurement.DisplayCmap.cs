@@ -690,10 +690,10 @@ namespace Agilent.SA.Measurements.FSP
             // set it.
             ScpiExtender.SetScpiQuery(HcopySF.HcopyItemWindowTableState, "HCOPy:ITEM:WINDow2:TABLe:STATe");
 
-            ScpiExtender.SetScpiCommand(HcopySF.HcopyDestination[0], ":HCOPy:ITEM:WINDow1:TEXT");
-            ScpiExtender.SetScpiQuery(HcopySF.HcopyDestination[0], ":HCOPy:ITEM:WINDow1:TEXT");
-            ScpiExtender.SetScpiCommand(HcopySF.HcopyDestination[1], ":HCOPy:ITEM:WINDow2:TEXT");
-            ScpiExtender.SetScpiQuery(HcopySF.HcopyDestination[1], ":HCOPy:ITEM:WINDow2:TEXT");
+            ScpiExtender.SetScpiCommand(DisplaySF.DisplayWindowTextDataArray[0], ":HCOPy:ITEM:WINDow1:TEXT");
+            ScpiExtender.SetScpiQuery(DisplaySF.DisplayWindowTextDataArray[0], ":HCOPy:ITEM:WINDow1:TEXT");
+            ScpiExtender.SetScpiCommand(DisplaySF.DisplayWindowTextDataArray[1], ":HCOPy:ITEM:WINDow2:TEXT");
+            ScpiExtender.SetScpiQuery(DisplaySF.DisplayWindowTextDataArray[1], ":HCOPy:ITEM:WINDow2:TEXT");
 
             // Trace state for WINDow1 and WINDow2 is registered to one setting, as the table state
             // is.

@@ -297,10 +297,11 @@ namespace FSP.Tests
                         Assert.True(Enumerable.Range(0, image.Width).Select(x => image.GetPixel(x, image.Height / 3).ToArgb()).Distinct().Count() > 2);
                     }
 
-                    host.Send("HCOP:CMAP2:HSL 0.5,0.25,0.75;:HCOP:CMAP3:PDEF RED;:HCOP:DEST2 'SYST:COMM:CLIP';:HCOP:DEV:COL ON;:HCOP:PAGE:ORI PORT");
+                    host.Send("HCOP:CMAP2:HSL 0.5,0.25,0.75;:HCOP:CMAP3:PDEF RED;:HCOP:DEST2 'SYST:COMM:CLIP';:HCOP:ITEM:WIND2:TEXT 'NOTE';:HCOP:DEV:COL ON;:HCOP:PAGE:ORI PORT");
                     Assert.Equal("0.5,0.25,0.75", One(host, "HCOP:CMAP2:HSL?"));
                     Assert.Equal("RED", One(host, "HCOP:CMAP3:PDEF?"));
                     Assert.Equal("\"SYST:COMM:CLIP\"", One(host, "HCOP:DEST2?"));
+                    Assert.Equal("\"NOTE\"", One(host, "HCOP:ITEM:WIND2:TEXT?"));
                     Assert.Equal("1", One(host, "HCOP:DEV:COL?"));
                     Assert.Equal("PORT", One(host, "HCOP:PAGE:ORI?"));
                     host.Send("HCOP:CMAP:DEF;:HCOP:ITEM:ALL");
