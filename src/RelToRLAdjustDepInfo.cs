@@ -68,15 +68,15 @@ namespace Agilent.SA.Measurements.FSP
             }
             
             double rlSign;
-            // On adds the reference level and off subtracts it. With a reference level of -20 and
-            // a point of 5, on gives -15 and off gives 25.
+            // On subtracts the reference level and off adds it, so the line stays in place. With a
+            // reference level of -20 and a point of 5, on gives 25 and off gives -15.
             if (state == true)
             {
-                rlSign = 1 * m_rl.Value;
+                rlSign = -1 * m_rl.Value;
             }
             else
             {
-                rlSign = -1 * m_rl.Value;
+                rlSign = 1 * m_rl.Value;
             }
 
             for (int j = 0; j < doubles.Length; ++j)

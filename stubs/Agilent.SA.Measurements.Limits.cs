@@ -30,19 +30,11 @@ namespace Agilent.SA.Measurements
         private void Attach(GPSAMeasurement m)
         {
             _meas = m;
-            RelativeToRL.ValueChanged += (s, e) => KeepLineInPlace(((ArrayElementEventArgs)e).Index);
             RelativeToRL.ValueChanged += (s, e) => _yTotal[((ArrayElementEventArgs)e).Index] = 0;
             RelativeToCF.ValueChanged += (s, e) => _xTotal[((ArrayElementEventArgs)e).Index] = 0;
             XOffset.DataTouched += (s, e) => _xStep[((ArrayElementEventArgs)e).Index] = true;
             YOffset.DataTouched += (s, e) => _yStep[((ArrayElementEventArgs)e).Index] = true;
             _dict.Presetting += (s, e) => { Array.Clear(_xTotal, 0, Count); Array.Clear(_yTotal, 0, Count); };
-        }
-
-        // Switching a line to or from relative-to-reference-level converts its points so that the
-        // line stays where it was: relative points are the absolute ones minus the reference level.
-        private void KeepLineInPlace(int i)
-        {
-            Move(YList(i), _meas.AmplitudeFunctionality.RefLevelUI.Value * (RelativeToRL[i].Value ? -1 : 1));
         }
 
         public static void UpdateOffset(IDataDictionary dict, int limitNum)

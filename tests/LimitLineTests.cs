@@ -93,7 +93,9 @@ namespace FSP.Tests
                 Line(host, 2, "995MHz,1005MHz", "-5,-5");
                 host.Send("CALC:LIM2:UPP:MODE REL");
                 Assert.Equal("REL", One(host, "CALC:LIM2:UPP:MODE?"));
-                Assert.Equal("-5,-5", One(host, "CALC:LIM2:UPP?"));
+                Assert.Equal("15,15", One(host, "CALC:LIM2:UPP?")); // the line stays at -5 dBm
+                Assert.Equal("0", One(host, "CALC:LIM2:FAIL?"));
+                host.Send("CALC:LIM2:UPP -5,-5");
                 Assert.Equal("1", One(host, "CALC:LIM2:FAIL?")); // 5 dB under the -20 dBm reference
                 host.Send("CALC:LIM2:UPP:OFFS 10");
                 Assert.Equal("10", One(host, "CALC:LIM2:UPP:OFFS?"));
@@ -105,7 +107,7 @@ namespace FSP.Tests
                 host.Send("CALC:LIM2:COPY 3");
                 Assert.Equal("0", One(host, "CALC:LIM3:FAIL?")); // the copy keeps the 13 dB
                 host.Send("CALC:LIM2:UPP:MODE ABS");
-                Assert.Equal("-5,-5", One(host, "CALC:LIM2:UPP?"));
+                Assert.Equal("-25,-25", One(host, "CALC:LIM2:UPP?")); // in place without the offset, which ends with the mode
                 host.Send("*RST");
                 Assert.Equal("0", One(host, "CALC:LIM3:UPP:OFFS?"));
             }
