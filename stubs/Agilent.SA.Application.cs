@@ -342,7 +342,7 @@ namespace Agilent.SA.Application
             SoftPanelInfo panel = CurrentPanel;
             if (panel == null || _page >= panel.Pages.Count) return;
             var key = panel.Pages[_page][slot] as SoftKeyInfo;
-            if (key == null || !key.Visible) return;
+            if (key == null || !key.Visible || key.KeyState == SoftKeyStates.NotSelectable) return;
             if (key.Is<IRotarySoftKeyInfo>() && key.Elements.Count > 0)
             {
                 int cur = key.Elements.FindIndex(e => Convert.ToInt32(e.Value) == EnumValue.Get(key.SelectedEnumParameter));

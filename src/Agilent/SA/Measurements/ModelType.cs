@@ -441,9 +441,9 @@ namespace Agilent.SA.Measurements
 		private void useDefaultIdn_ValueChanged(object sender, EventArgs e)
 		{
 			// All three keys are reset first so that exactly one ends up Selected.
-			_compat.KeyState = SoftKeyStates.NotSelectable;
-			_system.KeyState = SoftKeyStates.NotSelectable;
-			_user.KeyState = SoftKeyStates.NotSelectable;
+			_compat.KeyState = SoftKeyStates.Default;
+			_system.KeyState = SoftKeyStates.Default;
+			_user.KeyState = SoftKeyStates.Default;
 
 			switch ((IDNResponseModeEnum) m_modelIdn.Value)
 			{
