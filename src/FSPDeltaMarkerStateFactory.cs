@@ -346,9 +346,9 @@ namespace Agilent.SA.Measurements.FSP
             int i = -1;
             i = m_deltaMarkerX.FindIndex(theParam);
 
-            // In RELative mode the delta X is stored as is. Otherwise it is taken relative to
+            // In ABSolute mode the delta X is stored as is. In RELative mode it is taken relative to
             // marker 0, e.g. delta 1 MHz with marker 0 at 100 MHz stores 101 MHz.
-            if ((FSPDeltaMarkerMode)m_deltaMarkerMode[i].Value == FSPDeltaMarkerMode.RELative)
+            if ((FSPDeltaMarkerMode)m_deltaMarkerMode[i].Value == FSPDeltaMarkerMode.DELTA)
             {
                 m_markerParamFactory.MarkerXBase[6 + i].Value = theParam.Value;
             }
