@@ -86,7 +86,8 @@ using System.Collections.Generic;
         {
           // Turning off a marker that is already off does nothing, so the related slots are not
           // cleared again.
-          if ( (MarkerMode)((IDataObject)markerMode).Value != MarkerMode.Off )
+          MarkerMode previousMode = (MarkerMode)((IDataObject)markerMode).Value;
+          if ( previousMode != MarkerMode.Off )
           {
                 ((IDataObject)markerMode).Value = MarkerMode.Off;
                 if (intMarkerIndex == 0)
@@ -127,7 +128,7 @@ using System.Collections.Generic;
                         ((IDataObject)MarkerFuncUI.MarkerFuncMode[i]).Value = BandFunctionMode.Off;
                     }
                 }
-                if (isFspEmxType && ((MarkerMode)((IDataObject)markerMode).Value) == MarkerMode.Normal)
+                if (isFspEmxType && previousMode == MarkerMode.Normal)
                 {
                     // Turn off the modes and function modes of all markers.
                     for (int i = 0; i < 12; ++i)
